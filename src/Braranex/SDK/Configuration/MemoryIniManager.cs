@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace Braranex.SDK.Configuration
+{
+    public class MemoryIniManager : IIniManager
+    {
+        private Dictionary<string, Dictionary<string, string>> _memory;
+
+        #region constructors
+        public MemoryIniManager(string[] contentLines)
+        {
+            _memory = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+            Parse(contentLines);
+        }
+        public MemoryIniManager(Dictionary<string, Dictionary<string, string>> values)
+        {
+            if (values == null)
+            {
+                _memory = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+            }
+            else
+            {
+                _memory = values;
+            }
+        }
+
+        #endregion
+
+        private void Parse(string[] lines)
+        {
+            if (lines == null)
+            {
+                return;
+            }
+            Dictionary<string, string> _innerDict = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int num = 0; num <= lines.GetUpperBound(0); num++)
+            {
+                if (lines[num] != null && lines[num].Trim().Length != 0)
+                {
+                    int num2 = 0;
+                    while ((lines[num].Length > num2) && char.IsWhiteSpace(lines[num], num2))
+                    {
+                        num2++;
+                    }
+                    if ((lines[num].Length > num2) && (lines[num][num2] != ';'))
+                    {
+                        int index;
+                        if (lines[num][num2] == '[')
+                        {
+                            index = lines[num].IndexOf(']', num2);
+                            if (index == -1)
+                            {
+                                throw new Exception("InvalidInput");
+                            }
+                            string key = lines[num].Substring(num2 + 1, (index - num2) - 1).Trim();
+                            if (!_memory.ContainsKey(key))
+                            {
+                                _memory.Add(key, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
+                            }
+                            _innerDict = _memory[key];
+                            int num3;
+                            int num4;
+                            do
+                            {
+                                num3 = lines[num].Length;
+                                num4 = index + 1;
+                                index = num4;
+                            }
+                            while ((num3 > num4) && char.IsWhiteSpace(lines[num], index));
+                            if ((lines[num].Length > index) && (lines[num][index] != ';'))
+                            {
+                                throw new Exception("InvalidInput");
+                            }
+                        }
+                        else
+                        {
+                            index = lines[num].IndexOf('=', num2);
+                            if (index != -1)
+                            {
+                                string str2 = lines[num].Substring(num2, (index - num2)).Trim();
+                                string value;
+                                if ((num2 = lines[num].IndexOf(';', index + 1)) != -1)
+                                {
+                                    value = lines[num].Substring(index + 1, num2 - (index + 1)).Trim();
+                                }
+                                else
+                                {
+                                    value = lines[num].Substring(index + 1).Trim();
+                                }
+                                if (_memory.Count == 0)
+                                {
+                                    _memory.Add(string.Empty, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
+                                }
+                                if (_innerDict != null)
+                                {
+                                    _innerDict[str2] = value;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        #region properties
+        public string Path
+        {
+            get { return string.Empty; }
+        }
+        #endregion properties
+
+        #region IIniManager Methods
+
+        public void IniWriteValue(string Section, string Key, string Value)
+        {
+            if (_memory.ContainsKey(Section))
+            {
+                if (_memory[Section].ContainsKey(Key))
+                {
+                    _memory[Section][Key] = Value;
+                }
+                else
+                {
+                    _memory[Section].Add(Key, Value);
+                }
+            }
+            else
+            {
+                _memory.Add(Section, new Dictionary<string, string>());
+                _memory[Section].Add(Key, Value);
+            }
+        }
+
+        public void IniDeleteEntry(string Section, string Key)
+        {
+            if (_memory.ContainsKey(Section))
+            {
+                if (_memory[Section].ContainsKey(Key))
+                {
+                    _memory[Section].Remove(Key);
+                }
+            }
+        }
+
+        public string IniReadValue(string Section, string Key)
+        {
+            if (_memory.ContainsKey(Section))
+            {
+                if (_memory[Section].ContainsKey(Key))
+                {
+                    return _memory[Section][Key];
+                }
+            }
+
+            return string.Empty;
+        }
+
+        public string IniReadValue(string section, string key, string defaultValue)
+        {
+            if (_memory.ContainsKey(section))
+            {
+                if (_memory[section].ContainsKey(key))
+                {
+                    return _memory[section][key];
+                }
+            }
+
+            return defaultValue;
+        }
+
+        public string GetStringValue(string section, string key, string defaultValue)
+        {
+            if (_memory.ContainsKey(section))
+            {
+                if (_memory[section].ContainsKey(key))
+                {
+                    return _memory[section][key];
+                }
+            }
+
+            return defaultValue;
+        }
+
+        public bool GetBoolValue(string section, string key, bool defaultValue)
+        {
+            bool result = defaultValue;
+            if (_memory.ContainsKey(section))
+            {
+                if (_memory[section].ContainsKey(key))
+                {
+                    // if parsing of bool fails then return the default value
+                    if (! bool.TryParse(_memory[section][key], out result))
+                    {
+                        result = defaultValue;
+                    }
+                }
+            }
+            return result;
+        }
+
+        public string IniReadWriteValue(string section, string key, string DefValue)
+        {
+            if (_memory.ContainsKey(section))
+            {
+                if (_memory[section].ContainsKey(key))
+                {
+                    return _memory[section][key];
+                }
+                _memory[section].Add(key, DefValue);
+            }
+            else
+            {
+                _memory.Add(section, new Dictionary<string, string>());
+                _memory[section].Add(key, DefValue);
+            }
+            return DefValue;
+        }
+        #endregion
+
+        #region IDisposable Implementation
+
+        private bool disposed = false;
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    if (_memory != null)
+                    {
+                        _memory.Clear();
+                    }
+                    _memory = null;
+                }
+            }
+            disposed = true;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// returns the configuration manager content. This method will not comply with the original configuration
+        /// file as it doesn't handle comments
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString()
+        {
+            StringBuilder st = new StringBuilder();
+            foreach (var item in _memory)
+            {
+                st.AppendLine(string.Format("[{0}]", item.Key));
+                foreach (var item2 in item.Value)
+                {
+                    st.AppendLine(string.Format("{0}={1}", item2.Key, item2.Value));
+                }
+                st.AppendLine();
+            }
+
+            return st.ToString();
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braranex.SDK.Draw
+{
+    public enum ColorToHexOptions
+    {
+        ArgbHex,
+        RgbHex
+    }
+}

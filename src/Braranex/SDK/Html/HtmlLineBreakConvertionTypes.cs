@@ -1,0 +1,9 @@
+namespace Braranex.SDK.Html
+{
+    public enum HtmlLineBreakConvertionTypes
+    {
+        UseParagraphAndLineBreakTags,
+        UseLineBreakTagOnly,
+        UseParagraphOnly
+    }
+}

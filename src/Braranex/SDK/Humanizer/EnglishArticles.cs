@@ -1,0 +1,9 @@
+namespace Braranex.SDK.Humanizer
+{
+    public enum EnglishArticles
+    {
+        A,
+        An,
+        The
+    }
+}

@@ -1,0 +1,12 @@
+namespace Braranex.SDK.Humanizer
+{
+    public interface IStringTransformer
+    {
+        #region Method
+
+        string Transform(string input);
+
+        #endregion Methods
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace Braranex.SDK.Humanizer
+{
+    public enum LetterCasing
+    {
+        Title,
+        AllCaps,
+        LowerCase,
+        Sentence
+    }
+}

@@ -1,0 +1,9 @@
+namespace Braranex.SDK.Humanizer.Localisation.GrammaticalNumber
+{
+    internal enum RussianGrammaticalNumber
+    {
+        Singular,
+        Paucal,
+        Plural
+    }
+}

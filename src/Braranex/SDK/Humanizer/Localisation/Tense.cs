@@ -1,0 +1,8 @@
+namespace Braranex.SDK.Humanizer.Localisation
+{
+    public enum Tense
+    {
+        Future,
+        Past
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braranex.SDK.Humanizer
+{
+    public enum OnNoMatch
+    {
+        ThrowsException,
+        ReturnsNull
+    }
+}

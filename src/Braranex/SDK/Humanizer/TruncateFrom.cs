@@ -1,0 +1,8 @@
+namespace Braranex.SDK.Humanizer
+{
+    public enum TruncateFrom
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Braranex.SDK.Logging
+{
+    public enum FileSizeFormats
+    {
+        B,
+        Kb,
+        Mb,
+        Gb
+    }
+}

@@ -1,0 +1,11 @@
+namespace Braranex.SDK.Logging
+{
+    using System;
+
+    public interface IReportItem
+    {
+        ReportItemTypes ItemType { get; }
+        string Message { get; }
+        DateTime DateAndTime { get; }
+    }
+}

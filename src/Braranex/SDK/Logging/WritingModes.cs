@@ -1,0 +1,9 @@
+namespace Braranex.SDK.Logging
+{
+	public enum WritingModes
+	{
+		All,
+		OnlyInfo,
+		OnlyError
+	}
+}

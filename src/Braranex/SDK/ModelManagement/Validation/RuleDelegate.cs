@@ -1,0 +1,4 @@
+namespace Braranex.SDK.ModelManagement.Validation
+{
+    public delegate bool RuleDelegate(out string errorMessage);
+}

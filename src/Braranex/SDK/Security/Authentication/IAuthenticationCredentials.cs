@@ -1,0 +1,11 @@
+namespace Braranex.SDK.Security.Authentication
+{
+    public interface IAuthenticationCredentials
+    {
+        #region Properties
+
+        string Username { get; set; }
+        string Password { get; set; }
+        #endregion Properties
+    }
+}

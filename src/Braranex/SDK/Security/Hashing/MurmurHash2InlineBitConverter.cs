@@ -1,0 +1,64 @@
+namespace Braranex.SDK.Security.Hashing
+{
+    public class MurmurHash2InlineBitConverter
+    {
+        private const uint m = 0x5BD1E995;
+        private const int r = 24;
+
+        public uint Hash(byte[] data)
+        {
+            return Hash(data, 3314489979);
+        }
+
+        public uint Hash(byte[] data, uint seed)
+        {
+            int length = data.Length;
+            if (length == 0)
+                return 0;
+            uint h = seed ^ (uint)length;
+            int currentIndex = 0;
+            while (length >= 4)
+            {
+                uint k =
+                 (uint)
+                 (((((
+                  ((data[currentIndex++]) |
+                  ((data[currentIndex++]) << 8))
+                  |
+                  ((data[currentIndex++]) << 16)))
+                  |
+                  ((data[currentIndex++])) << r)));
+
+                k *= m;
+                k = k ^ (k >> r);
+                k *= m;
+
+                h *= m;
+                h ^= k;
+                length -= 4;
+            }
+            switch (length)
+            {
+                case 3:
+                    h ^= (ushort)((data[currentIndex++]) | ((data[currentIndex++]) << 8));
+                    h ^= ((uint)data[currentIndex]) << 16;
+                    h *= m;
+                    break;
+                case 2:
+                    h ^= (ushort)((data[currentIndex++]) | ((data[currentIndex]) << 8));
+                    h *= m;
+                    break;
+                case 1:
+                    h ^= data[currentIndex];
+                    h *= m;
+                    break;
+            }
+
+            h ^= h >> 13;
+            h *= m;
+            h ^= h >> (int)15;
+
+            return h;
+        }
+    }
+}
