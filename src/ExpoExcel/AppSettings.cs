@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Braranex.SDK;
 using Braranex.SDK.Configuration;
-using Braranex.SDK.Resx;
 using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 using System.Windows.Forms;

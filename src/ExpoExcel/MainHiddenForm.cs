@@ -12,7 +12,7 @@ using Braranex.SDK;
 using Braranex.SDK.CommonsUtils;
 using ExpoExcel;
 using ExpoExcel.Export;
-using ExpoExcel.Export.Delegates;
+using static ExpoExcel.Export.Delegates;
 using ExpoExcel.Export.MsExcel;
 using ExpoExcel.ExcelCommands;
 using Microsoft.Office.Interop.Excel;
@@ -267,7 +267,7 @@ namespace ExpoExcel
             FileSystem.FileGet(1, ref appParams.str1, -1L, false);
             FileSystem.FileClose(new[] { 1 });
             System.Threading.Thread.Sleep(500);
-            appParams.str1 = Strings.Mid(appParams.str1, 13);
+            appParams.str1 = Strings.Mid(appParams.str1, 16);
             appParams.str1 = Strings.Mid(Strings.LTrim(appParams.str1), 3);
             appParams.str1 = gTesto + Strings.LTrim(appParams.str1);
 
@@ -510,7 +510,7 @@ namespace ExpoExcel
 
         public static string GetCurrencySymbol(string code)
         {
-            var cultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
+            var cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
             var regions = cultures.Where(culture => culture.Name.Length > 0 && !culture.IsNeutralCulture).Select(culture => new { culture, region = new RegionInfo(culture.LCID) }).Where(b => string.Equals(b.region.ISOCurrencySymbol, code, StringComparison.InvariantCultureIgnoreCase));
             var region = regions.Select(b => b.region).First();
             return $"[${region.CurrencySymbol}-{region.GeoId}]";
@@ -1936,7 +1936,7 @@ namespace ExpoExcel
 
                 MyApp.Logs.AppendDebug("Avvio della procedura di esportazione");
 
-                if (Operators.CompareString(Strings.Left(appParams.str1, 12), "@OBRETOR=LOCALE", false) == 0)
+                if (Operators.CompareString(Strings.Left(appParams.str1, 15), "@OBRETOR=LOCALE", false) == 0)
                     e.Result = ExportWorkerCompletedInfo.GetSuccesfullyCompleted(MAIN_ARGS.AppParams, ExportWorker_WorkInTerminal(ref appParams));
                 else if (Operators.CompareString(Strings.Left(appParams.str1, 16), "@LISTINI=LISTINI", false) == 0)
                 {

@@ -33,6 +33,14 @@ namespace Braranex.SDK.Collections
       : this(list, null)
     {
     }
+    public BindingSortedList(IList<T> list, IBindingComparer<T> comparer)
+      : base(list)
+    {
+      _comparer = comparer ?? new PropertyComparer<T>();
+      INotifyListChanged<T> notifyingList = list as INotifyListChanged<T>;
+      if (notifyingList != null)
+        notifyingList.ListChanged += OnInnerListChanged;
+    }
 
     protected override void ApplySortCore(PropertyDescriptor prop, ListSortDirection direction)
     {

@@ -91,7 +91,7 @@ namespace Braranex.SDK.Configuration
                                 }
                                 if (_memory.Count == 0)
                                 {
-                                    _memory.Add(string.Empty, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
+                                    _memory.Add(string.Empty, _innerDict);
                                 }
                                 if (_innerDict != null)
                                 {

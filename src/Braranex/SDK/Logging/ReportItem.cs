@@ -1,5 +1,4 @@
 using System;
-using Braranex.SDK.SDKBase;
 
 namespace Braranex.SDK.Logging
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Braranex.SDK.CommonsUtils;
-using Braranex.SDK.Configurations;
 using System.Timers;
 
 namespace Braranex.SDK.Logging

@@ -14,6 +14,10 @@ namespace Braranex.SDK.Monitoring
 		[XmlEnum("Warning")]
 		Warning = 10,
 		[XmlEnum("Info")]
-		Info = 20
+		Info = 20,
+		[XmlEnum("Check")]
+		Check = 30,
+		[XmlEnum("Operation")]
+		Operation = 40
 	}
 }

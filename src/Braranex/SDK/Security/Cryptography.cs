@@ -212,15 +212,8 @@ namespace Braranex.SDK.Security
                 msDecrypt.Close();
                 decStream.Close();
 
-                System.Text.StringBuilder sBuilder = new System.Text.StringBuilder();
-
-                for (count = 0; count <= output.GetLength(0) - 1; count++)
-                {
-                    if (output[count] > 0)
-                        sBuilder.Append(System.Convert.ToChar(output[count]));
-                }
-
-                return (sBuilder.ToString());
+                // The text was encrypted as UTF-8; the buffer's unused zero bytes are dropped
+                return System.Text.Encoding.UTF8.GetString(output).Replace("\0", string.Empty);
             }
             finally
             {

@@ -111,12 +111,12 @@ namespace ExpoExcel.Export.NPoiExport
 
             try
             {
-                _LanguageID = app.LanguageSettings[msoAppLanguageID.msoLanguageIDInstall];
+                _LanguageID = app.LanguageSettings.get_LanguageID(msoAppLanguageID.msoLanguageIDInstall);
 
                 if (_ExcelApplication.UseSystemSeparators)
                     _Culture = Thread.CurrentThread.CurrentCulture;
                 else
-                    _Culture = new CultureInfo(app.LanguageSettings[msoAppLanguageID.msoLanguageIDUI]);
+                    _Culture = new CultureInfo(app.LanguageSettings.get_LanguageID(msoAppLanguageID.msoLanguageIDUI));
             }
             catch (Exception)
             {

@@ -107,6 +107,17 @@ namespace ExpoExcel.Export.OpenOfficeCalc
             desktop = null;
         }
 
+        public static void CloseAndDisposeOODocument(ref unoidl.com.sun.star.lang.XComponent document)
+        {
+            if (document == null)
+            {
+                return;
+            }
+
+            document.dispose();
+            document = null;
+        }
+
         public enum SavableOpenOfficesFilesFormat
         {
             ODF, //only open office file spreadsheet document

@@ -2,8 +2,6 @@ using System;
 
 namespace Braranex.SDK.ModelManagement.Validation
 {
-    internal delegate bool RuleDelegate(out string messag);
-
     /// <summary>
     /// Holds one rule. A rule returning true means the value is in error, and Error then carries
     /// the rule's message.

@@ -18,7 +18,7 @@ namespace Braranex.SDK.Security.Authentication
         /// <param name="token">Token</param>
         public AuthorizationTokenData(String token)
         {
-            DateTime now = DateTime.Now;
+            DateTime now = DateTime.UtcNow;
             _creationDate = now;
             _lastReleaseDate = now;
             _token = token;

@@ -142,27 +142,6 @@ namespace Braranex.SDK.Styles.CSS
             return ret;
         }
 
-        private class CopyMembersSettingsInfo
-        {
-            public CopyMembersSettingsInfo() { }
-
-            public CopyMembersSettingsInfo(int maxRecoursionDeep, bool copyProperties, bool copyFields, 
-                bool notOverwriteMembersWhenSourceMemberIsNull, bool notOverwriteMemberWhenDestinationMemberIsNull)
-            {
-                this.MaxRecoursionDeep = maxRecoursionDeep;
-                this.CopyProperties = copyProperties;
-                this.CopyFields = copyFields;
-                this.NotOverwriteMembersWhenSourceMemberIsNull = notOverwriteMembersWhenSourceMemberIsNull;
-                this.NotOverwriteMemberWhenDestinationMemberIsNull = notOverwriteMemberWhenDestinationMemberIsNull;
-            }
-
-            public bool CopyProperties { get; set; }
-            public bool CopyFields { get; set; }
-            public bool NotOverwriteMembersWhenSourceMemberIsNull { get; set; }
-            public bool NotOverwriteMemberWhenDestinationMemberIsNull { get; set; }
-            public int MaxRecoursionDeep { get; set; }
-        }
-
         /// <summary>
         /// Source and destination must have exactly the same runtime type, so a derived type is
         /// rejected. A null source throws NullReferenceException at GetType.

@@ -1,5 +1,4 @@
 using System;
-using Braranex.SDK.Files.Paths;
 
 namespace Braranex.SDK.Styles.CSS
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Braranex.SDK.Styles.Matching;
 
 namespace Braranex.SDK.Styles.CSS
 {

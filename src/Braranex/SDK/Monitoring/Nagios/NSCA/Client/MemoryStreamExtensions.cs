@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 
-using Braranex.SDK.Cryptography.Transformation;
 
 
 namespace Braranex.SDK.Monitoring.Nagios.NSCA.Client

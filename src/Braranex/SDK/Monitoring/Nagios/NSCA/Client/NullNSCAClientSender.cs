@@ -1,7 +1,6 @@
 using Braranex.SDK.Configuration;
 using Braranex.SDK.Monitoring.Nagios.NSCA;
 using Braranex.SDK.Logging;
-using Braranex.SDK.Monitoring.Nagios.Logging;
 
 namespace Braranex.SDK.Monitoring.Nagios.NSCA.Client
 {

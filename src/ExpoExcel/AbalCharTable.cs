@@ -5,9 +5,22 @@ using System.Windows.Forms;
 
 namespace ExpoExcel
 {
-	internal abstract class Utils
+	internal abstract class AbalCharTable
 	{
 		public static byte[] f_winpc = new byte[256];
+
+		static AbalCharTable()
+		{
+			InitializeWinpc();
+		}
+
+		/// <summary>
+		/// Carattere Windows corrispondente al carattere DOS indicato
+		/// </summary>
+		public static byte get_Value(int index)
+		{
+			return f_winpc[index];
+		}
 
 		public static void InitializeWinpc()
 		{
