@@ -1662,7 +1662,7 @@ namespace ExpoExcel
                             case "0":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0" }, null, null);
                                     break;
@@ -1670,7 +1670,7 @@ namespace ExpoExcel
                             case "1":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.0" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,0" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.0" }, null, null);
                                     break;
@@ -1678,7 +1678,7 @@ namespace ExpoExcel
                             case "2":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.00" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,00" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.00" }, null, null);
                                     break;
@@ -1686,7 +1686,7 @@ namespace ExpoExcel
                             case "3":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.000" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,000" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.000" }, null, null);
                                     break;
@@ -1694,7 +1694,7 @@ namespace ExpoExcel
                             case "4":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.0000" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,0000" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.0000" }, null, null);
                                     break;
@@ -1702,7 +1702,7 @@ namespace ExpoExcel
                             case "5":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.00000" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,00000" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.00000" }, null, null);
                                     break;
@@ -1710,7 +1710,7 @@ namespace ExpoExcel
                             case "6":
                                 {
                                     if (Operators.CompareString(excelAppInfo.Iso639LanguageCode, "it", false) == 0)
-                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.000000" }, null, null);
+                                        NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #.##0,000000" }, null, null);
                                     else
                                         NewLateBinding.LateSet(sheet, null, "NumberFormat", new[] { simboloValuta + " #,##0.000000" }, null, null);
                                     break;
@@ -2020,7 +2020,11 @@ namespace ExpoExcel
                             {
                                 System.Threading.Thread.Sleep(1000);
                                 if (ExpoExcel.Export.ClipboardUtils.SetText(Info.GeneratedTerminalData))
+                                {
                                     MyApp.Logs.AppendInfo("Dati esportazione inviati al client via terminal server");
+                                    // Attende la conferma di ricezione del client (@OBRETOR=OK), che nel frattempo legge la clipboard
+                                    AttendiConfermaRicezioneFile("", oAppParams.nomefile + ".tmp");
+                                }
                                 else
                                     MyApp.Logs.AppendInfo("Impossibile accedere alla clipboard per l'invio dei dati");
                             }

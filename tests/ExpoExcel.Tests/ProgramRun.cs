@@ -37,11 +37,11 @@ namespace ExpoExcel.Tests
         /// <summary>
         /// Starts the program in its folder and waits for its end; whileRunning is called every 100 ms until it returns true
         /// </summary>
-        public void Run(string arguments, Func<bool> whileRunning = null)
+        public void Run(string arguments, Func<bool> whileRunning = null, string lang = "C.UTF-8")
         {
             var psi = new ProcessStartInfo("mono", "ExpoExcel.exe " + arguments) { WorkingDirectory = Dir, UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            psi.EnvironmentVariables["LANG"] = "C.UTF-8";
+            psi.EnvironmentVariables["LANG"] = lang;
             using (var proc = Process.Start(psi))
             {
                 bool done = whileRunning == null;

@@ -123,12 +123,13 @@ namespace ExpoExcel.Tests.Program
                     var file = empty ? run.Write("EMPTY.TXT") : run.PathOf("MISSING.TXT");
                     if (empty) File.WriteAllText(file, "");
                     bool answered = false;
+                    // The message box is answered with Return, again while it stays open
                     run.Run(file, () =>
                     {
                         var w = ProgramRun.Shell("xdotool", "search --name \"^Expo Excel$\"").Trim();
-                        if (w.Length == 0) return false;
-                        ProgramRun.Shell("xdotool", $"windowfocus --sync {w} key --window {w} Return");
-                        return answered = true;
+                        if (w.Length > 0 && (answered = true))
+                            ProgramRun.Shell("xdotool", $"windowfocus --sync {w} key --window {w} Return");
+                        return false;
                     });
                     Assert.True(answered);
                     Assert.Empty(Directory.GetFiles(run.Dir, "*.xls"));
