@@ -69,7 +69,7 @@ namespace ExpoExcel.Tests.Sdk
         [Fact]
         public void AppProgressDialogShowsItsTitleAndUpdatesItsLinesWhileVisible()
         {
-            using (var dialog = new AppProgressDialog("Expo Excel"))
+            using (var dialog = new AppProgressDialog("Sdk progress"))
             {
                 dialog.ReportProgress("not shown yet", null, null);
                 Assert.Null(dialog.CurrentAction);
@@ -77,7 +77,7 @@ namespace ExpoExcel.Tests.Sdk
                 dialog.Show();
                 Application.DoEvents();
                 Assert.True(dialog.Visible);
-                Assert.Equal("Expo Excel", Find((Form)dialog.GetBelowFormHandle(), "AppTitleLabel").Text);
+                Assert.Equal("Sdk progress", Find((Form)dialog.GetBelowFormHandle(), "AppTitleLabel").Text);
 
                 dialog.ReportProgress("Export", "row 1 of 2", null);
                 Assert.Equal(("Export", "row 1 of 2", ""), (dialog.CurrentAction, dialog.MessageLine1, dialog.MessageLine2));
