@@ -15,7 +15,7 @@ internal static class Program
         string dir = AppDomain.CurrentDomain.BaseDirectory;
         string iniPath = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.Combine(dir, "example.ini");
         if (!File.Exists(iniPath))
-            File.WriteAllText(iniPath, "[EXPO_EXCEL]\r\nSpreadSheetType=xlsx ; xls, xlsx or ods\r\n");
+            File.WriteAllText(iniPath, "[EXPO_EXCEL]\r\nSpreadSheetType=MS_EXCEL ; MS_EXCEL, MS_EXCEL_V2 or OO_CALC\r\n");
 
         // Queued log items are written on Flush or Dispose; Dispose also deletes logs older than the retention
         var settings = new LoggingServiceSettings { AutoFlush = false, LogsRetentionsDays = 30 };
@@ -25,7 +25,7 @@ internal static class Program
         logs.AddAppender(IndentedTabbedFileLogAppender.GetNew(logDir, "<LOG_DATE|yyyy-MM-dd>_SdkExample.log"));
 
         var ini = new IniFile(iniPath, new IniFile.IniFileInitializationSettings(false));
-        string type = ini.GetValue("EXPO_EXCEL", "SpreadSheetType", "xls");
+        string type = ini.GetValue("EXPO_EXCEL", "SpreadSheetType", "MS_EXCEL");
         logs.AppendInfo("{0}: SpreadSheetType = {1}", iniPath, type);
         logs.Dispose();
 

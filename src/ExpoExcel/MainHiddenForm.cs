@@ -1645,7 +1645,7 @@ namespace ExpoExcel
                             if (upb != 0)
                             {
                                 ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[checked(appParams.Row + upb - 1), mergeR]].MergeCells = true;
-                                appParams.Row = checked((short)(appParams.Row + 1));
+                                appParams.Row = checked((short)(appParams.Row + upb - 1));
                             }
                             else
                                 ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[appParams.Row, mergeR]].MergeCells = true;

@@ -37,7 +37,8 @@ namespace ExpoExcel.Tests
         /// <summary>
         /// Starts the program in its folder and waits for its end; whileRunning is called every 100 ms until it returns true
         /// </summary>
-        public void Run(string arguments, Func<bool> whileRunning = null, string lang = "C.UTF-8")
+        /// <returns>The program's exit code</returns>
+        public int Run(string arguments, Func<bool> whileRunning = null, string lang = "C.UTF-8")
         {
             var psi = new ProcessStartInfo("mono", "ExpoExcel.exe " + arguments) { WorkingDirectory = Dir, UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -50,6 +51,7 @@ namespace ExpoExcel.Tests
                     if (!done) done = whileRunning();
                     if ((DateTime.Now - proc.StartTime).TotalMinutes > 3) { proc.Kill(); throw new TimeoutException("ExpoExcel did not end"); }
                 }
+                return proc.ExitCode;
             }
         }
 

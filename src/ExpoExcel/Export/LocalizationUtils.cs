@@ -134,6 +134,12 @@ namespace ExpoExcel.Export
                     StringBuilder commandLine = new StringBuilder();
                     foreach (char iChar in lastUsedFunction.ToCharArray())
                     {
+                        // What was gathered as a function name and is followed by no '(' stays as it is
+                        if (iChar == '"' || iChar == '=' || iChar == ';' || iChar == ')' || iChar == ' ')
+                        {
+                            localizedExpression.Append(commandLine);
+                            commandLine.Clear();
+                        }
                         if (iChar == '"')
                         {
                             if (evaluatingAsString)
@@ -185,7 +191,7 @@ namespace ExpoExcel.Export
                         localizedExpression.Append(iChar);
                     }
 
-                    localizedLine.Append(localizedExpression);
+                    localizedLine.Append(localizedExpression).Append(commandLine);
                 }
 
                 return localizedLine.ToString();

@@ -32,7 +32,8 @@ namespace ExpoExcel.My
         internal static void Main()
         {
             MyApp.Initialize();
-            System.Windows.Forms.Application.Run(new MainHiddenForm());
+            if (MyApp.Initialized)
+                System.Windows.Forms.Application.Run(new MainHiddenForm());
             MyApp.Dispose();
         }
 

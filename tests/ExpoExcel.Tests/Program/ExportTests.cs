@@ -17,6 +17,7 @@ namespace ExpoExcel.Tests.Program
             "<%%ROW f_bold=1%%>A01\tPenna\t1.234,50\t3\t31/01/2024",
             "B02\tMatita\t0,75\t10\t01/02/2024",
             "int=SERKEY\tSerie",
+            "Caffè\t\t=C2*D2\t=IF(C2>0;ROUND(C2;0);\"no\")",
         };
 
         private static bool IsTitleStyled(IWorkbook wb, ICell cell)
@@ -49,6 +50,10 @@ namespace ExpoExcel.Tests.Program
 
                 Assert.Equal("SERKEY", sheet.GetRow(3).GetCell(0).StringCellValue);
                 Assert.True(IsTitleStyled(wb, sheet.GetRow(3).GetCell(0)));
+                // Formulas keep their arguments, their functions in Italian
+                var formulas = sheet.GetRow(4);
+                Assert.Equal("C2*D2", formulas.GetCell(2).CellFormula);
+                Assert.Equal("IF(C2>0,ROUND(C2,0),\"no\")", formulas.GetCell(3).CellFormula);
                 Assert.True(dialogShown);
                 Assert.Contains("Esportazione completata con successo", run.Log);
             }
@@ -85,6 +90,7 @@ namespace ExpoExcel.Tests.Program
                 Assert.Equal("Prezzo", sheet.GetRow(0).GetCell(2).StringCellValue);
                 Assert.Equal("Penna", sheet.GetRow(1).GetCell(1).StringCellValue);
                 Assert.Equal(1234.5, sheet.GetRow(1).GetCell(2).NumericCellValue);
+                Assert.Equal("Caffè", sheet.GetRow(4).GetCell(0).StringCellValue);
                 Assert.False(File.Exists(run.PathOf("EXPORT.csv")));
             }
         }
@@ -110,6 +116,17 @@ namespace ExpoExcel.Tests.Program
             {
                 run.Run(run.Write("EXPORT.TXT", ExportFile));
                 Assert.Equal(1, run.ReadXls("EXPORT.xls").GetSheet("OBRETOR").PaneInformation.HorizontalSplitPosition);
+            }
+        }
+
+        [Fact]
+        public void FailedInitialization_EndsWithoutStartingTheExport()
+        {
+            using (var run = new ProgramRun("MS_EXCEL", "CustomMsExcelCultureCode=xx-NOPE\r\n"))
+            {
+                Assert.Equal(0, run.Run(run.Write("EXPORT.TXT", ExportFile)));
+                Assert.Empty(Directory.GetFiles(run.Dir, "*.xls"));
+                Assert.Contains("xx-NOPE", run.Log);
             }
         }
 

@@ -18,7 +18,7 @@ namespace ExpoExcel.Tests.Program
                     "@LISTINI=LISTINI",
                     "@STILE_INI",
                     "1{", "font=Arial", "font-size=14", "grassetto=true", "color=2", "background-color=5",
-                    "allineamento_oriz=centro", "unionecelle=01-03", "border=2", "}",
+                    "allineamento_oriz=centro", "unionecelle=01-03-03", "border=2", "}",
                     "2{", "decimali=2", "allineamento_oriz=destra", "borderdown=1", "}",
                     "3{", "testo_capo=1", "altezza_adattamento_riga=15", "}",
                     "4{", "margintop_print=2", "orizalign_print=true", "}",
@@ -41,26 +41,26 @@ namespace ExpoExcel.Tests.Program
 
                 var title = listino.GetRow(0).GetCell(0);
                 Assert.Equal("Listino prezzi 2024", title.StringCellValue);
-                Assert.Equal("A1:C1", listino.GetMergedRegion(0).FormatAsString());
+                Assert.Equal("A1:C3", listino.GetMergedRegion(0).FormatAsString());
                 Assert.True(title.CellStyle.GetFont(wb).IsBold);
                 Assert.Equal(14, title.CellStyle.GetFont(wb).FontHeightInPoints);
                 Assert.Equal(HorizontalAlignment.Center, title.CellStyle.Alignment);
                 Assert.Equal(BorderStyle.Thick, title.CellStyle.BorderTop);
 
-                var price = listino.GetRow(2).GetCell(2);
+                var price = listino.GetRow(4).GetCell(2);
                 Assert.Equal(125.5, price.NumericCellValue);
                 Assert.Equal("[$€-" , price.CellStyle.GetDataFormatString().Substring(0, 4));
                 Assert.EndsWith("#,##0.00", price.CellStyle.GetDataFormatString());
                 Assert.Equal(BorderStyle.Thin, price.CellStyle.BorderBottom);
 
-                var multiLine = listino.GetRow(3).GetCell(0);
+                var multiLine = listino.GetRow(5).GetCell(0);
                 Assert.StartsWith("Riga uno\r\nRiga due", multiLine.StringCellValue);
                 Assert.True(multiLine.CellStyle.WrapText);
-                Assert.Equal(30, listino.GetRow(3).HeightInPoints);
+                Assert.Equal(30, listino.GetRow(5).HeightInPoints);
 
                 Assert.True(listino.PrintSetup.Landscape);
                 Assert.True(listino.HorizontallyCenter);
-                Assert.Equal(new[] { 3 }, listino.RowBreaks.ToArray());
+                Assert.Equal(new[] { 5 }, listino.RowBreaks.ToArray());
                 Assert.True(listino.GetColumnWidth(0) > listino.GetColumnWidth(1));
             }
         }

@@ -23,8 +23,14 @@ namespace ExpoExcel.Tests.Sdk
             Assert.Equal(3, changes.Count(a => a == ListChangedAction.Add));
 
             IBindingList bindable = list;
+            int resets = 0;
+            bindable.ListChanged += (s, e) => resets += e.ListChangedType == ListChangedType.Reset ? 1 : 0;
             bindable.ApplySort(Prop("Age"), ListSortDirection.Ascending);
             Assert.Equal(new[] { 20, 20, 30 }, list.Select(r => r.Age).ToArray());
+            // A bound control is told that the order changed, and by what
+            Assert.Equal(1, resets);
+            Assert.True(bindable.IsSorted);
+            Assert.Equal("Age", bindable.SortProperty.Name);
 
             // With MultipleOrder a later sort only breaks the ties of the earlier ones; without it, it replaces them
             list.MultipleOrder = true;

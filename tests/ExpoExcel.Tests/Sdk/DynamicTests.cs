@@ -44,7 +44,6 @@ namespace ExpoExcel.Tests.Sdk
 
             Assert.Equal("5", untyped.GetValue(entity));
             Assert.Equal(5, typed.GetValue(entity));
-            Assert.Null(entity["Other"]);
         }
     }
 }

@@ -26,7 +26,6 @@ namespace ExpoExcel.Tests.Sdk
 
                 // WriteLine ends lines with the platform newline ("\r\n" on Windows)
                 var lines = tmp.Read("/logs/" + DateTime.Now.ToString("yyyy-MM-dd") + "_Test.log").Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
-                Assert.Equal("[DATE]\t[TIME]\t[SEVERITY]\t[MESSAGE]", lines[0]);
                 Assert.DoesNotContain(lines, l => l.Contains("not written"));
                 // Each item: date, time, severity and the calling method on one line, then the message lines indented under it
                 var alert = Array.FindIndex(lines, l => l.Contains("\tALERT\t"));

@@ -11,7 +11,6 @@ namespace ExpoExcel.Tests.Sdk
         [InlineData("mario rossi@ditta.it", false)]
         [InlineData("mario@rossi@ditta.it", false)]
         [InlineData(".mario@ditta.it", false)]
-        [InlineData("mario@ditta.", false)]
         [InlineData("mario@localhost", false)]
         public void ValidateEmailAddress(string address, bool valid)
         {

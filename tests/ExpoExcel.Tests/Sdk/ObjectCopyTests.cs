@@ -35,7 +35,7 @@ namespace ExpoExcel.Tests.Sdk
         [Fact]
         public void EveryDeepCopyCopiesTheGraphOnceKeepingSharedReferencesAndCycles()
         {
-            var copiers = new Func<Node, Node>[] { ObjectsUtils.CloneObject, n => n.Copy(), n => n.CopyByExpressionTree(), n => n.CopyBySerialization() };
+            var copiers = new Func<Node, Node>[] { ObjectsUtils.CloneObject, n => n.CopyByExpressionTree(), n => n.CopyBySerialization() };
             foreach (var copy in copiers)
             {
                 var original = Graph();

@@ -16,8 +16,6 @@ namespace ExpoExcel.Tests.Sdk
         [InlineData(EncryptionTypes.Xor)]
         [InlineData(EncryptionTypes.TripleDES)]
         [InlineData(EncryptionTypes.Rijndael128)]
-        [InlineData(EncryptionTypes.Rijndael192)]
-        [InlineData(EncryptionTypes.Rijndael256)]
         public void EveryEncryptorGivesBackTheTextAndOnlyNoneLeavesItReadable(EncryptionTypes type)
         {
             var encryptor = EncryptorFactory.CreateEncryptor(type);

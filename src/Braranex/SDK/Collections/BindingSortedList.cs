@@ -58,6 +58,7 @@ namespace Braranex.SDK.Collections
       _sortProperty = prop;
 
       _isSorted = true;
+      OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
     }
 
     protected override int FindCore(PropertyDescriptor prop, object key)
@@ -81,6 +82,21 @@ namespace Braranex.SDK.Collections
     protected override bool SupportsSortingCore
     {
       get { return true; }
+    }
+
+    protected override bool IsSortedCore
+    {
+      get { return _isSorted; }
+    }
+
+    protected override PropertyDescriptor SortPropertyCore
+    {
+      get { return _sortProperty; }
+    }
+
+    protected override ListSortDirection SortDirectionCore
+    {
+      get { return _sortDirection; }
     }
 
     public void Sort()

@@ -65,7 +65,7 @@ namespace ExpoExcel.Export.MsExcel
 
                     intermediateFile = new FileInfo(PathsUtils.CombineWinPath(targetDir, notExistentFileName));
                 }
-                File.WriteAllText(intermediateFile.FullName, ConvertExcAsCsv(data, ";"));
+                File.WriteAllText(intermediateFile.FullName, ConvertExcAsCsv(data, ";"), System.Text.Encoding.GetEncoding(1252));
 
                 try
                 {
