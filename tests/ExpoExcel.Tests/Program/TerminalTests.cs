@@ -48,23 +48,16 @@ namespace ExpoExcel.Tests.Program
         [Fact]
         public void WithPaths_TheDataIsZippedIntoPathFile()
         {
-            var pathFile = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "expoexcel-out-" + System.Guid.NewGuid().ToString("N"))).FullName;
-            try
+            using (var output = new Sdk.SdkTemp())
+            using (var run = new ProgramRun("MS_EXCEL", pathFile: output.Root, pathFileRemoto: @"\\server\share\"))
             {
-                using (var run = new ProgramRun("MS_EXCEL", pathFile: pathFile, pathFileRemoto: @"\\server\share\"))
-                {
-                    var data = RunAndReadClipboard(run, run.Write("TERM.TXT", TerminalFile));
-                    Assert.Equal(@"@FILE=\\server\share\TERM.zip", data);
-                    using (var archive = ZipFile.OpenRead(Path.Combine(pathFile, "TERM.zip")))
-                    using (var reader = new StreamReader(Assert.Single(archive.Entries).Open()))
-                        Assert.StartsWith("@OBRETOR=LOCALE\r\n@OBRETOR=EXPOEX\r\n@VERSIONE=1.0.0.0\r\nA\tA\tZ\r\n", reader.ReadToEnd());
-                    // The client confirmed the receipt: the file handed to the compressor is gone
-                    Assert.False(File.Exists(run.PathOf("TERM.TXT.tmp")));
-                }
-            }
-            finally
-            {
-                Directory.Delete(pathFile, true);
+                var data = RunAndReadClipboard(run, run.Write("TERM.TXT", TerminalFile));
+                Assert.Equal(@"@FILE=\\server\share\TERM.zip", data);
+                using (var archive = ZipFile.OpenRead(Path.Combine(output.Root, "TERM.zip")))
+                using (var reader = new StreamReader(Assert.Single(archive.Entries).Open()))
+                    Assert.StartsWith("@OBRETOR=LOCALE\r\n@OBRETOR=EXPOEX\r\n@VERSIONE=1.0.0.0\r\nA\tA\tZ\r\n", reader.ReadToEnd());
+                // The client confirmed the receipt: the file handed to the compressor is gone
+                Assert.False(File.Exists(run.PathOf("TERM.TXT.tmp")));
             }
         }
     }
