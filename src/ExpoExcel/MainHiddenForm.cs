@@ -512,8 +512,8 @@ namespace ExpoExcel
         {
             var cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
             var regions = cultures.Where(culture => culture.Name.Length > 0 && !culture.IsNeutralCulture).Select(culture => new { culture, region = new RegionInfo(culture.LCID) }).Where(b => string.Equals(b.region.ISOCurrencySymbol, code, StringComparison.InvariantCultureIgnoreCase));
-            var region = regions.Select(b => b.region).First();
-            return $"[${region.CurrencySymbol}-{region.GeoId}]";
+            var region = regions.Select(b => b.region).FirstOrDefault();
+            return region == null ? string.Empty : $"[${region.CurrencySymbol}-{region.GeoId}]";
         }
 
         private bool ExportWorker_ExecLocalExport(ApplicationParametersInfo appParams, bool FlagControllaSERKEY, ref System.Exception raisedException)
@@ -603,11 +603,11 @@ namespace ExpoExcel
                         {
                             try
                             {
-                                intCarDec = stringLettura[i];
+                                intCarDec = Strings.Asc(stringLettura[i]);
                                 intCarDecSucc = 32;
 
                                 if (checked(i + 1) < len)
-                                    intCarDecSucc = stringLettura[checked(i + 1)];
+                                    intCarDecSucc = Strings.Asc(stringLettura[checked(i + 1)]);
 
                                 char carDaInserire;
 
@@ -647,6 +647,7 @@ namespace ExpoExcel
                             catch (Exception ex)
                             {
                                 sb.Append(stringLettura[i]);
+                                i = checked(i + 1);
                             }
                         }
                         sw.WriteLine(sb.ToString());
@@ -1181,7 +1182,7 @@ namespace ExpoExcel
             {
                 var winAppCurr = ExcellApp.ActiveWindow;
                 winAppCurr.SplitColumn = 0;
-                winAppCurr.SplitRow = checked(rowIndex - 1);
+                winAppCurr.SplitRow = rowIndex;
                 winAppCurr.FreezePanes = headerStyle.LockRowScroll.Value;
             }
         }
@@ -1483,7 +1484,7 @@ namespace ExpoExcel
                         leftLenn = checked((short)Strings.InStr(cells[i], "|", CompareMethod.Binary));
                         leftS = Strings.Trim(Strings.Mid(cells[i], 1, checked(leftLenn - 1)));
                         leftP = Strings.Trim(Strings.Mid(cells[i], checked(leftLenn + 1)));
-                        if (leftP.Length > 2)
+                        if (leftP.Length > 2 && Debugger.IsAttached)
                             Debugger.Break();
                         ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), leftS, simboloValuta, leftP);
                     }

@@ -23,6 +23,7 @@ namespace ExpoExcel
 
         //Dialogs temporarily stored here
         private static AppProgressDialog _ProgressDialog;
+        private static readonly object _ProgressDialogLock = new object();
 
         // Variable that indicates that app initialization ends correctly
         private static bool _Initialized = false;
@@ -172,7 +173,7 @@ namespace ExpoExcel
         {
             get
             {
-                lock (_ProgressDialog)
+                lock (_ProgressDialogLock)
                 {
                     return _ProgressDialog;
                 }

@@ -265,7 +265,7 @@ namespace ExpoExcel.Export
             {
                 value = value.Replace("\"", "\"\"");
             }
-            if (value.Contains(sepChar))
+            if (value.Contains(sepChar) || value.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0)
             {
                 value = "\"" + value + "\"";
             }

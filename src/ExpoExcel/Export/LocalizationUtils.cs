@@ -134,6 +134,12 @@ namespace ExpoExcel.Export
                     StringBuilder commandLine = new StringBuilder();
                     foreach (char iChar in lastUsedFunction.ToCharArray())
                     {
+                        // The text of a string stays as it is
+                        if (evaluatingAsString && iChar != '"')
+                        {
+                            localizedExpression.Append(iChar);
+                            continue;
+                        }
                         // What was gathered as a function name and is followed by no '(' stays as it is
                         if (iChar == '"' || iChar == '=' || iChar == ';' || iChar == ')' || iChar == ' ')
                         {

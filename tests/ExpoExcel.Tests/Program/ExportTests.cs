@@ -16,8 +16,8 @@ namespace ExpoExcel.Tests.Program
             "Codice\tDescrizione\tPrezzo\tQta\tData",
             "<%%ROW f_bold=1%%>A01\tPenna\t1.234,50\t3\t31/01/2024",
             "B02\tMatita\t0,75\t10\t01/02/2024",
-            "int=SERKEY\tSerie",
-            "Caffè\t\t=C2*D2\t=IF(C2>0;ROUND(C2;0);\"no\")",
+            "int=SERKEY\tSerie \"A\"",
+            "Caffè\t=\"x;ROUND(\"\t=C2*D2\t=IF(C2>0;ROUND(C2;0);\"no\")",
         };
 
         private static bool IsTitleStyled(IWorkbook wb, ICell cell)
@@ -52,6 +52,7 @@ namespace ExpoExcel.Tests.Program
                 Assert.True(IsTitleStyled(wb, sheet.GetRow(3).GetCell(0)));
                 // Formulas keep their arguments, their functions in Italian
                 var formulas = sheet.GetRow(4);
+                Assert.Equal("Caffè", formulas.GetCell(0).StringCellValue);
                 Assert.Equal("C2*D2", formulas.GetCell(2).CellFormula);
                 Assert.Equal("IF(C2>0,ROUND(C2,0),\"no\")", formulas.GetCell(3).CellFormula);
                 Assert.True(dialogShown);
@@ -68,6 +69,12 @@ namespace ExpoExcel.Tests.Program
                 var wb = run.ReadXls("EXPORT.xls");
                 Assert.True(IsTitleStyled(wb, wb.GetSheetAt(0).GetRow(0).GetCell(0)));
                 Assert.Null(wb.GetSheetAt(0).PaneInformation);
+            }
+            // A title row command with lck=1 freezes the rows down to its own
+            using (var run = new ProgramRun("MS_EXCEL", "DisableHeaderColumnFreeze=1\r\n"))
+            {
+                run.Run(run.Write("EXPORT.TXT", "A\tA\tZ", "Codice\tDescrizione", "<%%HEADER lck=1%%>Gruppo\tPenne", "A01\tPenna"));
+                Assert.Equal(2, run.ReadXls("EXPORT.xls").GetSheetAt(0).PaneInformation.HorizontalSplitPosition);
             }
             // Options are read when the command line holds quotes: a relative name with a space
             using (var run = new ProgramRun("MS_EXCEL"))
@@ -105,6 +112,9 @@ namespace ExpoExcel.Tests.Program
                 var sheet = wb.GetSheetAt(0);
                 Assert.True(IsTitleStyled(wb, sheet.GetRow(0).GetCell(4)));
                 Assert.Equal("Matita", sheet.GetRow(2).GetCell(1).StringCellValue);
+                // Quotes, and the text of a formula's string, come through as they are
+                Assert.Equal("Serie \"A\"", sheet.GetRow(3).GetCell(1).StringCellValue);
+                Assert.Equal("\"x;ROUND(\"", sheet.GetRow(4).GetCell(1).CellFormula);
                 Assert.False(File.Exists(run.PathOf("EXPORT.csv")));
             }
         }

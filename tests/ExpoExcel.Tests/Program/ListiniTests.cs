@@ -31,13 +31,17 @@ namespace ExpoExcel.Tests.Program
                     "@PAGE",
                     "@FOGLIO_INI", "NOME=Accessori", "@FOGLIO_FIN",
                     "@DATI",
-                    "C03\tGomma\t2,00|02");
+                    "C03\tGomma\t2,00|02",
+                    // A currency no culture has keeps the default symbol
+                    "Importi in ZZZ",
+                    "C04\tMatita\t1,00|02");
                 // A user in Italy: prices are read with the Italian separators
                 run.Run(run.PathOf("LISTINO.TXT"), lang: "it_IT.UTF-8");
 
                 var wb = run.ReadXls("LISTINO.xls");
                 var listino = wb.GetSheet("Listino");
                 Assert.Equal(2.0, wb.GetSheet("Accessori").GetRow(0).GetCell(2).NumericCellValue);
+                Assert.StartsWith("[$€-84]", wb.GetSheet("Accessori").GetRow(2).GetCell(2).CellStyle.GetDataFormatString());
 
                 var title = listino.GetRow(0).GetCell(0);
                 Assert.Equal("Listino prezzi 2024", title.StringCellValue);

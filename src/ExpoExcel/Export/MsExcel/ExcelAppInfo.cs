@@ -141,7 +141,7 @@ namespace ExpoExcel.Export.MsExcel
             }
             else
             {
-                _MaxSupportedColumns = 1048576;
+                _MaxSupportedColumns = 16384;
             }
 
             try
@@ -157,7 +157,7 @@ namespace ExpoExcel.Export.MsExcel
                     _Culture = new CultureInfo(app.LanguageSettings.get_LanguageID(Microsoft.Office.Core.MsoAppLanguageID.msoLanguageIDUI));
                 }
             }
-            catch (Exception) { _LanguageID = 1040;}
+            catch (Exception) { _LanguageID = 1040; _Culture = System.Threading.Thread.CurrentThread.CurrentCulture; }
 
             _Iso639LanguageCode = _Culture.Parent.IetfLanguageTag;
         }

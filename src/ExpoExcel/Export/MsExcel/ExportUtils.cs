@@ -78,7 +78,7 @@ namespace ExpoExcel.Export.MsExcel
                     }
                 }
 
-                if (excelApp != null && displayAlerts)
+                if (excelApp != null)
                 {
                     excelApp.DisplayAlerts = displayAlerts;
                 }

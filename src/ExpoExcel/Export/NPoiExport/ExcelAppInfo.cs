@@ -107,7 +107,7 @@ namespace ExpoExcel.Export.NPoiExport
             if (_Version.CompareTo(new Version(11, 5)) <= 0) //Excel 2003 ou inferior
                  _MaxSupportedColumns = 256;
             else
-                _MaxSupportedColumns = 1048576;
+                _MaxSupportedColumns = 16384;
 
             try
             {
@@ -121,6 +121,7 @@ namespace ExpoExcel.Export.NPoiExport
             catch (Exception)
             {
                 _LanguageID = 1040;
+                _Culture = Thread.CurrentThread.CurrentCulture;
             }
 
             _Iso639LanguageCode = _Culture.Parent.IetfLanguageTag;

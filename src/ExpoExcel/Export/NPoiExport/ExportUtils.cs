@@ -77,7 +77,7 @@ namespace ExpoExcel.Export.NPoiExport
                     }
                 }
 
-                if (objApp != null && displayAlerts)
+                if (objApp != null)
                     objApp.DisplayAlerts = displayAlerts;
                 return new ExcelAppInfo(objApp, createdExcelInstancesPids.ToArray());  //wrap the application
             }

@@ -66,7 +66,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
             if (hideDocument)
             {
                 properties.Add(new unoidl.com.sun.star.beans.PropertyValue() { Name = "Hidden", Value = new uno.Any(true) });
-                properties.Add(new unoidl.com.sun.star.beans.PropertyValue() { Name = "MacroExecutionMode", Value = new uno.Any((short)4) });
+                properties.Add(new unoidl.com.sun.star.beans.PropertyValue() { Name = "MacroExecutionMode", Value = new uno.Any((short)0) });
             }
 
             var component = (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
