@@ -1,6 +1,11 @@
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Braranex.SDK.Styles.CSS;
+using Braranex.SDK.WinForms.CommonUtils;
 using Xunit;
 
 namespace ExpoExcel.Tests.Sdk
@@ -65,6 +70,55 @@ table td { vertical-align: middle }";
             Assert.Equal(FontWheight.Bold, style.Font.Weight.Value);
             Assert.Equal(TextAlignments.Center, style.Text.Align.Value);
             Assert.Null(style.Padding.Top);
+        }
+
+        [Fact]
+        public void GroupsShorthandsAndFractionalSizesAreReadAsCss()
+        {
+            var sheet = new CssSerializationService().DeserializeFragment(
+                "h1, h2 { background: navy; padding: 1px 2px; margin: 0 auto; line-height: 1.5 }" +
+                "td { margin: 1px 2px 3px; border-left-width: 0.5px }");
+            var h2 = sheet.TypeSelectors["h2"];
+            var td = sheet.TypeSelectors["td"];
+
+            Assert.True(sheet.TypeSelectors.ContainsKey("h1"));
+            Assert.Equal("navy", h2.Background.Color.Name);
+            Assert.Equal(new[] { 1f, 2f, 1f, 2f }, new[] { h2.Padding.Top.Value, h2.Padding.Right.Value, h2.Padding.Bottom.Value, h2.Padding.Left.Value });
+            Assert.Equal(SizeValueTypes.Auto, h2.Margin.Right.ValueType);
+            Assert.Equal(new[] { 1f, 2f, 3f, 2f }, new[] { td.Margin.Top.Value, td.Margin.Right.Value, td.Margin.Bottom.Value, td.Margin.Left.Value });
+            Assert.Equal(1.5f, h2.Text.Line.Height.Value);
+            Assert.Equal(0.5f, td.Border.Left.Width.Value);
+        }
+
+        [Fact]
+        public async Task UnclosedCommentEndsTheSheet()
+        {
+            var parse = Task.Run(() => new CssSerializationService().DeserializeFragment("td { color: red } /* no end"));
+            Assert.Same(parse, await Task.WhenAny(parse, Task.Delay(10000)));
+            Assert.Equal("red", (await parse).TypeSelectors["td"].Color.Name);
+        }
+
+        [Fact]
+        public void FractionsAreReadWithADotUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
+                var td = new CssSerializationService().DeserializeFragment("td { left: 2.5px; font-size: 10.5px }").TypeSelectors["td"];
+                Assert.Equal(2.5f, td.Left.Value);
+                Assert.Equal(10.5f, td.Font.SizeInPoints.Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void EightDigitHexColourEndsWithAlpha()
+        {
+            Assert.Equal(Color.FromArgb(0x80, 0x11, 0x22, 0x33).ToArgb(), DrawingUtils.GetColorFromRawValue("#11223380").Value.ToArgb());
         }
     }
 }

@@ -209,7 +209,6 @@ namespace Braranex.SDK.Styles.CSS
                                 {
                                     p.SetValue(slaveObject, Activator.CreateInstance(p.PropertyType), null);
                                     destValue = p.GetValue(slaveObject, null);
-                                    continue;
                                 }
 
                                 // slaveDict holds the source entries and masterDict the

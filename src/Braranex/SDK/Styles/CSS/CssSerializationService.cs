@@ -50,16 +50,22 @@ namespace Braranex.SDK.Styles.CSS
                 int currentStart = cssFileContent.IndexOf("/*");
                 int currentEnd = cssFileContent.IndexOf("*/", currentStart);
                 string firstPart = cssFileContent.Substring(0, currentStart);
-                firstPart += cssFileContent.Substring(currentEnd + 2);
+                // Un commento non chiuso arriva fino alla fine del testo.
+                firstPart += currentEnd > -1 ? cssFileContent.Substring(currentEnd + 2) : "";
                 cssFileContent = firstPart;
             }
             string[] cssFileParts = cssFileContent.Split(new string[] { "}" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string cssFilePart in cssFileParts)
             {
-                CssSelector selector = this.DeserializeSelector(cssFilePart);
-                if (selector != null)
+                // Un gruppo di selettori ("h1, h2 { ... }") vale come un selettore per ciascun nome.
+                int startPropertyIndex = Math.Max(cssFilePart.IndexOf("{"), 0);
+                foreach (string rawNameSelector in cssFilePart.Substring(0, startPropertyIndex).Split(','))
                 {
-                    cssSheet.AddSelector(selector);
+                    CssSelector selector = this.DeserializeSelector(rawNameSelector + cssFilePart.Substring(startPropertyIndex));
+                    if (selector != null)
+                    {
+                        cssSheet.AddSelector(selector);
+                    }
                 }
             }
             return cssSheet;
@@ -224,6 +230,15 @@ namespace Braranex.SDK.Styles.CSS
                     {
                         case "background":
                             toReturnSelector.Background.Gradient = GetNewGradientFromRawValue(value);
+                            if (toReturnSelector.Background.Gradient == null)
+                            {
+                                // Forma abbreviata con un'immagine o un colore semplice.
+                                toReturnSelector.Background.Image = GetNewImageFromRawValue(value);
+                                if (toReturnSelector.Background.Image == null)
+                                {
+                                    toReturnSelector.Background.Color = GetNewColorFromRawValue(value);
+                                }
+                            }
                             break;
                         case "background-color":
                             toReturnSelector.Background.Color = GetNewColorFromRawValue(value);
@@ -514,9 +529,10 @@ namespace Braranex.SDK.Styles.CSS
                             }
                             else if (padVals.Length > 1 && padVals.Length <= 4)
                             {
-                                for (int i = 1; i < (padVals.Length + 1); i++)
+                                // Con due o tre valori, il lato mancante riprende il valore del lato opposto.
+                                for (int i = 1; i < 5; i++)
                                 {
-                                    string padVal = padVals[i - 1].Trim();
+                                    string padVal = padVals[i - 1 < padVals.Length ? i - 1 : i - 3].Trim();
                                     switch (i)
                                     {
                                         case 1:
@@ -568,7 +584,7 @@ namespace Braranex.SDK.Styles.CSS
                             bool importantMetaTag2 = value.IsImportant();
                             if (marginValues.Length == 1)
                             {
-                                CssSizeValue itemMargin = GetNewSizeFromRawValue(marginValues[0].Trim(), false);
+                                CssSizeValue itemMargin = GetNewSizeFromRawValue(marginValues[0].Trim(), true);
                                 itemMargin.Important = importantMetaTag2;
                                 toReturnSelector.Margin.Top = itemMargin.Clone();
                                 toReturnSelector.Margin.Right = itemMargin.Clone();
@@ -577,28 +593,29 @@ namespace Braranex.SDK.Styles.CSS
                             }
                             else if (marginValues.Length > 1 && marginValues.Length <= 4)
                             {
-                                for (int i = 1; i < (marginValues.Length + 1); i++)
+                                // Con due o tre valori, il lato mancante riprende il valore del lato opposto.
+                                for (int i = 1; i < 5; i++)
                                 {
-                                    string padVal = marginValues[i - 1].Trim();
+                                    string padVal = marginValues[i - 1 < marginValues.Length ? i - 1 : i - 3].Trim();
                                     switch (i)
                                     {
                                         case 1:
-                                            CssSizeValue itemPadding1 = GetNewSizeFromRawValue(padVal, false);
+                                            CssSizeValue itemPadding1 = GetNewSizeFromRawValue(padVal, true);
                                             itemPadding1.Important = importantMetaTag2;
                                             toReturnSelector.Margin.Top = itemPadding1;
                                             break;
                                         case 2:
-                                            CssSizeValue itemPadding2 = GetNewSizeFromRawValue(padVal, false);
+                                            CssSizeValue itemPadding2 = GetNewSizeFromRawValue(padVal, true);
                                             itemPadding2.Important = importantMetaTag2;
                                             toReturnSelector.Margin.Right = itemPadding2;
                                             break;
                                         case 3:
-                                            CssSizeValue itemPadding3 = GetNewSizeFromRawValue(padVal, false);
+                                            CssSizeValue itemPadding3 = GetNewSizeFromRawValue(padVal, true);
                                             itemPadding3.Important = importantMetaTag2;
                                             toReturnSelector.Margin.Bottom = itemPadding3;
                                             break;
                                         case 4:
-                                            CssSizeValue itemPadding4 = GetNewSizeFromRawValue(padVal, false);
+                                            CssSizeValue itemPadding4 = GetNewSizeFromRawValue(padVal, true);
                                             itemPadding4.Important = importantMetaTag2;
                                             toReturnSelector.Margin.Left = itemPadding4;
                                             break;
@@ -607,16 +624,16 @@ namespace Braranex.SDK.Styles.CSS
                             }
                             break;
                         case "margin-left":
-                            toReturnSelector.Margin.Left = GetNewSizeFromRawValue(value, false);
+                            toReturnSelector.Margin.Left = GetNewSizeFromRawValue(value, true);
                             break;
                         case "margin-top":
-                            toReturnSelector.Margin.Top = GetNewSizeFromRawValue(value, false);
+                            toReturnSelector.Margin.Top = GetNewSizeFromRawValue(value, true);
                             break;
                         case "margin-right":
-                            toReturnSelector.Margin.Right = GetNewSizeFromRawValue(value, false);
+                            toReturnSelector.Margin.Right = GetNewSizeFromRawValue(value, true);
                             break;
                         case "margin-bottom":
-                            toReturnSelector.Margin.Bottom = GetNewSizeFromRawValue(value, false);
+                            toReturnSelector.Margin.Bottom = GetNewSizeFromRawValue(value, true);
                             break;
                         #endregion
                         case "text-align":
@@ -777,7 +794,7 @@ namespace Braranex.SDK.Styles.CSS
             }
             // Ricavo il valore numerico del CSS.
             string strValue = strValue1.ToString();
-            coordValue.Value = Convert.ToSingle(strValue);
+            coordValue.Value = Convert.ToSingle(strValue, System.Globalization.CultureInfo.InvariantCulture);
             // Ricavo il delimitatore.
             string rest = cleanedValue.Substring(strValue.Length, cleanedValue.Length - strValue.Length).Trim();
             switch (rest)
@@ -825,7 +842,8 @@ namespace Braranex.SDK.Styles.CSS
             string cleanedValue = value.Replace(IMPORTANT_CSS_FIELD, "").Trim()
                 .TrimEnd("px", StringComparison.CurrentCultureIgnoreCase).Trim();
             float sizeValue = 0;
-            if (!float.TryParse(cleanedValue, out sizeValue))
+            if (!float.TryParse(cleanedValue, System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out sizeValue))
             {
                 throw new StyleParsingException(
                     "Cannot parse font size (only pixel are supported as unit of measure)");
@@ -1068,7 +1086,7 @@ namespace Braranex.SDK.Styles.CSS
                 case "px":
                     sizeValue.ValueType = SizeValueTypes.Pixel;
                     float val;
-                    if (!float.TryParse(strValue, System.Globalization.NumberStyles.None,
+                    if (!float.TryParse(strValue, System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture, out val))
                     {
                         return null;
@@ -1086,7 +1104,7 @@ namespace Braranex.SDK.Styles.CSS
                     break;
                 default:
                     sizeValue.ValueType = SizeValueTypes.Pixel;
-                    if (!float.TryParse(strValue, System.Globalization.NumberStyles.None,
+                    if (!float.TryParse(strValue, System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture, out val))
                     {
                         return null;

@@ -20,7 +20,7 @@ namespace Braranex.SDK.WinForms.CommonUtils
                 Byte G = Byte.Parse(value.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
                 Byte B = Byte.Parse(value.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
                 Byte A = Byte.Parse(value.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-                result = Color.FromArgb(R, G, B, A);
+                result = Color.FromArgb(A, R, G, B);
             }
             else if (value.Length == 6)
             {
