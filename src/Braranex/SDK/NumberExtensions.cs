@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Braranex.SDK.Security.Hashing;
 
@@ -75,9 +76,9 @@ namespace Braranex.SDK
         /// <remarks>the UInt32 encoded format is compatible with decimal and SQL Decimal types</remarks>
         public static UInt32 GetMurmur2HashCode(this decimal v)
         {
-            // ToString uses the current culture and keeps the scale, so 1.0m and 1.00m, or one
-            // value under comma and dot cultures, hash differently.
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(v.ToString());
+            // The invariant text keeps the scale, as SQL Decimal text does, so 1.0m and 1.00m
+            // hash differently.
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(v.ToString(CultureInfo.InvariantCulture));
             var mh = new MurmurHash2UInt32Hack();
             return mh.Hash(data);
         }        
@@ -90,9 +91,9 @@ namespace Braranex.SDK
         /// <remarks>the UInt32 encoded format is compatible with double and SQL Float types</remarks>
         public static UInt32 GetMurmur2HashCode(this double v)
         {
-            // ToString uses the current culture and, by default, 15 significant digits. Doubles
-            // that differ only beyond that produce the same text and the same hash.
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(v.ToString());
+            // The invariant text has, by default, 15 significant digits. Doubles that differ only
+            // beyond that produce the same text and the same hash.
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(v.ToString(CultureInfo.InvariantCulture));
             var mh = new MurmurHash2UInt32Hack();
             return mh.Hash(data);
         }

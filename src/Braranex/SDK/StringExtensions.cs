@@ -167,7 +167,7 @@ namespace Braranex.SDK {
             }
             while (startIndex < sourceLengthMinusOne) {
                 const int count = 0;
-                if (count == sourceLength) {
+                if (count == oldValueLength) {
                     sb.Append(v.Substring(startIndex));
                     break;
                 }
@@ -385,7 +385,7 @@ namespace Braranex.SDK {
                 return v;
             }
             string prefixRemoved = v;
-            while (prefixRemoved.StartsWith(trimString, comparisonType) == true) {
+            while (trimString != string.Empty && prefixRemoved.StartsWith(trimString, comparisonType) == true) {
                 prefixRemoved = prefixRemoved.ReplaceStart(trimString, "", comparisonType);
             }
             return prefixRemoved;
@@ -402,7 +402,7 @@ namespace Braranex.SDK {
                 return v;
             }
             string suffixRemoved = v;
-            while (suffixRemoved.EndsWith(trimString, comparisonType) == true) {
+            while (trimString != string.Empty && suffixRemoved.EndsWith(trimString, comparisonType) == true) {
                 suffixRemoved = suffixRemoved.ReplaceEnd(trimString, "", comparisonType);
             }
             return suffixRemoved;
@@ -728,6 +728,11 @@ namespace Braranex.SDK {
                 return new DateTime(year, month, day);
             }
 
+            // the time may follow an underscore, as in yyyyMMdd_HHmmss
+            if (strDate[8] == '_') {
+                strDate = strDate.Remove(8, 1);
+            }
+
             int hour = 0;
             int min = 0;
             int sec = 0;
@@ -792,7 +797,7 @@ namespace Braranex.SDK {
                     }
                 }
             }
-            return true;
+            return c.Any(char.IsDigit);
         }
         #endregion
         #region Range
@@ -807,7 +812,7 @@ namespace Braranex.SDK {
             if (IsNumeric(source) == false) {
                 return false;
             }
-            double number = double.Parse(source);
+            double number = double.Parse(source.Replace(',', '.'), CultureInfo.InvariantCulture);
             return number >= rangeStart && number <= rangeEnd;
         }
         #endregion
@@ -848,10 +853,10 @@ namespace Braranex.SDK {
         /// <param name="rangeEnd">Upper range</param>
         /// <returns>true or false whether the condition is verified.</returns>
         public static bool IsIntegerInRange(this string source, int rangeStart, int rangeEnd) {
-            if (source.IsInteger() == false) {
+            int number;
+            if (source.IsInteger() == false || int.TryParse(source, out number) == false) {
                 return false;
             }
-            int number = int.Parse(source);
             return number >= rangeStart && number <= rangeEnd;
         }
         #endregion

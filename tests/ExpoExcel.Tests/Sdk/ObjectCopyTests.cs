@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using Braranex.SDK;
 using Braranex.SDK.CommonsUtils;
 using Xunit;
@@ -17,6 +18,7 @@ namespace ExpoExcel.Tests.Sdk
             public Node Shared;
             public List<string> Tags = new List<string>();
             public Node[] Links;
+            public int[] Sizes { get; set; }
             [field: NonSerialized] public event EventHandler Changed;
             public bool HasSubscribers => Changed != null;
         }
@@ -67,6 +69,12 @@ namespace ExpoExcel.Tests.Sdk
             Assert.Same(targetChild, target.Child);
             Assert.Equal("new child", target.Child.Name);
             Assert.Throws<ArgumentException>(() => source.CopyMembersOfSameTypeTo("a string", true, false));
+
+            // With the default settings a null source member, complex or cloneable, empties the destination one
+            target = new Node { Child = new Node(), Sizes = new[] { 1 } };
+            new Node().CopyMembersOfSameTypeTo(target, true, false);
+            Assert.Null(target.Child);
+            Assert.Null(target.Sizes);
         }
 
         public class Other { public string Name { get; set; } public long Size { get; set; } public List<string> Tags; }
@@ -82,6 +90,12 @@ namespace ExpoExcel.Tests.Sdk
             Assert.Equal("n", target.Name);
             Assert.Equal(9, target.Size); // int and long do not match
             Assert.Same(source.Tags, target.Tags);
+        }
+
+        [Fact]
+        public void ConvertToXmlReadsTheTextBackInItsEncoding()
+        {
+            Assert.Contains("<Name>città</Name>", ObjectsUtils.ConvertToXML(new Other { Name = "città" }, false, Encoding.GetEncoding(1252)));
         }
     }
 }

@@ -169,7 +169,7 @@ namespace Braranex.SDK.CommonsUtils
                 // copied before that stay in place, and nothing is rolled back.
                 fileInfo.CopyTo(destinationFilePath, overwrite);
 
-                if (resetFilesAttributes) fileInfo.Attributes = FileAttributes.Normal;
+                if (resetFilesAttributes) File.SetAttributes(destinationFilePath, FileAttributes.Normal);
             }
 
             // Copia le eventuali sotto-directory presenti nella directory di origine nella directory di destinazione

@@ -18,8 +18,9 @@ namespace Braranex.SDK.CommonsUtils
         {
             if (culture == null)
                 return null;
-            var newCulture = LanguageNamesCache.ConvertLanguageName(
-                culture.TwoLetterISOLanguageName, ISOLanguageNameFormats.ISO639_1, outputLanguageNameFormat);
+            // A language without a two-letter code has its three-letter code there.
+            var newCulture = LanguageNamesCache.ConvertLanguageName(culture.TwoLetterISOLanguageName,
+                culture.TwoLetterISOLanguageName.Length == 2 ? ISOLanguageNameFormats.ISO639_1 : ISOLanguageNameFormats.ISO639_2T, outputLanguageNameFormat);
             return newCulture;
         }
         /// <summary>

@@ -198,9 +198,20 @@ namespace Braranex.SDK.CommonsUtils
               {
                 if (pr.CanWrite)
                 {
-                  pr.SetValue(slaveObject, ((ICloneable)masterValue).Clone(), null);
+                  pr.SetValue(slaveObject, ((ICloneable)masterValue)?.Clone(), null);
                   continue;
                 }
+              }
+
+              //*** A null source is assigned; a read-only null destination cannot receive the copy.
+              if (masterValue == null || (slaveValue == null && !pr.CanWrite))
+              {
+                if (pr.CanWrite)
+                {
+                  pr.SetValue(slaveObject, null, null);
+                }
+
+                continue;
               }
 
               //*** Complex object copy: must create the destination object.
@@ -239,6 +250,12 @@ namespace Braranex.SDK.CommonsUtils
             if (typeIsDirectlyCopiable(f.FieldType, settings.TypesToConsiderAsValue))
             {
               f.SetValue(slaveObject, masterValue);
+              continue;
+            }
+
+            if (masterValue == null)
+            {
+              f.SetValue(slaveObject, null);
               continue;
             }
 
@@ -387,7 +404,7 @@ namespace Braranex.SDK.CommonsUtils
               sr.Serialize(writer, obj, nms);
 
               memStream.Position = 0;
-              using (StreamReader reader = new StreamReader(memStream))
+              using (StreamReader reader = new StreamReader(memStream, textEncoding))
               {
                 result = reader.ReadToEnd();
               }

@@ -152,8 +152,8 @@ namespace Braranex.SDK.CommonsUtils
       if (InsertThousandSeparator && ThousandSeparator.IsEmpty() == false)
       {
         string reversedValue = parts[0].ReverseChars();
-        string[] revSubParts = reversedValue.SplitOnFixedLengthSubStrings(3);
-        parts[0] = string.Join(ThousandSeparator, revSubParts).ReverseChars();
+        string[] revSubParts = reversedValue.TrimEnd('-').SplitOnFixedLengthSubStrings(3);
+        parts[0] = (reversedValue.EndsWith("-") ? "-" : "") + string.Join(ThousandSeparator, revSubParts).ReverseChars();
 
         int tmpLen = reversedValue.Length + (revSubParts.Length - 1); //*** Add group separators.
         if (tmpLen > IntPartLength)

@@ -112,7 +112,7 @@ namespace Braranex.SDK.CommonsUtils
 
       int index = uri.LastIndexOf('.');
 
-      if (index == -1)
+      if (index == -1 || index < uri.LastIndexOfAny(new char[] { '/', '\\' }))
       {
         return uri;
       }
