@@ -14,6 +14,7 @@ namespace ExpoExcel.Tests.Sdk
         {
             public Service() : base(user => user == "boom" ? throw new InvalidOperationException() : user == "anna" ? new Credentials { Username = user, Password = "pw" } : null) { }
             public void CleanWithExpiration(int hours) { _tokenExpiration = hours; tokenCleaner_Elapsed(null, null); }
+            public void LastCheckedHoursAgo(string token, int hours) { _TokenList[token].LastReleaseDate = DateTime.UtcNow.AddHours(-hours); }
         }
 
         [Fact]
@@ -48,6 +49,13 @@ namespace ExpoExcel.Tests.Sdk
                 Assert.True(service.TryToDisposeToken(second));
                 Assert.False(service.CheckTokenValidity(second));
                 Assert.Equal(2, removed.Count);
+
+                // Expiry counts from the last check, not from the issue
+                string third;
+                service.Authenticate("anna", "pw", out third);
+                service.LastCheckedHoursAgo(third, 13);
+                service.CleanWithExpiration(12);
+                Assert.False(service.CheckTokenValidity(third));
             }
         }
     }

@@ -8,7 +8,7 @@ namespace ExpoExcel.Tests.Sdk
 {
     public class CollectionsTests
     {
-        public class Row { public string Name { get; set; } public int Age { get; set; } }
+        public class Row { public string Name { get; set; } [DisplayName("Anni")] public int Age { get; set; } public int? Rank { get; set; } }
 
         static PropertyDescriptor Prop(string name) => TypeDescriptor.GetProperties(typeof(Row))[name];
 
@@ -40,6 +40,28 @@ namespace ExpoExcel.Tests.Sdk
             bindable.ApplySort(Prop("Name"), ListSortDirection.Descending);
             Assert.Equal("cba", string.Concat(list.Select(r => r.Name)));
             Assert.Equal(2, bindable.Find(Prop("Name"), "a"));
+            Assert.Equal(-1, bindable.Find(Prop("Rank"), 1));
+
+            // Sorting again on a column already in the order turns it round, also when its display name differs
+            bindable.ApplySort(Prop("Age"), ListSortDirection.Ascending);
+            list.MultipleOrder = true;
+            bindable.ApplySort(Prop("Name"), ListSortDirection.Ascending);
+            bindable.ApplySort(Prop("Age"), ListSortDirection.Descending);
+            Assert.Equal("bac", string.Concat(list.Select(r => r.Name)));
+
+            // An empty nullable value sorts before the others
+            var byRank = new PropertyComparer<Row>(new List<PropertyCompareInfo> { new PropertyCompareInfo("Rank", ListSortDirection.Ascending) });
+            Assert.True(byRank.Compare(new Row(), new Row { Rank = 1 }) < 0);
+        }
+
+        [Fact]
+        public void HashDoubleKeyTellsApartPairsWhoseHashesCollide()
+        {
+            var first = new HashDoubleKey<int>(16653, 0);
+            var second = new HashDoubleKey<int>(55451, 0);
+            Assert.Equal(first.GetHashCode(), second.GetHashCode());
+            var map = new Dictionary<HashDoubleKey<int>, string> { [first] = "first", [second] = "second" };
+            Assert.Equal("first", map[new HashDoubleKey<int>(16653, 0)]);
         }
 
         [Fact]

@@ -1,14 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Braranex.SDK.Dynamic.Model;
+using Braranex.SDK.Localization;
 using Xunit;
 
 namespace ExpoExcel.Tests.Sdk
 {
     public class DynamicTests
     {
-        public class Customer { public string Name { get; set; } public int Age { get; set; } }
+        public class Customer { public string Name { get; set; } public int Age { get; set; } public string Code { get { return "C1"; } } }
 
         [Fact]
         public void EntityBridgeReadsAndWritesTheWrappedObjectsThroughItsDescriptors()
@@ -23,6 +25,10 @@ namespace ExpoExcel.Tests.Sdk
             Assert.Equal("Anna", props["Nome"].GetValue(bridge));
             props["Eta"].SetValue(bridge, 31);
             Assert.Equal(31, customer.Age);
+
+            // A descriptor built from its invoker tells the real type and a missing setter
+            Assert.Equal(typeof(int), new EntityBridgePropertyDescription("Eta", bridge["Eta"]).PropertyType);
+            Assert.True(new EntityBridgePropertyDescription("Codice", new GetSetInvoker(customer, "Code")).IsReadOnly);
 
             Assert.Null(bridge["missing"]);
             Assert.Throws<ArgumentNullException>(() => bridge["x"] = null);
@@ -44,6 +50,21 @@ namespace ExpoExcel.Tests.Sdk
 
             Assert.Equal("5", untyped.GetValue(entity));
             Assert.Equal(5, typed.GetValue(entity));
+        }
+
+        sealed class Translator : BaseTranslator
+        {
+            public override void Load(params string[] languages) { _data["fi"] = new Dictionary<string, string> { { "hello", "hei {0}" } }; }
+        }
+
+        [Fact]
+        public void TranslatorFallsBackOnlyToTheCodesOwnLanguage()
+        {
+            var translator = new Translator();
+            translator.Load();
+            Assert.Equal("hei Anna", translator.Translate("hello", "fi-FI", "Anna"));
+            Assert.Equal("#NotFound#", translator.Translate("hello", "fil-PH", "Anna"));
+            Assert.Equal("#NotFound#", translator.Translate("hello", "f"));
         }
     }
 }

@@ -43,6 +43,11 @@ namespace ExpoExcel.Tests.Sdk
                 Assert.Equal("v", reread.GetValue("A", "k", null));
                 Assert.Equal("d", reread.GetValue("A", "added", null));
                 Assert.Equal("1", reread.GetValue("top", null));
+
+                // A value set before the first read is not overwritten by the lazy load
+                var fresh = new IniFile(path, new IniFile.IniFileInitializationSettings());
+                fresh.SetValue("A", "k", "w");
+                Assert.Equal("w", fresh.GetValue("A", "k", null));
             }
         }
 

@@ -47,7 +47,7 @@ namespace Braranex.SDK.Collections
       if (!MultipleOrder)
         _comparer.Properties.Clear();
 
-      PropertyCompareInfo propInfo = _comparer.Properties.Where<PropertyCompareInfo>(i => i.PropertyName == prop.Name && i.PropertyName == prop.DisplayName).FirstOrDefault();
+      PropertyCompareInfo propInfo = _comparer.Properties.Where<PropertyCompareInfo>(i => i.PropertyName == prop.Name).FirstOrDefault();
       if (propInfo == null)
         _comparer.Properties.Add(new PropertyCompareInfo(prop.Name, direction));
       else propInfo.Direction = direction;
@@ -66,7 +66,7 @@ namespace Braranex.SDK.Collections
       int count = this.Count;
       for (int i = 0; i < count; ++i)
       {
-        if (prop.GetValue(this[i]).Equals(key))
+        if (Equals(prop.GetValue(this[i]), key))
           return i;
       }
       return -1;

@@ -139,7 +139,7 @@ namespace Braranex.SDK.Collections
 
         private static bool IsCompatibleObject(object value)
         {
-            return value == null;
+            return true;
         }
 
         #region Sorting

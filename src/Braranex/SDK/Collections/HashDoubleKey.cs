@@ -62,10 +62,11 @@ namespace Braranex.SDK.Collections
         /// Compare il valore da confrontare con il valore Hash attuale per verificarne l'uguaglianza.
         /// </summary>
         /// <param name="other">HashDoubleKey da confrontare.</param>
-        /// <returns>vero se i valori hash sono uguali.</returns>
+        /// <returns>vero se i valori hash e le componenti della chiave sono uguali.</returns>
         public bool Equals(HashDoubleKey<KEY_TYPE> other)
         {
-            return GetHashCode() == other.GetHashCode();
+            return GetHashCode() == other.GetHashCode()
+                && _KeyOne.ToString() == other._KeyOne.ToString() && _KeyTwo.ToString() == other._KeyTwo.ToString();
         }
 
         /// <summary>

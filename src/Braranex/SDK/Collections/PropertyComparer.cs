@@ -117,6 +117,9 @@ namespace Braranex.SDK.Collections
                         throw new Exception("Field or Property " + propertyName + " not found in " + y.GetType());
                 }
 
+                // null sorts before any value, as "" cannot be compared with a number or a date
+                if ((xval == null) != (yval == null))
+                    return (xval == null ? -1 : 1) * (direction ? -1 : 1);
                 if (xval == null) xval = xval ?? "";
                 if (yval == null) yval = yval ?? "";
 

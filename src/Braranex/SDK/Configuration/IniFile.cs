@@ -253,6 +253,8 @@ namespace Braranex.SDK.Configuration
 
         public void SetValue(string section, string key, string value)
         {
+            if ((_LoadingInProgress == false) && (_Loaded == false))
+                Load();
             if (!Sections.ContainsKey(section))
                 AddSection(section);
 
@@ -263,6 +265,8 @@ namespace Braranex.SDK.Configuration
 
         public void SetValue(string key, string value)
         {
+            if ((_LoadingInProgress == false) && (_Loaded == false))
+                Load();
             Keys[key] = value;
         }
 
@@ -279,6 +283,8 @@ namespace Braranex.SDK.Configuration
 
         void IIniManager.IniDeleteEntry(string Section, string Key)
         {
+            if ((_LoadingInProgress == false) && (_Loaded == false))
+                Load();
             if (Sections.ContainsKey(Section))
             {
                 if (Sections[Section].ContainsKey(Key))

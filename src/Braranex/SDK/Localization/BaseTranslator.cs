@@ -83,7 +83,7 @@ namespace Braranex.SDK.Localization
                 // is loaded. Culture keys ignore case.
                 if (!this._data.ContainsKey(cultureCode))
                 {
-                    cultureCode = cultureCode.Substring(0, 2);
+                    cultureCode = cultureCode.Split('-')[0];
                 }
 
                 if (this._data.ContainsKey(cultureCode) && this._data[cultureCode].ContainsKey(key))

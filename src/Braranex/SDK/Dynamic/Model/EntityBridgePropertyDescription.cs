@@ -15,6 +15,11 @@ namespace Braranex.SDK.Dynamic.Model
         /// Tipo della proprietà
         /// </summary>
         private Type _propertyType = typeof(object);
+
+        /// <summary>
+        /// Vero se la proprietà di riferimento non ha un set pubblico
+        /// </summary>
+        private bool _readOnly;
         
         /// <summary>
         /// Costruttore della classe che mi istanzia le proprietà
@@ -23,6 +28,17 @@ namespace Braranex.SDK.Dynamic.Model
             : base(name, null)
         {
             _propertyname = name;
+        }
+
+        /// <summary>
+        /// Costruttore che prende tipo e sola lettura dall'invoker della proprietà
+        /// </summary>
+        public EntityBridgePropertyDescription(string name, IGetSetInvoker invoker)
+            : this(name)
+        {
+            if (invoker.GetMethod != null)
+                _propertyType = invoker.GetMethod.ReturnType;
+            _readOnly = invoker.SetMethod == null;
         }
 
         /// <summary>
@@ -60,11 +76,11 @@ namespace Braranex.SDK.Dynamic.Model
         }
 
         /// <summary>
-        /// Proprietà di lettura/scrittura settata in modo predefinito
+        /// Proprietà di sola lettura se la proprietà di riferimento non ha un set pubblico
         /// </summary>
         public override bool IsReadOnly
         {
-            get { return false; }
+            get { return _readOnly; }
         }
 
         /// <summary>
@@ -72,7 +88,7 @@ namespace Braranex.SDK.Dynamic.Model
         /// </summary>
         public override Type PropertyType
         {
-            // Always object, because nothing assigns _propertyType.
+            // Object unless the descriptor was built from the invoker.
             get { return _propertyType; }
         }
 

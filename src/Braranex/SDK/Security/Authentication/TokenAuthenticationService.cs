@@ -159,10 +159,10 @@ namespace Braranex.SDK.Security.Authentication
 
             foreach (var tokenInfo in _TokenList.Values)
             {
-                // Age is counted in hours from CreationDate. With the default of 12, a token
-                // created at 08:00 UTC goes at the first tick after 20:00 UTC, up to about a
-                // minute later.
-                if (DateTime.UtcNow.Subtract(tokenInfo.CreationDate).TotalHours > _tokenExpiration)
+                // Inactivity is counted in hours from LastReleaseDate. With the default of 12, a
+                // token last checked at 08:00 UTC goes at the first tick after 20:00 UTC, up to
+                // about a minute later.
+                if (DateTime.UtcNow.Subtract(tokenInfo.LastReleaseDate).TotalHours > _tokenExpiration)
                     expiringTokens.Add(tokenInfo.Token);
             }
 
