@@ -21,6 +21,7 @@ namespace ExpoExcel.Tests.Sdk
                 logs.AppendInfo("not written at Low");
                 logs.AppendDebug("not written either");
                 logs.AppendAlert("disk {0} almost full", "C");
+                logs.AppendAlert("{\"id\":1}");
                 logs.AppendError("first line\r\nsecond line");
                 logs.Dispose();
 
@@ -33,6 +34,8 @@ namespace ExpoExcel.Tests.Sdk
                 Assert.Contains(nameof(LogFileIsNamedByDateKeepsEnabledLevelsAndIndentsFollowingLines), lines[alert]);
                 var indent = new string(' ', 10) + "\t" + new string(' ', 12) + "\t" + new string(' ', 5) + "\t";
                 Assert.Equal(indent + "disk C almost full", lines[alert + 1]);
+                // Without parameters the braces are kept as they are
+                Assert.Contains(indent + "{\"id\":1}", lines);
                 var error = Array.FindIndex(lines, l => l.Contains("\tERROR\t"));
                 Assert.Equal(new[] { indent + "first line", indent + "second line" }, lines.Skip(error + 1).Take(2));
             }

@@ -50,6 +50,9 @@ namespace ExpoExcel.Tests.Sdk
                 Assert.EndsWith("Report.csv", first.FilePath);
                 Assert.EndsWith("Report^1.csv", second.FilePath);
                 Assert.Equal(new[] { "[Qty];[Item];", "5;apple;", "7;pear;" }, Lines(second.FilePath));
+                // A line that cannot be written is not reported as persisted
+                using (new FileStream(first.FilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                    Assert.False(first.PersistReport(ReportItem.GetNewAsInfo("lost")));
             }
         }
     }

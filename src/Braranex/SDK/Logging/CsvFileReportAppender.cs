@@ -180,7 +180,7 @@ namespace Braranex.SDK.Logging
                     }       
                 }
 
-                return true;
+                return IsWritten;
 
             }
             catch (Exception e)

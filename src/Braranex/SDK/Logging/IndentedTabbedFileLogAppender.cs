@@ -198,9 +198,10 @@ namespace Braranex.SDK.Logging
 					{
 						if (this.WriteLogOnFile(GetLogFilePath(logInfo, chunkNumber), msg))
 						{
-							break;
+							return true;
 						}
 					}
+					return false;
 				}
 			}
 			catch (Exception) { return false; }

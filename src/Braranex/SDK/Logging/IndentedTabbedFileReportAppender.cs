@@ -125,7 +125,7 @@ namespace Braranex.SDK.Logging
                         System.Threading.Thread.Sleep(50);
                     }
                 }
-                return true;
+                return writingComplete;
             }
             catch (Exception ex)
             { return false; }

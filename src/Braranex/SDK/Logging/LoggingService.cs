@@ -167,7 +167,7 @@ namespace Braranex.SDK.Logging {
     public void AppendDebug(string msg, params string[] paramsList) {
       try {
         string prevMethod = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
-        this.logsCache.Enqueue(LogItem.GetNewAsDebug(prevMethod, string.Format(msg.NotNull(), paramsList)));
+        this.logsCache.Enqueue(LogItem.GetNewAsDebug(prevMethod, FormatMessage(msg, paramsList)));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -181,7 +181,7 @@ namespace Braranex.SDK.Logging {
       try {
         string prevMethod = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        this.logsCache.Enqueue(LogItem.GetNewAsInfo(prevMethod, string.Format(msg.NotNull(), paramsList)));
+        this.logsCache.Enqueue(LogItem.GetNewAsInfo(prevMethod, FormatMessage(msg, paramsList)));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -195,7 +195,7 @@ namespace Braranex.SDK.Logging {
       try {
         string prevMethod = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        this.logsCache.Enqueue(LogItem.GetNewAsAlert(prevMethod, string.Format(msg.NotNull(), paramsList)));
+        this.logsCache.Enqueue(LogItem.GetNewAsAlert(prevMethod, FormatMessage(msg, paramsList)));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -209,7 +209,7 @@ namespace Braranex.SDK.Logging {
       try {
         string prevMethod = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        this.logsCache.Enqueue(LogItem.GetNewAsError(prevMethod, string.Format(msg.NotNull(), paramsList)));
+        this.logsCache.Enqueue(LogItem.GetNewAsError(prevMethod, FormatMessage(msg, paramsList)));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -261,7 +261,7 @@ namespace Braranex.SDK.Logging {
       try {
         string prevMethod = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        this.logsCache.Enqueue(LogItem.GetNewAsFatal(prevMethod, string.Format(msg.NotNull(), paramsList)));
+        this.logsCache.Enqueue(LogItem.GetNewAsFatal(prevMethod, FormatMessage(msg, paramsList)));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -290,7 +290,7 @@ namespace Braranex.SDK.Logging {
 
     public void AppendFatal(string msg, System.Exception exception, params string[] paramsList) {
       try {
-        string description = msg.NotNull() + "\r\n" + (exception == null ? string.Empty : exception.ToString());
+        string description = FormatMessage(msg, paramsList) + "\r\n" + (exception == null ? string.Empty : exception.ToString());
 
         string method = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
         this.logsCache.Enqueue(LogItem.GetNewAsFatal(method, description));
@@ -330,7 +330,9 @@ namespace Braranex.SDK.Logging {
           return false;
         }
 
-        this.appenders.Add(appenderID, appender);
+        lock (this.appenders) {
+          this.appenders.Add(appenderID, appender);
+        }
         return true;
       } catch (Exception) {
 #       if DEBUG
@@ -348,14 +350,16 @@ namespace Braranex.SDK.Logging {
     #region Methods
 
     public void Flush(bool flushAll) {
-      if (this.flushInProgress) {
-        return;
-      }
-      if (this.logsCache.Count == 0) {
-        return;
-      }
+      lock (this.appenders) {
+        if (this.flushInProgress) {
+          return;
+        }
+        if (this.logsCache.Count == 0) {
+          return;
+        }
 
-      this.flushInProgress = true;
+        this.flushInProgress = true;
+      }
 
       try {
         // estrae e processa al massimo (di default) N log alla volta
@@ -365,8 +369,10 @@ namespace Braranex.SDK.Logging {
           ILogItem log;
 
           if (this.logsCache.TryDequeue(out log)) {
-            foreach (ILogAppender appender in this.appenders.Values) {
-              appender.PersistLog(log);
+            lock (this.appenders) {
+              foreach (ILogAppender appender in this.appenders.Values) {
+                appender.PersistLog(log);
+              }
             }
             iter++;
           }
@@ -405,6 +411,12 @@ namespace Braranex.SDK.Logging {
       finally {
         this._cleaningInProgress = false;
       }
+    }
+
+
+    // senza parametri il messaggio resta com'è, anche con parentesi graffe
+    protected static string FormatMessage(string msg, string[] paramsList) {
+      return paramsList != null && paramsList.Length != 0 ? string.Format(msg.NotNull(), paramsList) : msg.NotNull();
     }
 
 

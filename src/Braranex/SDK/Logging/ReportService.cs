@@ -145,7 +145,8 @@ namespace Braranex.SDK.Logging
                 if (!appender.Initialize(this, appenderId))
                 { return false; }
 
-                this.appenders.Add(appenderId, appender);
+                lock (this.appenders)
+                { this.appenders.Add(appenderId, appender); }
                 return true;
             }
             catch (Exception e)
@@ -163,10 +164,13 @@ namespace Braranex.SDK.Logging
         protected bool flushInProgress = false;
         public void Flush(bool flushAll)
         {
-            if (this.flushInProgress || this.logsCache.Count == 0)
-            { return; }
+            lock (this.appenders)
+            {
+                if (this.flushInProgress || this.logsCache.Count == 0)
+                { return; }
 
-            this.flushInProgress = true;
+                this.flushInProgress = true;
+            }
             try
             {
                 int countDequeueItems = 0;
@@ -175,8 +179,11 @@ namespace Braranex.SDK.Logging
                     IReportItem logInfo;
                     if (this.logsCache.TryDequeue(out logInfo))
                     {
-                        foreach (IReportAppender item in this.appenders.Values)
-                        { item.PersistReport(logInfo); }
+                        lock (this.appenders)
+                        {
+                            foreach (IReportAppender item in this.appenders.Values)
+                            { item.PersistReport(logInfo); }
+                        }
                         countDequeueItems++;
                     }
                 }

@@ -125,7 +125,7 @@ namespace Braranex.SDK.Logging {
             break;
         }
 
-        this.logger.Write(logInfo.ContextData, logInfo.Message, logEntryType);
+        this.logger.Write(this.Settings.EventSource, logInfo.Message, logEntryType);
         return true;
       } catch (Exception) {
         return false;

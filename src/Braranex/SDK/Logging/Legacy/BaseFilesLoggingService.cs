@@ -23,6 +23,7 @@ namespace Braranex.SDK.Logging.Legacy
 
         protected BaseFilesLoggingServiceSettings _Settings;
         protected bool flushInProgress;
+        private readonly object flushLock = new object();
         protected bool archivingInProgress;
 
         protected Timer FlushTimer;
@@ -218,9 +219,8 @@ namespace Braranex.SDK.Logging.Legacy
 
         public virtual void AppendError(string msg, Exception Ex)
         {
-            if (Ex == null) return;
             string methodName = GetPreviousMethodName(MethodBase.GetCurrentMethod());
-            string msgToLog = string.Format("[{0}]\r\n{1}\r\n{2}", methodName, msg, Ex.ToString());
+            string msgToLog = string.Format("[{0}]\r\n{1}", methodName, msg) + (Ex == null ? string.Empty : "\r\n" + Ex.ToString());
             Append(new LogInfo(LogTypes.ErrorLog, msgToLog));
         }
 
@@ -245,9 +245,8 @@ namespace Braranex.SDK.Logging.Legacy
 
         public virtual void AppendFatal(string msg, Exception Ex)
         {
-            if (Ex == null) return;
             string methodName = GetPreviousMethodName(MethodBase.GetCurrentMethod());
-            string msgToLog = string.Format("[{0}]\r\n{1}\r\n{2}", methodName, msg, Ex.ToString());
+            string msgToLog = string.Format("[{0}]\r\n{1}", methodName, msg) + (Ex == null ? string.Empty : "\r\n" + Ex.ToString());
             Append(new LogInfo(LogTypes.FatalError, msgToLog));
         }
 
@@ -346,9 +345,12 @@ namespace Braranex.SDK.Logging.Legacy
 
         public void Flush(bool flushAll)
         {
-            if (flushInProgress || logsCache.Count == 0)        // esegui il flush se non sta già in corso
-                return;
-            flushInProgress = true;
+            lock (flushLock)
+            {
+                if (flushInProgress || logsCache.Count == 0)        // esegui il flush se non sta già in corso
+                    return;
+                flushInProgress = true;
+            }
             try
             {
                 int logsCount = 0;

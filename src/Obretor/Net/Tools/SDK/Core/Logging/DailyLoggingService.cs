@@ -159,10 +159,12 @@ public class DailyLoggingService : IGenericLoggingService, IDisposable
     /// <param name="ex">The exception associated with the error, if any.</param>
     public virtual void AppendError(string msg, Exception ex)
     {
-        if (ex == null)
-            return;
-
         string prevMethodName = GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
+        if (ex == null)
+        {
+            Append(LogTypes.ErrorLog, string.Format("[{0}]\n{1}", prevMethodName, msg));
+            return;
+        }
 
         StringBuilder msgBuilder = new StringBuilder();
         msgBuilder.AppendFormat("[{0}]\n{1}\n{2}", prevMethodName, msg, ex.Message);

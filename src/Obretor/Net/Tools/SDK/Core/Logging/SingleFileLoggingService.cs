@@ -271,9 +271,12 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
         /// <param name="ex">The exception associated with the error, if any.</param>
         public virtual void AppendError(string msg, Exception ex)
         {
-            if (ex == null) return;
-
             string methodName = GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
+            if (ex == null)
+            {
+                Append(new LogInfo(LogTypes.ErrorLog, string.Format("[{0}]\r\n{1}", methodName, msg)));
+                return;
+            }
 
             StringBuilder msgBuilder = new StringBuilder();
             msgBuilder.AppendFormat("[{0}]\r\n{1}\r\n{2}", methodName, msg, ex.Message).AppendLine();
@@ -532,8 +535,11 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
         /// </summary>
         public void Flush( bool FlushAll)
         {
-            if (this.flushInProgress || pendingLogs.Count == 0) return;
-            this.flushInProgress = true;
+            lock (pendingLogs)
+            {
+                if (this.flushInProgress || pendingLogs.Count == 0) return;
+                this.flushInProgress = true;
+            }
 
             try
             {
@@ -541,7 +547,9 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
 
                 while (pendingLogs.Count > 0 && (FlushAll || flushed < this.MaxDequeuedLogPerFlush))
                 {
-                    AppendLogOnFile(pendingLogs.Dequeue());
+                    LogInfo log;
+                    lock (pendingLogs) log = pendingLogs.Dequeue();
+                    AppendLogOnFile(log);
                     flushed = flushed + 1;
                 }
                 return;
