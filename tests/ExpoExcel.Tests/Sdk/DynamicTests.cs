@@ -26,9 +26,11 @@ namespace ExpoExcel.Tests.Sdk
             props["Eta"].SetValue(bridge, 31);
             Assert.Equal(31, customer.Age);
 
-            // A descriptor built from its invoker tells the real type and a missing setter
-            Assert.Equal(typeof(int), new EntityBridgePropertyDescription("Eta", bridge["Eta"]).PropertyType);
-            Assert.True(new EntityBridgePropertyDescription("Codice", new GetSetInvoker(customer, "Code")).IsReadOnly);
+            // The descriptors tell the real type and a missing setter
+            bridge["Codice"] = new GetSetInvoker(customer, "Code");
+            props = TypeDescriptor.GetProperties(bridge);
+            Assert.Equal(typeof(int), props["Eta"].PropertyType);
+            Assert.True(props["Codice"].IsReadOnly);
 
             Assert.Null(bridge["missing"]);
             Assert.Throws<ArgumentNullException>(() => bridge["x"] = null);

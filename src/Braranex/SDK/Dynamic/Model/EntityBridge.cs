@@ -136,13 +136,13 @@ namespace Braranex.SDK.Dynamic.Model
         public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
         {
             // Builds one descriptor per key, in dictionary order; the attributes filter is
-            // ignored. The descriptors hold only the name and look the invoker up again on every
-            // get or set, so later replacements are seen by descriptors already handed out.
+            // ignored. The descriptors take type and read-only from the invoker and look it up again
+            // on every get or set, so later replacements are seen by descriptors already handed out.
             List<EntityBridgePropertyDescription> propertyDescribed = new List<EntityBridgePropertyDescription>();
             foreach (string key in _values.Keys)
             {
                 //Aggiungo alla serializzazione i descriptors (i nomi delle proprietà da interpretare)
-                propertyDescribed.Add(new EntityBridgePropertyDescription(key));
+                propertyDescribed.Add(new EntityBridgePropertyDescription(key, _values[key]));
             }
             PropertyDescriptor[] ps = propertyDescribed.ToArray();
 
