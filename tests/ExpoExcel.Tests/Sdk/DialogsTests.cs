@@ -72,6 +72,8 @@ namespace ExpoExcel.Tests.Sdk
             using (var dialog = new AppProgressDialog("Sdk progress"))
             {
                 dialog.ReportProgress("not shown yet", null, null);
+                dialog.CurrentAction = dialog.MessageLine1 = "not shown yet";
+                dialog.Visible = dialog.TopMost = true;
                 Assert.Null(dialog.CurrentAction);
 
                 dialog.Show();
@@ -91,6 +93,28 @@ namespace ExpoExcel.Tests.Sdk
                 dialog.ReportProgress("while hidden", null, null);
                 dialog.Show(false);
                 Assert.Equal(("Export", "row 2 of 2"), (dialog.CurrentAction, dialog.MessageLine1));
+
+                dialog.Close();
+                Assert.False(dialog.Visible);
+            }
+        }
+
+        [Fact]
+        public void AppProgressDialogShownAsyncTakesUpdatesAtOnceAndShowsAgainAfterHide()
+        {
+            using (var dialog = new AppProgressDialog("Sdk async"))
+            using (var guard = new Timer { Interval = 10000 })
+            {
+                // A dialog shown modally on the test thread is hidden after 10 s, so a fault ends in a failure and not in a hang.
+                guard.Tick += (s, e) => { guard.Stop(); foreach (var f in Application.OpenForms.Cast<Form>().ToArray()) f.Hide(); };
+                guard.Start();
+
+                dialog.ShowAsync();
+                dialog.CurrentAction = "Export";
+                dialog.Hide();
+                dialog.ShowAsync(false);
+                Assert.True(dialog.Visible);
+                Assert.Equal("Export", dialog.CurrentAction);
 
                 dialog.Close();
                 Assert.False(dialog.Visible);

@@ -131,6 +131,9 @@ namespace Braranex.SDK.Monitoring
             // The timer is stopped and any running flush is awaited first. Otherwise the
             // flushInProgress guard would make Flush(true) return without draining.
             FlushTimer.Stop();
+            FlushTimer.Dispose();
+            if (_CleaningTimer != null)
+                _CleaningTimer.Dispose();
             while (flushInProgress)
                 System.Threading.Thread.Sleep(250);
 

@@ -120,8 +120,7 @@ namespace Braranex.SDK.Monitoring
 
                 // item.Context and item.Data are sent exactly as queued. Only the status is
                 // translated to an NSCA level.
-                nscaClientSender.SendPassiveCheck(GetNagiosNSCALevel(item.Status), _Settings.HostName, item.Context, item.Data);
-                return true;
+                return nscaClientSender.SendPassiveCheck(GetNagiosNSCALevel(item.Status), _Settings.HostName, item.Context, item.Data);
             }
             catch (Exception)
             { return false; }
@@ -138,7 +137,7 @@ namespace Braranex.SDK.Monitoring
                     return Braranex.SDK.Monitoring.Nagios.NSCA.Client.Level.Critical;
                 case MonitoringStatuses.Warning:
                     return Braranex.SDK.Monitoring.Nagios.NSCA.Client.Level.Warning;
-                case MonitoringStatuses.OK:
+                case MonitoringStatuses.Ok:
                     return Braranex.SDK.Monitoring.Nagios.NSCA.Client.Level.OK;
             }
 

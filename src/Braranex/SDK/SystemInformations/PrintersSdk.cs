@@ -80,12 +80,12 @@ namespace Braranex.SDK.SystemInformations
             IntPtr pOutputData;
             uint pcbOutputNeeded;
             uint pdwStatus;
-            // XcvData's own return value is not read; success is judged by pdwStatus, where 0
-            // means success. No output buffer is requested.
-            PrintersSettings.XcvData(hXcv, "AddPort", inputData, cbInputData, out pOutputData, 0U, out pcbOutputNeeded, out pdwStatus);
+            // Success needs both XcvData's own return value and pdwStatus, where 0 means success.
+            // No output buffer is requested.
+            bool called = PrintersSettings.XcvData(hXcv, "AddPort", inputData, cbInputData, out pOutputData, 0U, out pcbOutputNeeded, out pdwStatus);
             PrintersSettings.ClosePrinter(hXcv);
             Marshal.FreeHGlobal(inputData);
-            return (int)pdwStatus == 0;
+            return called && (int)pdwStatus == 0;
         }
 
         public static bool DeleteLocalPort(string portName)
@@ -108,10 +108,10 @@ namespace Braranex.SDK.SystemInformations
             uint pcbOutputNeeded;
             uint pdwStatus;
             // Same buffer layout as AddLocalPort; only the command name differs.
-            PrintersSettings.XcvData(hXcv, "DeletePort", inputData, cbInputData, out pOutputData, 0U, out pcbOutputNeeded, out pdwStatus);
+            bool called = PrintersSettings.XcvData(hXcv, "DeletePort", inputData, cbInputData, out pOutputData, 0U, out pcbOutputNeeded, out pdwStatus);
             PrintersSettings.ClosePrinter(hXcv);
             Marshal.FreeHGlobal(inputData);
-            return (int)pdwStatus == 0;
+            return called && (int)pdwStatus == 0;
         }
 
         /// <summary>

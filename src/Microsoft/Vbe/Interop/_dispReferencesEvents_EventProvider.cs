@@ -114,7 +114,16 @@ namespace Microsoft.Vbe.Interop
         }
         public void Dispose()
         {
-            this.Finalize();
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_dispReferencesEvents_SinkHelper helper in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                }
+            }
             GC.SuppressFinalize(this);
         }
     }

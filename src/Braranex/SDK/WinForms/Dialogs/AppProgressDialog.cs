@@ -16,6 +16,7 @@ namespace Braranex.SDK.WinForms.Dialogs
 
         private AppProgressDialogForm _F;
         private string _AppTitle;
+        private ManualResetEvent _AsyncFormShown = new ManualResetEvent(false);
 
         private ILoggingService logs = new NullLoggingService();
 
@@ -64,6 +65,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -84,6 +86,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -125,6 +128,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -145,6 +149,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -165,6 +170,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -185,6 +191,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             }
             set
             {
+                if (_F == null) return;
                 if (this._F.InvokeRequired)
                 {
                     this._F.Invoke(new MethodInvoker(delegate
@@ -294,14 +301,17 @@ namespace Braranex.SDK.WinForms.Dialogs
                     ParameterizedThreadStart T = new ParameterizedThreadStart(initializeForm);
                     Thread th = new Thread(T);
                     th.Priority = ThreadPriority.AboveNormal;
+                    this._AsyncFormShown.Reset();
                     th.Start(settings);
+                    this._AsyncFormShown.WaitOne();
                 }
                 else
                 {
-                    this.initializeForm(settings);
+                    // The form already runs on its own thread: it is set up and shown again there.
+                    settings.CreateOnDifferentThread = false;
+                    this._F.Invoke(new ParameterizedThreadStart(initializeForm), settings);
                 }
 
-                System.Threading.Thread.Sleep(500);
                 Application.DoEvents();
             }
             catch (Exception ex)
@@ -339,7 +349,9 @@ namespace Braranex.SDK.WinForms.Dialogs
                 //########## VISUALIZATION METHODS ===============================================
                 if (formSettings.CreateOnDifferentThread)
                 {
-                    this._F.ShowDialog();
+                    // The thread's loop runs until the form is closed, so Hide does not end it.
+                    this._F.Shown += delegate { this._AsyncFormShown.Set(); };
+                    Application.Run(this._F);
                 }
                 else
                 {
@@ -349,6 +361,7 @@ namespace Braranex.SDK.WinForms.Dialogs
             catch (Exception ex)
             {
                 this.logs.AppendError(ex);
+                this._AsyncFormShown.Set();
             }
         }
 
