@@ -28,9 +28,9 @@ namespace Microsoft.Office.Core {
 		/// <summary>
 		/// With no delegate, the call returns and CancelDefault keeps the value the caller passed.
 		/// </summary>
-		public void Click(CommandBarButton A_1, ref bool A_2) {
+		public void Click(CommandBarButton Ctrl, ref bool CancelDefault) {
 			if (this.m_ClickDelegate != null) {
-				this.m_ClickDelegate(A_1, ref A_2);
+				this.m_ClickDelegate(Ctrl, ref CancelDefault);
 				return;
 			}
 		}

@@ -13,7 +13,7 @@ namespace Microsoft.Vbe.Interop
         public void Click(Object Ctrl, ref bool Handled, ref bool CancelDefault)
         {
             if (m_ClickDelegate != null)
-                m_ClickDelegate((Object)Ctrl, ref Handled, ref CancelDefault);
+                m_ClickDelegate(Ctrl, ref Handled, ref CancelDefault);
             return;
         }
         internal _dispCommandBarControlEvents_SinkHelper()
