@@ -14,11 +14,9 @@ namespace Microsoft.Vbe.Interop
 
         private void Init()
         {
-            UCOMIConnectionPoint tmpConnectionPoint = null;
             Guid tmpIID = new Guid(0x0002E118, 0x0000, 0x0000, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46);
 
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = tmpConnectionPoint;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out m_ConnectionPoint);
             m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -32,9 +30,7 @@ namespace Microsoft.Vbe.Interop
                     Init();
                 }
                 _dispReferencesEvents_SinkHelper helper = new _dispReferencesEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_ItemRemovedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -74,9 +70,7 @@ namespace Microsoft.Vbe.Interop
                     Init();
                 }
                 _dispReferencesEvents_SinkHelper helper = new _dispReferencesEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_ItemAddedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
