@@ -84,8 +84,7 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
         {
             SingleFileLoggingServiceSettings newSettings =
                 new SingleFileLoggingServiceSettings(LogDirPath, FileName, Extension);
-            SingleFileLoggingService Result = new SingleFileLoggingService(newSettings);
-            return Result;
+            return new SingleFileLoggingService(newSettings);
         }
 
         public static SingleFileLoggingService GetNew(
@@ -98,14 +97,12 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
                 new SingleFileLoggingServiceSettings(LogDirPath, FileName, Extension);
             newSettings.LogVerbosityLevel = LogVerbosityLevel;
 
-            SingleFileLoggingService Result = new SingleFileLoggingService(newSettings);
-            return Result;
+            return new SingleFileLoggingService(newSettings);
         }
 
         public static SingleFileLoggingService GetNew(SingleFileLoggingServiceSettings settings)
         {
-            SingleFileLoggingService Result = new SingleFileLoggingService(settings);
-            return Result;
+            return new SingleFileLoggingService(settings);
         }
 
         protected SingleFileLoggingService(SingleFileLoggingServiceSettings settings)
@@ -518,7 +515,6 @@ public class SingleFileLoggingService : IGenericLoggingService, IDisposable
                 using (FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate,
                     FileAccess.ReadWrite, FileShare.Read))
                 {
-                    StreamReader sr0 = new StreamReader(fs);
                     fs.Seek(0, SeekOrigin.End);
                     StreamWriter logFileWriter = new StreamWriter(fs, Encoding.UTF8);
                     logFileWriter.Write(msg);
