@@ -244,7 +244,7 @@ namespace Braranex.SDK.Logging
 		{
 			try
 			{
-				bool headingWasWritten = !File.Exists(filePath);
+				bool headingMustBeWritten = !File.Exists(filePath);
 
 				using (FileStream stream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
 				{
@@ -253,7 +253,7 @@ namespace Braranex.SDK.Logging
 
 					StreamWriter w = new StreamWriter(stream, Encoding.UTF8);
 
-					if (headingWasWritten)
+					if (headingMustBeWritten)
 					{
 						w.WriteLine(this.GetFileHeader());
 					}
@@ -468,10 +468,10 @@ namespace Braranex.SDK.Logging
 
 		protected string GetComposedMarkerValue(ILogItem log, string value, int groupMarkerIndex)
 		{
-			var markerIndex = value.Substring(0, groupMarkerIndex);
+			var markerName = value.Substring(0, groupMarkerIndex);
 			var markerFormat = value.Substring(groupMarkerIndex + 1, value.Length - groupMarkerIndex - 1);
 
-			var computedMarker = markerIndex.ToUpper();
+			var computedMarker = markerName.ToUpper();
 			switch (computedMarker)
 			{
 				case ComposedMarkers.LOG_DATE: 
