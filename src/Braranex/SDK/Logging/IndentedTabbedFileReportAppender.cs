@@ -63,9 +63,9 @@ namespace Braranex.SDK.Logging
                 if (this._IndentedTextFileEmptyLine == null)
                 {
                     ReportItem emptyLog = ReportItem.GetNewAsInfo(string.Empty);
-                    string t = this.GenerateReport(emptyLog);
+                    string templateLine = this.GenerateReport(emptyLog);
                     StringBuilder rValue = new StringBuilder();
-                    foreach (char item in t.ToCharArray())
+                    foreach (char item in templateLine.ToCharArray())
                     {
                         if (item != '\t')
                         { rValue.Append(' '); }
@@ -189,20 +189,20 @@ namespace Braranex.SDK.Logging
 
             for (int i = 0; i < value.Length; i++)
             {
-                char t = value[i];
-                if (t == '<')
+                char currentChar = value[i];
+                if (currentChar == '<')
                 {
                     rList.Add(new FormattedStringSection(sectionValue.ToString(), false));
                     sectionValue = new StringBuilder();
                 }
-                else if (t == '>')
+                else if (currentChar == '>')
                 {
                     rList.Add(new FormattedStringSection(sectionValue.ToString(), true));
                     sectionValue = new StringBuilder();
                 }
                 else
                 {
-                    sectionValue.Append(t);
+                    sectionValue.Append(currentChar);
                 }
             }
 
@@ -222,9 +222,9 @@ namespace Braranex.SDK.Logging
             { logsFolderPath = this.Settings.ReportSubFolderPathFormat; }
             else
             {
-                FormattedStringSection[] params_ = this.parseStringForMarkers(this.Settings.ReportSubFolderPathFormat);
+                FormattedStringSection[] sections = this.parseStringForMarkers(this.Settings.ReportSubFolderPathFormat);
                 StringBuilder logsFolderPathSb = new StringBuilder();
-                foreach (FormattedStringSection item in params_)
+                foreach (FormattedStringSection item in sections)
                 {
                     if (!item.IsFormatted)
                     { logsFolderPathSb.Append(item.Value); }
@@ -255,9 +255,9 @@ namespace Braranex.SDK.Logging
             { rValue = this.Settings.FileNameWithoutExtension; }
             else
             {
-                FormattedStringSection[] params_ = this.parseStringForMarkers(this.Settings.FileNameWithoutExtension);
+                FormattedStringSection[] sections = this.parseStringForMarkers(this.Settings.FileNameWithoutExtension);
                 StringBuilder fileNameNoExtensionFormattedSb = new StringBuilder();
-                foreach (FormattedStringSection item in params_)
+                foreach (FormattedStringSection item in sections)
                 {
                     if (!item.IsFormatted)
                     { fileNameNoExtensionFormattedSb.Append(item.Value); }
