@@ -336,11 +336,11 @@ namespace Braranex.SDK.Logging
                     {
                         // '|' splits a composed marker into its name and parameters, e.g.
                         // "LOG_DATE|yyyyMM".
-                        int groupMarkerMarkerIndex = section.Value.IndexOf("|", StringComparison.OrdinalIgnoreCase);
-                        if(groupMarkerMarkerIndex>=0)
+                        int groupMarkerIndex = section.Value.IndexOf("|", StringComparison.OrdinalIgnoreCase);
+                        if(groupMarkerIndex>=0)
                         {
                             //The string part has a composed marker
-                            tempPath.Append(getComposedMarkerValue(section.Value, groupMarkerMarkerIndex));
+                            tempPath.Append(getComposedMarkerValue(section.Value, groupMarkerIndex));
 
                         }
                         else
@@ -382,11 +382,11 @@ namespace Braranex.SDK.Logging
                 {
                     if (section.IsFormatted)
                     {
-                        int groupMarkerMarkerIndex = section.Value.IndexOf("|", StringComparison.OrdinalIgnoreCase);
-                        if (groupMarkerMarkerIndex >= 0)
+                        int groupMarkerIndex = section.Value.IndexOf("|", StringComparison.OrdinalIgnoreCase);
+                        if (groupMarkerIndex >= 0)
                         {
                             //The string part has a composed marker
-                            tempPath.Append(getComposedMarkerValue(section.Value, groupMarkerMarkerIndex));
+                            tempPath.Append(getComposedMarkerValue(section.Value, groupMarkerIndex));
 
                         }
                         else
@@ -521,13 +521,13 @@ namespace Braranex.SDK.Logging
             // Removing CR and LF keeps each item on one line, and a trailing ';' is always
             // ensured. Example: " a\r\nb " becomes "ab;". A null Message throws here, and
             // PersistReport then returns false.
-            string testMsg = log.Message.Trim();
-            testMsg = testMsg.Replace("\r", "").Replace("\n", "");
-            if (!testMsg.EndsWith(";"))
+            string messageText = log.Message.Trim();
+            messageText = messageText.Replace("\r", "").Replace("\n", "");
+            if (!messageText.EndsWith(";"))
             {
-                testMsg += ";";
+                messageText += ";";
             }
-            logText.Append(testMsg);
+            logText.Append(messageText);
 
             return logText.ToString();
         }
