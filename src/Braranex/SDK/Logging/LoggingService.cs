@@ -224,9 +224,7 @@ namespace Braranex.SDK.Logging {
         string exceptionString = exception == null ? string.Empty : exception.ToString();
         string method = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        ILogItem log = LogItem.GetNewAsError(method, exceptionString);
-
-        this.logsCache.Enqueue(log);
+        this.logsCache.Enqueue(LogItem.GetNewAsError(method, exceptionString));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
@@ -240,8 +238,7 @@ namespace Braranex.SDK.Logging {
       try {
         string description;
         if (paramsList != null && paramsList.Length != 0) {
-          object[] formatArgs = paramsList;
-          description = (string.Format((msg.NotNull()), formatArgs) + "\r\n") + (exception == null ? string.Empty : exception.ToString());
+          description = (string.Format((msg.NotNull()), paramsList) + "\r\n") + (exception == null ? string.Empty : exception.ToString());
         } else {
           description = (msg.NotNull() + "\r\n") + (exception == null ? string.Empty : exception.ToString());
         }
@@ -276,9 +273,7 @@ namespace Braranex.SDK.Logging {
         string exceptionString = exception == null ? string.Empty : exception.ToString();
         string method = this.GetPreviousMethodName(System.Reflection.MethodBase.GetCurrentMethod());
 
-        ILogItem tracing = LogItem.GetNewAsFatal(method, exceptionString);
-
-        this.logsCache.Enqueue(tracing);
+        this.logsCache.Enqueue(LogItem.GetNewAsFatal(method, exceptionString));
       } catch (Exception) {
 #       if DEBUG
         if (Debugger.IsAttached) {
