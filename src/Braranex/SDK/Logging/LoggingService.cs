@@ -431,7 +431,7 @@ namespace Braranex.SDK.Logging {
 
       try {
         StackTrace trace = new StackTrace(true);
-        for (int i = 0, loopTo = trace.FrameCount - 1; i <= loopTo; i++) {
+        for (int i = 0; i < trace.FrameCount; i++) {
           StackFrame frame = trace.GetFrame(i);
 
           var method = frame.GetMethod();
@@ -440,15 +440,15 @@ namespace Braranex.SDK.Logging {
               break; // exit the loop: i+1 method doesn't exist
             }
 
-            StackFrame frame1 = trace.GetFrame(i + 1);
+            StackFrame callerFrame = trace.GetFrame(i + 1);
 
             if (includeThreadInfo) {
               // restituisci il metodo chiamante e lo id di dominio e di thread nel sistema
-              methodName = string.Format("{0}.{1} [DOMAIN: {2} / THREAD: {3}]", frame1.GetMethod().ReflectedType.ToString(), frame1.GetMethod().Name.ToString(), AppDomain.CurrentDomain.Id.ToString(), Thread.CurrentThread.ManagedThreadId.ToString());
+              methodName = string.Format("{0}.{1} [DOMAIN: {2} / THREAD: {3}]", callerFrame.GetMethod().ReflectedType.ToString(), callerFrame.GetMethod().Name.ToString(), AppDomain.CurrentDomain.Id.ToString(), Thread.CurrentThread.ManagedThreadId.ToString());
               break;
             }
             // restituisci solo il metodo chiamante
-            methodName = frame1.GetMethod().ReflectedType.ToString() + "." + frame1.GetMethod().Name.ToString();
+            methodName = callerFrame.GetMethod().ReflectedType.ToString() + "." + callerFrame.GetMethod().Name.ToString();
             break;
           }
         }
