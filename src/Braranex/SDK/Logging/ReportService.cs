@@ -40,7 +40,7 @@ namespace Braranex.SDK.Logging
 
             this._Settings = settings.Clone();
 
-            this.FlushTimer = new System.Timers.Timer((double)this._Settings.LogsQueueExpiration);
+            this.FlushTimer = new System.Timers.Timer(this._Settings.LogsQueueExpiration);
 
             if (this._Settings.AutoFlush)
             {
