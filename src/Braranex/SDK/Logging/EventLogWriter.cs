@@ -35,7 +35,7 @@ namespace Braranex.SDK.Logging
             _logger = (from i in System.Diagnostics.EventLog.GetEventLogs() where i.Log == EVENT_LOG_NAME select i).FirstOrDefault();
             if (_logger == null)
             {
-                System.Diagnostics.EventLog.CreateEventSource(new System.Diagnostics.EventSourceCreationData(string.Format("Default_Braranex_Source"), EVENT_LOG_NAME));
+                System.Diagnostics.EventLog.CreateEventSource(new System.Diagnostics.EventSourceCreationData("Default_Braranex_Source", EVENT_LOG_NAME));
                 _logger = new System.Diagnostics.EventLog(this.EventLogName);
             }
 
