@@ -223,8 +223,7 @@ namespace Braranex.SDK.Monitoring
                 // Check items skip CheckLevel and are always queued. In every Append method, a bad
                 // format string (e.g. "{1}" with one parameter) throws FormatException, which is
                 // caught, and the item is dropped.
-                var item = MonitoringItem.GetNew(MonitoringTypes.Check, status, context, string.Format(data.NotNull(), @params));
-                cache.Enqueue(item);
+                cache.Enqueue(MonitoringItem.GetNew(MonitoringTypes.Check, status, context, string.Format(data.NotNull(), @params)));
             }
             catch (Exception)
             {
@@ -245,8 +244,7 @@ namespace Braranex.SDK.Monitoring
             {
                 if (CheckLevel(MonitoringTypes.Warning))
                 {
-                    var item = MonitoringItem.GetNewAsWarning(context, string.Format(data.NotNull(), @params));
-                    cache.Enqueue(item);
+                    cache.Enqueue(MonitoringItem.GetNewAsWarning(context, string.Format(data.NotNull(), @params)));
                 }
             }
             catch (Exception)
@@ -268,8 +266,7 @@ namespace Braranex.SDK.Monitoring
             {
                 if (CheckLevel(MonitoringTypes.Error))
                 {
-                    var item = MonitoringItem.GetNewAsError(context, string.Format(data.NotNull(), @params));
-                    cache.Enqueue(item);
+                    cache.Enqueue(MonitoringItem.GetNewAsError(context, string.Format(data.NotNull(), @params)));
                 }
             }
             catch (Exception)
@@ -291,8 +288,7 @@ namespace Braranex.SDK.Monitoring
             {
                 if (CheckLevel(MonitoringTypes.Alert))
                 {
-                    var item = MonitoringItem.GetNewAsAlert(context, string.Format(data.NotNull(), @params));
-                    cache.Enqueue(item);
+                    cache.Enqueue(MonitoringItem.GetNewAsAlert(context, string.Format(data.NotNull(), @params)));
                 }
             }
             catch (Exception)
@@ -317,8 +313,7 @@ namespace Braranex.SDK.Monitoring
                 // Operation.
                 if (CheckLevel(MonitoringTypes.Info))
                 {
-                    var item = MonitoringItem.GetNew(MonitoringTypes.Operation, status, context, string.Format(data.NotNull(), @params));
-                    cache.Enqueue(item);
+                    cache.Enqueue(MonitoringItem.GetNew(MonitoringTypes.Operation, status, context, string.Format(data.NotNull(), @params)));
                 }
             }
             catch (Exception)
