@@ -347,8 +347,8 @@ namespace Braranex.SDK.Monitoring
                         // Every appender receives every item, and the results are ignored. An item
                         // whose send fails is not requeued. An exception here ends the flush, and
                         // the rest of the queue waits for the next call.
-                        foreach (var appenderID in appenders.Values)
-                            appenderID.PersistItem(itemToFlush);
+                        foreach (var appender in appenders.Values)
+                            appender.PersistItem(itemToFlush);
                         counter++;
                     }
                 }
@@ -376,9 +376,9 @@ namespace Braranex.SDK.Monitoring
                 // One reference time is shared by all appenders in this pass.
                 var currDate = DateTime.Now;
                 
-                foreach (var a in appenders.Values)
+                foreach (var appender in appenders.Values)
                 {
-                    a.ClearExpired(currDate);
+                    appender.ClearExpired(currDate);
                 }
                 
                 // Only updated when every appender returns without throwing. After a failure, the
