@@ -44,7 +44,7 @@ namespace Braranex.SDK.Tracing.Performance
             if (this._data.ContainsKey(key))
             {
                 IActivityPerformanceInfo item;
-                var removed = this._data.TryRemove(key, out item);
+                this._data.TryRemove(key, out item);
             }
 
             this._data.TryAdd(key, info);
@@ -63,7 +63,6 @@ namespace Braranex.SDK.Tracing.Performance
         /// </summary>
         public virtual IActivityPerformanceInfo StopActivity(String key, DateTime customStopTime)
         {
-            var stopTime = customStopTime;
             if (this._data.ContainsKey(key))
             {
                 IActivityPerformanceInfo item;
@@ -71,7 +70,7 @@ namespace Braranex.SDK.Tracing.Performance
 
                 if (item != null)
                 {
-                    item.StopTime = stopTime;
+                    item.StopTime = customStopTime;
                     this._queue.Enqueue(item);
                 }
 
