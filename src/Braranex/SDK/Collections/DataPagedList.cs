@@ -117,8 +117,7 @@ namespace Braranex.SDK.Collections
         {
             if (_fetchDataDelegate != null)
             {
-                var items = _fetchDataDelegate(new ItemsRequestInfos(pageIndex * this.PageSize, this.PageSize, this._orderlist.ToArray()));
-                return items;
+                return _fetchDataDelegate(new ItemsRequestInfos(pageIndex * this.PageSize, this.PageSize, this._orderlist.ToArray()));
             }
 
             return null;
