@@ -105,7 +105,7 @@ namespace Braranex.SDK.Collections
         }
         #endregion
 
-        private void RaiseListChangedEvent(ListChangedAction action, T item = default(T), int baseindex = 0, T item2 = default(T), int index2 = 0)
+        private void RaiseListChangedEvent(ListChangedAction action, T item = default(T), int baseindex = 0, T oldItem = default(T), int oldIndex = 0)
         {
             var e = new ListChangedEventArgs<T>();
             e.Action = action;
@@ -123,8 +123,8 @@ namespace Braranex.SDK.Collections
                 case ListChangedAction.Replace:
                     e.NewItems = new T[] { item };
                     e.NewItemsIndex = baseindex;
-                    e.OldItems = new T[] { item2 };
-                    e.OldItemsIndex = index2;
+                    e.OldItems = new T[] { oldItem };
+                    e.OldItemsIndex = oldIndex;
                     break;
                 case ListChangedAction.Reset:
                     // do nothing
