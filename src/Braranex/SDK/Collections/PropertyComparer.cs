@@ -83,7 +83,7 @@ namespace Braranex.SDK.Collections
             for (int i = 0; i < _properties.Count; i++)
             {
                 var propertyName = _properties[i].PropertyName;
-                var direction = (_properties[i].Direction == ListSortDirection.Descending);
+                var descending = (_properties[i].Direction == ListSortDirection.Descending);
 
                 // x
                 object xval = null;
@@ -119,7 +119,7 @@ namespace Braranex.SDK.Collections
 
                 // null sorts before any value, as "" cannot be compared with a number or a date
                 if ((xval == null) != (yval == null))
-                    return (xval == null ? -1 : 1) * (direction ? -1 : 1);
+                    return (xval == null ? -1 : 1) * (descending ? -1 : 1);
                 if (xval == null) xval = xval ?? "";
                 if (yval == null) yval = yval ?? "";
 
@@ -143,7 +143,7 @@ namespace Braranex.SDK.Collections
                             yval.GetType() +
                             " is not IComparable");
 
-                res = icx.CompareTo(yval)*(direction ? -1 : 1);
+                res = icx.CompareTo(yval)*(descending ? -1 : 1);
 
                 if (res != 0)
                     return res;
