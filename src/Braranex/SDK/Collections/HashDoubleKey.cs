@@ -75,7 +75,7 @@ namespace Braranex.SDK.Collections
         /// <returns>Hash compreso il tipo del valore intero (32 bit).</returns>
         public override int GetHashCode()
         {
-            return Convert.ToInt32(hash);
+            return hash;
         }
     }
 }
