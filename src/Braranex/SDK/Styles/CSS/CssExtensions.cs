@@ -24,7 +24,7 @@ namespace Braranex.SDK.Styles.CSS
             // unmanaged sets makes Add throw, because both sets go into this one dictionary.
             Dictionary<string, string> dicMerged = new Dictionary<string,string>(StringComparer.OrdinalIgnoreCase);
 
-            CssSerializationService s = new CssSerializationService();
+            CssSerializationService serializer = new CssSerializationService();
 
             // Keys found only in itemToMerge go in first, then every source key follows, so the
             // source value wins for a shared key.
@@ -53,7 +53,7 @@ namespace Braranex.SDK.Styles.CSS
 
             // Example: source "p" merged with "div" gives a Custom selector named
             // "[Merged§p§div]".
-            return s.GetSelector<CssSelector>(SelectorTypes.Custom, 
+            return serializer.GetSelector<CssSelector>(SelectorTypes.Custom, 
                 string.Format("[Merged§{0}§{1}]", source.SelectorName, itemToMerge.SelectorName), dicMerged);
         }
 
@@ -211,18 +211,17 @@ namespace Braranex.SDK.Styles.CSS
                                     destValue = p.GetValue(slaveObject, null);
                                 }
 
-                                // slaveDict holds the source entries and masterDict the
-                                // destination's. Source keys are added or overwrite, and keys
+                                // Source keys are added or overwrite, and keys
                                 // found only in the destination stay.
-                                IDictionary slaveDict = ownValue as IDictionary;
-                                IDictionary masterDict = destValue as IDictionary;
+                                IDictionary sourceDict = ownValue as IDictionary;
+                                IDictionary destDict = destValue as IDictionary;
 
-                                foreach (object key in slaveDict.Keys)
+                                foreach (object key in sourceDict.Keys)
                                 {
-                                    if (!masterDict.Contains(key))
-                                        masterDict.Add(key, slaveDict[key]);
+                                    if (!destDict.Contains(key))
+                                        destDict.Add(key, sourceDict[key]);
                                     else
-                                        masterDict[key] = slaveDict[key];
+                                        destDict[key] = sourceDict[key];
                                 }
 
                                 continue;
