@@ -266,200 +266,200 @@ namespace Braranex.SDK.Styles.CSS
                             break;
                         #region Gestione bordi.
                         case "border":
-                            string cleanedValue2 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] borderParts = cleanedValue2.Split(
+                            string cleanedBorder = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] borderParts = cleanedBorder.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                             if (borderParts.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag3 = value.IsImportant();
-                            CssSizeValue w3 = null;
-                            CssBorderStyleValue bs3 = null;
-                            CssColorValue c3 = null;
-                            w3 = GetNewSizeFromRawValue(borderParts[0], false);
+                            bool borderImportant = value.IsImportant();
+                            CssSizeValue borderWidth = null;
+                            CssBorderStyleValue borderStyle = null;
+                            CssColorValue borderColor = null;
+                            borderWidth = GetNewSizeFromRawValue(borderParts[0], false);
                             if (borderParts.Length >= 2)
                             {
-                                bs3 = GetNewBorderSectionStyleFromRawValue(borderParts[1]);
+                                borderStyle = GetNewBorderSectionStyleFromRawValue(borderParts[1]);
                             }
                             if (borderParts.Length == 3)
                             {
-                                c3 = GetNewColorFromRawValue(borderParts[2]);
+                                borderColor = GetNewColorFromRawValue(borderParts[2]);
                             }
-                            if (w3 != null)
+                            if (borderWidth != null)
                             {
-                                w3.Important = importantMetaTag3;
+                                borderWidth.Important = borderImportant;
                                 // Setta le proprietà di bordo di tutti i lati.
-                                toReturnSelector.Border.Left.Width = w3.Clone();
-                                toReturnSelector.Border.Right.Width = w3.Clone();
-                                toReturnSelector.Border.Top.Width = w3.Clone();
-                                toReturnSelector.Border.Bottom.Width = w3.Clone();
+                                toReturnSelector.Border.Left.Width = borderWidth.Clone();
+                                toReturnSelector.Border.Right.Width = borderWidth.Clone();
+                                toReturnSelector.Border.Top.Width = borderWidth.Clone();
+                                toReturnSelector.Border.Bottom.Width = borderWidth.Clone();
                             }
-                            if (bs3 != null)
+                            if (borderStyle != null)
                             {
-                                bs3.Important = importantMetaTag3;
+                                borderStyle.Important = borderImportant;
                                 // Setta le proprietà di bordo di tutti i lati.
-                                toReturnSelector.Border.Left.Style = bs3.Clone();
-                                toReturnSelector.Border.Right.Style = bs3.Clone();
-                                toReturnSelector.Border.Top.Style = bs3.Clone();
-                                toReturnSelector.Border.Bottom.Style = bs3.Clone();
+                                toReturnSelector.Border.Left.Style = borderStyle.Clone();
+                                toReturnSelector.Border.Right.Style = borderStyle.Clone();
+                                toReturnSelector.Border.Top.Style = borderStyle.Clone();
+                                toReturnSelector.Border.Bottom.Style = borderStyle.Clone();
                             }
-                            if (c3 != null)
+                            if (borderColor != null)
                             {
-                                c3.Important = importantMetaTag3;
+                                borderColor.Important = borderImportant;
                                 // Setta le proprietà di bordo di tutti i lati.
-                                toReturnSelector.Border.Left.Color = c3.Clone();
-                                toReturnSelector.Border.Right.Color = c3.Clone();
-                                toReturnSelector.Border.Top.Color = c3.Clone();
-                                toReturnSelector.Border.Bottom.Color = c3.Clone();
+                                toReturnSelector.Border.Left.Color = borderColor.Clone();
+                                toReturnSelector.Border.Right.Color = borderColor.Clone();
+                                toReturnSelector.Border.Top.Color = borderColor.Clone();
+                                toReturnSelector.Border.Bottom.Color = borderColor.Clone();
                             }
                             break;
                         case "border-left":
-                            string cleanedValue3 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] borderParts4 = cleanedValue3.Split(
+                            string cleanedLeft = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] leftParts = cleanedLeft.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (borderParts4.Length == 0)
+                            if (leftParts.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag6 = value.IsImportant();
-                            CssSizeValue w6 = null;
-                            CssBorderStyleValue bs6 = null;
-                            CssColorValue c6 = null;
-                            w6 = GetNewSizeFromRawValue(borderParts4[0], false);
-                            if (borderParts4.Length >= 2)
+                            bool leftImportant = value.IsImportant();
+                            CssSizeValue leftWidth = null;
+                            CssBorderStyleValue leftStyle = null;
+                            CssColorValue leftColor = null;
+                            leftWidth = GetNewSizeFromRawValue(leftParts[0], false);
+                            if (leftParts.Length >= 2)
                             {
-                                bs6 = GetNewBorderSectionStyleFromRawValue(borderParts4[1]);
+                                leftStyle = GetNewBorderSectionStyleFromRawValue(leftParts[1]);
                             }
-                            if (borderParts4.Length == 3)
+                            if (leftParts.Length == 3)
                             {
-                                c6 = GetNewColorFromRawValue(borderParts4[2]);
+                                leftColor = GetNewColorFromRawValue(leftParts[2]);
                             }
-                            if (w6 != null)
+                            if (leftWidth != null)
                             {
-                                w6.Important = importantMetaTag6;
-                                toReturnSelector.Border.Left.Width = w6;
+                                leftWidth.Important = leftImportant;
+                                toReturnSelector.Border.Left.Width = leftWidth;
                             }
-                            if (bs6 != null)
+                            if (leftStyle != null)
                             {
-                                bs6.Important = importantMetaTag6;
-                                toReturnSelector.Border.Left.Style = bs6;
+                                leftStyle.Important = leftImportant;
+                                toReturnSelector.Border.Left.Style = leftStyle;
                             }
-                            if (c6 != null)
+                            if (leftColor != null)
                             {
-                                c6.Important = importantMetaTag6;
-                                toReturnSelector.Border.Left.Color = c6;
+                                leftColor.Important = leftImportant;
+                                toReturnSelector.Border.Left.Color = leftColor;
                             }
                             break;
                         case "border-top":
-                            string cleanedValue5 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] borderParts6 = cleanedValue5.Split(
+                            string cleanedTop = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] topParts = cleanedTop.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (borderParts6.Length == 0)
+                            if (topParts.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag9 = value.IsImportant();
-                            CssSizeValue w9 = null;
-                            CssBorderStyleValue bs9 = null;
-                            CssColorValue c9 = null;
-                            w9 = GetNewSizeFromRawValue(borderParts6[0], false);
-                            if (borderParts6.Length >= 2)
+                            bool topImportant = value.IsImportant();
+                            CssSizeValue topWidth = null;
+                            CssBorderStyleValue topStyle = null;
+                            CssColorValue topColor = null;
+                            topWidth = GetNewSizeFromRawValue(topParts[0], false);
+                            if (topParts.Length >= 2)
                             {
-                                bs9 = GetNewBorderSectionStyleFromRawValue(borderParts6[1]);
+                                topStyle = GetNewBorderSectionStyleFromRawValue(topParts[1]);
                             }
-                            if (borderParts6.Length == 3)
+                            if (topParts.Length == 3)
                             {
-                                c9 = GetNewColorFromRawValue(borderParts6[2]);
+                                topColor = GetNewColorFromRawValue(topParts[2]);
                             }
-                            if (w9 != null)
+                            if (topWidth != null)
                             {
-                                w9.Important = importantMetaTag9;
-                                toReturnSelector.Border.Top.Width = w9;
+                                topWidth.Important = topImportant;
+                                toReturnSelector.Border.Top.Width = topWidth;
                             }
-                            if (bs9 != null)
+                            if (topStyle != null)
                             {
-                                bs9.Important = importantMetaTag9;
-                                toReturnSelector.Border.Top.Style = bs9;
+                                topStyle.Important = topImportant;
+                                toReturnSelector.Border.Top.Style = topStyle;
                             }
-                            if (c9 != null)
+                            if (topColor != null)
                             {
-                                c9.Important = importantMetaTag9;
-                                toReturnSelector.Border.Top.Color = c9;
+                                topColor.Important = topImportant;
+                                toReturnSelector.Border.Top.Color = topColor;
                             }
                             break;
                         case "border-right":
-                            string cleanedValue7 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] borderParts07 = cleanedValue7.Split(
+                            string cleanedRight = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] rightParts = cleanedRight.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (borderParts07.Length == 0)
+                            if (rightParts.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag08 = value.IsImportant();
-                            CssSizeValue w08 = null;
-                            CssBorderStyleValue bs08 = null;
-                            CssColorValue c08 = null;
-                            w08 = GetNewSizeFromRawValue(borderParts07[0], false);
-                            if (borderParts07.Length >= 2)
+                            bool rightImportant = value.IsImportant();
+                            CssSizeValue rightWidth = null;
+                            CssBorderStyleValue rightStyle = null;
+                            CssColorValue rightColor = null;
+                            rightWidth = GetNewSizeFromRawValue(rightParts[0], false);
+                            if (rightParts.Length >= 2)
                             {
-                                bs08 = GetNewBorderSectionStyleFromRawValue(borderParts07[1]);
+                                rightStyle = GetNewBorderSectionStyleFromRawValue(rightParts[1]);
                             }
-                            if (borderParts07.Length == 3)
+                            if (rightParts.Length == 3)
                             {
-                                c08 = GetNewColorFromRawValue(borderParts07[2]);
+                                rightColor = GetNewColorFromRawValue(rightParts[2]);
                             }
-                            if (w08 != null)
+                            if (rightWidth != null)
                             {
-                                w08.Important = importantMetaTag08;
-                                toReturnSelector.Border.Right.Width = w08;
+                                rightWidth.Important = rightImportant;
+                                toReturnSelector.Border.Right.Width = rightWidth;
                             }
-                            if (bs08 != null)
+                            if (rightStyle != null)
                             {
-                                bs08.Important = importantMetaTag08;
-                                toReturnSelector.Border.Right.Style = bs08;
+                                rightStyle.Important = rightImportant;
+                                toReturnSelector.Border.Right.Style = rightStyle;
                             }
-                            if (c08 != null)
+                            if (rightColor != null)
                             {
-                                c08.Important = importantMetaTag08;
-                                toReturnSelector.Border.Right.Color = c08;
+                                rightColor.Important = rightImportant;
+                                toReturnSelector.Border.Right.Color = rightColor;
                             }
                             break;
                         case "border-bottom":
-                            string cleanedValue10 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] borderParts11 = cleanedValue10.Split(
+                            string cleanedBottom = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] bottomParts = cleanedBottom.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (borderParts11.Length == 0)
+                            if (bottomParts.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag12 = value.IsImportant();
-                            CssSizeValue w12 = null;
-                            CssBorderStyleValue bs12 = null;
-                            CssColorValue c12 = null;
-                            w12 = GetNewSizeFromRawValue(borderParts11[0], false);
-                            if (borderParts11.Length >= 2)
+                            bool bottomImportant = value.IsImportant();
+                            CssSizeValue bottomWidth = null;
+                            CssBorderStyleValue bottomStyle = null;
+                            CssColorValue bottomColor = null;
+                            bottomWidth = GetNewSizeFromRawValue(bottomParts[0], false);
+                            if (bottomParts.Length >= 2)
                             {
-                                bs12 = GetNewBorderSectionStyleFromRawValue(borderParts11[1]);
+                                bottomStyle = GetNewBorderSectionStyleFromRawValue(bottomParts[1]);
                             }
-                            if (borderParts11.Length == 3)
+                            if (bottomParts.Length == 3)
                             {
-                                c12 = GetNewColorFromRawValue(borderParts11[2]);
+                                bottomColor = GetNewColorFromRawValue(bottomParts[2]);
                             }
-                            if (w12 != null)
+                            if (bottomWidth != null)
                             {
-                                w12.Important = importantMetaTag12;
-                                toReturnSelector.Border.Bottom.Width = w12;
+                                bottomWidth.Important = bottomImportant;
+                                toReturnSelector.Border.Bottom.Width = bottomWidth;
                             }
-                            if (bs12 != null)
+                            if (bottomStyle != null)
                             {
-                                bs12.Important = importantMetaTag12;
-                                toReturnSelector.Border.Bottom.Style = bs12;
+                                bottomStyle.Important = bottomImportant;
+                                toReturnSelector.Border.Bottom.Style = bottomStyle;
                             }
-                            if (c12 != null)
+                            if (bottomColor != null)
                             {
-                                c12.Important = importantMetaTag12;
-                                toReturnSelector.Border.Bottom.Color = c12;
+                                bottomColor.Important = bottomImportant;
+                                toReturnSelector.Border.Bottom.Color = bottomColor;
                             }
                             break;
                         case "border-left-style":
