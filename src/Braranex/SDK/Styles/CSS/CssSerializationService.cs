@@ -574,18 +574,18 @@ namespace Braranex.SDK.Styles.CSS
                         #endregion
                         #region Gestione margini.
                         case "margin":
-                            string cleanedValue11 = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
-                            string[] marginValues = cleanedValue11.Split(
+                            string cleanedMargin = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
+                            string[] marginValues = cleanedMargin.Split(
                                 new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                             if (marginValues.Length == 0)
                             {
                                 break;
                             }
-                            bool importantMetaTag2 = value.IsImportant();
+                            bool marginImportant = value.IsImportant();
                             if (marginValues.Length == 1)
                             {
                                 CssSizeValue itemMargin = GetNewSizeFromRawValue(marginValues[0].Trim(), true);
-                                itemMargin.Important = importantMetaTag2;
+                                itemMargin.Important = marginImportant;
                                 toReturnSelector.Margin.Top = itemMargin.Clone();
                                 toReturnSelector.Margin.Right = itemMargin.Clone();
                                 toReturnSelector.Margin.Bottom = itemMargin.Clone();
@@ -596,28 +596,28 @@ namespace Braranex.SDK.Styles.CSS
                                 // Con due o tre valori, il lato mancante riprende il valore del lato opposto.
                                 for (int i = 1; i < 5; i++)
                                 {
-                                    string padVal = marginValues[i - 1 < marginValues.Length ? i - 1 : i - 3].Trim();
+                                    string marginVal = marginValues[i - 1 < marginValues.Length ? i - 1 : i - 3].Trim();
                                     switch (i)
                                     {
                                         case 1:
-                                            CssSizeValue itemPadding1 = GetNewSizeFromRawValue(padVal, true);
-                                            itemPadding1.Important = importantMetaTag2;
-                                            toReturnSelector.Margin.Top = itemPadding1;
+                                            CssSizeValue itemMargin1 = GetNewSizeFromRawValue(marginVal, true);
+                                            itemMargin1.Important = marginImportant;
+                                            toReturnSelector.Margin.Top = itemMargin1;
                                             break;
                                         case 2:
-                                            CssSizeValue itemPadding2 = GetNewSizeFromRawValue(padVal, true);
-                                            itemPadding2.Important = importantMetaTag2;
-                                            toReturnSelector.Margin.Right = itemPadding2;
+                                            CssSizeValue itemMargin2 = GetNewSizeFromRawValue(marginVal, true);
+                                            itemMargin2.Important = marginImportant;
+                                            toReturnSelector.Margin.Right = itemMargin2;
                                             break;
                                         case 3:
-                                            CssSizeValue itemPadding3 = GetNewSizeFromRawValue(padVal, true);
-                                            itemPadding3.Important = importantMetaTag2;
-                                            toReturnSelector.Margin.Bottom = itemPadding3;
+                                            CssSizeValue itemMargin3 = GetNewSizeFromRawValue(marginVal, true);
+                                            itemMargin3.Important = marginImportant;
+                                            toReturnSelector.Margin.Bottom = itemMargin3;
                                             break;
                                         case 4:
-                                            CssSizeValue itemPadding4 = GetNewSizeFromRawValue(padVal, true);
-                                            itemPadding4.Important = importantMetaTag2;
-                                            toReturnSelector.Margin.Left = itemPadding4;
+                                            CssSizeValue itemMargin4 = GetNewSizeFromRawValue(marginVal, true);
+                                            itemMargin4.Important = marginImportant;
+                                            toReturnSelector.Margin.Left = itemMargin4;
                                             break;
                                     }
                                 }
