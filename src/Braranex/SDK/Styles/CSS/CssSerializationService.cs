@@ -107,9 +107,9 @@ namespace Braranex.SDK.Styles.CSS
                     SelectorTypes parentSelectorType;
                     string parentSelectorName;
                     this.TryGetSelectorInfo(selectorParts[0], out parentSelectorType, out parentSelectorName);
-                    SelectorTypes iSelectorType;
-                    String iSelectorName;
-                    this.TryGetSelectorInfo(selectorParts[1], out iSelectorType, out iSelectorName);
+                    SelectorTypes childSelectorType;
+                    String childSelectorName;
+                    this.TryGetSelectorInfo(selectorParts[1], out childSelectorType, out childSelectorName);
                     insideSelector.SetParentSelectorType(parentSelectorType);
                     insideSelector.SetParentSelectorName(parentSelectorName);
                     return insideSelector;
@@ -780,7 +780,7 @@ namespace Braranex.SDK.Styles.CSS
             }
             string cleanedValue = value.ToLower().Replace(IMPORTANT_CSS_FIELD, "").Trim();
             CssCoordinateValue coordValue = new CssCoordinateValue();
-            StringBuilder strValue1 = new StringBuilder();
+            StringBuilder numberText = new StringBuilder();
             foreach (char cValue in cleanedValue.ToCharArray())
             {
                 if ((!char.IsDigit(cValue)) && (cValue != '.') && (cValue != ','))
@@ -789,11 +789,11 @@ namespace Braranex.SDK.Styles.CSS
                 }
                 else
                 {
-                    strValue1.Append(cValue);
+                    numberText.Append(cValue);
                 }
             }
             // Ricavo il valore numerico del CSS.
-            string strValue = strValue1.ToString();
+            string strValue = numberText.ToString();
             coordValue.Value = Convert.ToSingle(strValue, System.Globalization.CultureInfo.InvariantCulture);
             // Ricavo il delimitatore.
             string rest = cleanedValue.Substring(strValue.Length, cleanedValue.Length - strValue.Length).Trim();
@@ -1061,7 +1061,7 @@ namespace Braranex.SDK.Styles.CSS
             {
                 return new CssSizeValue(0, SizeValueTypes.Auto, value.IsImportant());
             }
-            StringBuilder strValue1 = new StringBuilder();
+            StringBuilder numberText = new StringBuilder();
             foreach (char cValue in cleanedValue.ToCharArray())
             {
                 if ((!char.IsDigit(cValue)) && (cValue != '.') && (cValue != ','))
@@ -1070,10 +1070,10 @@ namespace Braranex.SDK.Styles.CSS
                 }
                 else
                 {
-                    strValue1.Append(cValue);
+                    numberText.Append(cValue);
                 }
             }
-            string strValue = strValue1.ToString();
+            string strValue = numberText.ToString();
             if (strValue.Length == 0)
             {
                 // Può capitare un numero vuoto?
@@ -1207,13 +1207,13 @@ namespace Braranex.SDK.Styles.CSS
             {
                 return null;
             }
-            int start1 = value.IndexOf('(');
-            int end1 = value.LastIndexOf(')');
-            if ((start1 <= 0) || (end1 <= start1))
+            int openBraceIndex = value.IndexOf('(');
+            int closeBraceIndex = value.LastIndexOf(')');
+            if ((openBraceIndex <= 0) || (closeBraceIndex <= openBraceIndex))
             {
                 return null;
             }
-            value = value.Substring(start1 + 1, end1 - start1 - 1);
+            value = value.Substring(openBraceIndex + 1, closeBraceIndex - openBraceIndex - 1);
             List<string> parts = new List<string>();
             List<char> tempChar = new List<char>();
             foreach (char c in value.ToCharArray())
@@ -1375,12 +1375,12 @@ namespace Braranex.SDK.Styles.CSS
                 }
                 return new CssGradientColorValue(R, G, B);
             }
-            string[] parts2 = value.Split(new char[] { ' ' });
-            string name = parts2[0];
-            if (parts2.Length == 2)
+            string[] nameParts = value.Split(new char[] { ' ' });
+            string name = nameParts[0];
+            if (nameParts.Length == 2)
             {
                 CssGradientColorOffsetValue colorOffset = null;
-                if (TryGetOffsetValue(parts2[1], out colorOffset))
+                if (TryGetOffsetValue(nameParts[1], out colorOffset))
                 {
                     return new CssGradientColorValue(name, colorOffset);
                 }
