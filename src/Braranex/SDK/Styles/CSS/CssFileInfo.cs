@@ -95,13 +95,13 @@ namespace Braranex.SDK.Styles.CSS
                 CssSerializationService serializer = new CssSerializationService();
 
                 // Deserializzo lo file css 
-                CssSheet tmp = serializer.DeserializeFragment(cssFile);
+                CssSheet sheet = serializer.DeserializeFragment(cssFile);
 
                 // Se no ho errori di parsing iniziale (EccccetionApiExpo) devo recuperare lo stile
-                SetClassSelectors(tmp.ClassSelectors);
-                SetTypeSelectors(tmp.TypeSelectors);
-                SetIdSelectors(tmp.IdSelectors);
-                SetInsideSelectors(tmp.InsideSelectors);
+                SetClassSelectors(sheet.ClassSelectors);
+                SetTypeSelectors(sheet.TypeSelectors);
+                SetIdSelectors(sheet.IdSelectors);
+                SetInsideSelectors(sheet.InsideSelectors);
 
                 //Lista degli errori di deserializzazione dello xml
                 SetCssSerializationErrors(serializer.CssSerializationErrors);
