@@ -60,15 +60,11 @@ namespace Braranex.SDK.Configuration
                                 _memory.Add(key, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
                             }
                             _innerDict = _memory[key];
-                            int num3;
-                            int num4;
                             do
                             {
-                                num3 = lines[num].Length;
-                                num4 = index + 1;
-                                index = num4;
+                                index++;
                             }
-                            while ((num3 > num4) && char.IsWhiteSpace(lines[num], index));
+                            while ((lines[num].Length > index) && char.IsWhiteSpace(lines[num], index));
                             if ((lines[num].Length > index) && (lines[num][index] != ';'))
                             {
                                 throw new Exception("InvalidInput");
