@@ -35,26 +35,26 @@ namespace Braranex.SDK.Configuration
                 return;
             }
             Dictionary<string, string> _innerDict = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            for (int num = 0; num <= lines.GetUpperBound(0); num++)
+            for (int lineIndex = 0; lineIndex <= lines.GetUpperBound(0); lineIndex++)
             {
-                if (lines[num] != null && lines[num].Trim().Length != 0)
+                if (lines[lineIndex] != null && lines[lineIndex].Trim().Length != 0)
                 {
-                    int num2 = 0;
-                    while ((lines[num].Length > num2) && char.IsWhiteSpace(lines[num], num2))
+                    int parsePos = 0;
+                    while ((lines[lineIndex].Length > parsePos) && char.IsWhiteSpace(lines[lineIndex], parsePos))
                     {
-                        num2++;
+                        parsePos++;
                     }
-                    if ((lines[num].Length > num2) && (lines[num][num2] != ';'))
+                    if ((lines[lineIndex].Length > parsePos) && (lines[lineIndex][parsePos] != ';'))
                     {
                         int index;
-                        if (lines[num][num2] == '[')
+                        if (lines[lineIndex][parsePos] == '[')
                         {
-                            index = lines[num].IndexOf(']', num2);
+                            index = lines[lineIndex].IndexOf(']', parsePos);
                             if (index == -1)
                             {
                                 throw new Exception("InvalidInput");
                             }
-                            string key = lines[num].Substring(num2 + 1, (index - num2) - 1).Trim();
+                            string key = lines[lineIndex].Substring(parsePos + 1, (index - parsePos) - 1).Trim();
                             if (!_memory.ContainsKey(key))
                             {
                                 _memory.Add(key, new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase));
@@ -64,26 +64,26 @@ namespace Braranex.SDK.Configuration
                             {
                                 index++;
                             }
-                            while ((lines[num].Length > index) && char.IsWhiteSpace(lines[num], index));
-                            if ((lines[num].Length > index) && (lines[num][index] != ';'))
+                            while ((lines[lineIndex].Length > index) && char.IsWhiteSpace(lines[lineIndex], index));
+                            if ((lines[lineIndex].Length > index) && (lines[lineIndex][index] != ';'))
                             {
                                 throw new Exception("InvalidInput");
                             }
                         }
                         else
                         {
-                            index = lines[num].IndexOf('=', num2);
+                            index = lines[lineIndex].IndexOf('=', parsePos);
                             if (index != -1)
                             {
-                                string str2 = lines[num].Substring(num2, (index - num2)).Trim();
+                                string entryKey = lines[lineIndex].Substring(parsePos, (index - parsePos)).Trim();
                                 string value;
-                                if ((num2 = lines[num].IndexOf(';', index + 1)) != -1)
+                                if ((parsePos = lines[lineIndex].IndexOf(';', index + 1)) != -1)
                                 {
-                                    value = lines[num].Substring(index + 1, num2 - (index + 1)).Trim();
+                                    value = lines[lineIndex].Substring(index + 1, parsePos - (index + 1)).Trim();
                                 }
                                 else
                                 {
-                                    value = lines[num].Substring(index + 1).Trim();
+                                    value = lines[lineIndex].Substring(index + 1).Trim();
                                 }
                                 if (_memory.Count == 0)
                                 {
@@ -91,7 +91,7 @@ namespace Braranex.SDK.Configuration
                                 }
                                 if (_innerDict != null)
                                 {
-                                    _innerDict[str2] = value;
+                                    _innerDict[entryKey] = value;
                                 }
                             }
                         }
@@ -249,12 +249,12 @@ namespace Braranex.SDK.Configuration
         public override string ToString()
         {
             StringBuilder st = new StringBuilder();
-            foreach (var item in _memory)
+            foreach (var section in _memory)
             {
-                st.AppendLine(string.Format("[{0}]", item.Key));
-                foreach (var item2 in item.Value)
+                st.AppendLine(string.Format("[{0}]", section.Key));
+                foreach (var entry in section.Value)
                 {
-                    st.AppendLine(string.Format("{0}={1}", item2.Key, item2.Value));
+                    st.AppendLine(string.Format("{0}={1}", entry.Key, entry.Value));
                 }
                 st.AppendLine();
             }
