@@ -56,7 +56,7 @@ namespace Braranex.SDK.Security.Hashing
 
             h ^= h >> 13;
             h *= m;
-            h ^= h >> (int)15;
+            h ^= h >> 15;
 
             return h;
         }

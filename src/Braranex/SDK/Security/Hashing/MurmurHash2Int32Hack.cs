@@ -29,7 +29,7 @@ namespace Braranex.SDK.Security.Hashing
             int length = data.Length;
             if (length == 0)
                 return 0;
-            int h = seed ^ (int)length;
+            int h = seed ^ length;
             int currentIndex = 0;
 
             BytetoInt32Converter converter = new BytetoInt32Converter { Bytes = data };
@@ -68,7 +68,7 @@ namespace Braranex.SDK.Security.Hashing
 
             h ^= h >> 13;
             h *= m;
-            h ^= h >> (int)15;
+            h ^= h >> 15;
 
             return h;
         }
