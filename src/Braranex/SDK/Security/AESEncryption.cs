@@ -96,9 +96,9 @@ namespace Braranex.SDK.Security
                 RijndaelMethod.Padding = PaddingMode.Zeros;
 
                 // Crea il decryptor
-                ICryptoTransform encryptor = RijndaelMethod.CreateDecryptor(key, iv);
+                ICryptoTransform decryptor = RijndaelMethod.CreateDecryptor(key, iv);
 
-                byte[] buffer = encryptor.TransformFinalBlock(s, 0, s.Length);
+                byte[] buffer = decryptor.TransformFinalBlock(s, 0, s.Length);
 
                 // Ritorna il testo decifrato.
                 return buffer;
