@@ -70,8 +70,7 @@ namespace Braranex.SDK.Security
         [System.Obsolete("Usare Estensione stringa GetMD5HashCode")]
         public static string GetHashMD5<T>(T input) where T : class
         {
-            byte[] obj = ObjectToByteArray(input);
-            return GetHashMD5(obj);
+            return GetHashMD5(ObjectToByteArray(input));
         }
 
         /// <summary>
