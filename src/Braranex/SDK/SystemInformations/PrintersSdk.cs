@@ -148,12 +148,12 @@ namespace Braranex.SDK.SystemInformations
             ManagementPath managementPath = new ManagementPath("Win32_Printer");
             ObjectGetOptions objectGetOptions = new ObjectGetOptions();
             ManagementObject instance = new ManagementClass(managementScope, managementPath, objectGetOptions).CreateInstance();
-            instance.Properties["Name"].Value = (object)printer.Name;
-            instance.Properties["DeviceID"].Value = (object)printer.DeviceID;
-            instance.Properties["DriverName"].Value = (object)printer.DriverName;
-            instance.Properties["PortName"].Value = (object)printer.PortName;
-            instance.Properties["Network"].Value = (object)printer.Network;
-            instance.Properties["Shared"].Value = (object)printer.Shared;
+            instance.Properties["Name"].Value = printer.Name;
+            instance.Properties["DeviceID"].Value = printer.DeviceID;
+            instance.Properties["DriverName"].Value = printer.DriverName;
+            instance.Properties["PortName"].Value = printer.PortName;
+            instance.Properties["Network"].Value = printer.Network;
+            instance.Properties["Shared"].Value = printer.Shared;
             // Put creates the printer. WMI failures surface as ManagementException, not as a
             // return value.
             instance.Put();
@@ -171,8 +171,8 @@ namespace Braranex.SDK.SystemInformations
             // Escapes the name for a WQL string literal. Backslashes are doubled first so the
             // backslash added before each quote is not doubled again: \\srv\P'1 becomes
             // \\\\srv\\P\'1.
-            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", (object)printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
-            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, (ObjectQuery)selectQuery).Get();
+            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
+            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, selectQuery).Get();
             // Only the first match is deleted and true is returned. No match returns false.
             if (results.Count != 0)
             {
@@ -194,8 +194,8 @@ namespace Braranex.SDK.SystemInformations
             ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath, connectionOptions);
             managementScope.Connect();
             SelectQuery selectQuery = new SelectQuery();
-            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", (object)printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
-            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, (ObjectQuery)selectQuery).Get();
+            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
+            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, selectQuery).Get();
             if (results.Count == 0)
                 return;
             // Only the first match is used. A name with no match is ignored without error, and the
@@ -204,7 +204,7 @@ namespace Braranex.SDK.SystemInformations
             {
                 managementObject.InvokeMethod("SetDefaultPrinter", new object[1]
         {
-          (object) printerName
+          printerName
         });
                 break;
             }
@@ -221,8 +221,8 @@ namespace Braranex.SDK.SystemInformations
             ManagementScope managementScope = new ManagementScope(ManagementPath.DefaultPath, connectionOptions);
             managementScope.Connect();
             SelectQuery selectQuery = new SelectQuery();
-            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", (object)printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
-            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, (ObjectQuery)selectQuery).Get();
+            selectQuery.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
+            ManagementObjectCollection results = new ManagementObjectSearcher(managementScope, selectQuery).Get();
             if (results.Count == 0)
                 return;
             // Only the first match is renamed. A missing printer is ignored without error, and the
@@ -231,7 +231,7 @@ namespace Braranex.SDK.SystemInformations
             {
                 managementObject.InvokeMethod("RenamePrinter", new object[1]
         {
-          (object) newPrinterName
+          newPrinterName
         });
                 break;
             }
@@ -246,9 +246,9 @@ namespace Braranex.SDK.SystemInformations
             ManagementScope scope = new ManagementScope(ManagementPath.DefaultPath, connectionOptions);
             scope.Connect();
             SelectQuery query = new SelectQuery();
-            query.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", (object)printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
+            query.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
             // True when at least one printer has this exact name.
-            return new ManagementObjectSearcher(scope, (ObjectQuery)query).Get().Count > 0;
+            return new ManagementObjectSearcher(scope, query).Get().Count > 0;
         }
 
         /// <summary>
@@ -264,21 +264,21 @@ namespace Braranex.SDK.SystemInformations
             ManagementScope scope = new ManagementScope(ManagementPath.DefaultPath, connectionOptions);
             scope.Connect();
             SelectQuery query = new SelectQuery();
-            query.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", (object)printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
-            ManagementObjectCollection objectCollection = new ManagementObjectSearcher(scope, (ObjectQuery)query).Get();
+            query.QueryString = string.Format("SELECT * FROM Win32_Printer WHERE Name = '{0}'", printerName.Replace("\\", "\\\\").Replace("'", "\\'"));
+            ManagementObjectCollection objectCollection = new ManagementObjectSearcher(scope, query).Get();
             PrinterInfo printerInformation = new PrinterInfo();
             bool result;
             foreach (ManagementObject managementObject in objectCollection)
             {
-                printerInformation.Name = (managementObject["Name"] ?? (object)"").ToString();
-                printerInformation.PortName = (managementObject["PortName"] ?? (object)"").ToString();
-                printerInformation.DriverName = (managementObject["DriverName"] ?? (object)"").ToString();
-                printerInformation.DeviceID = (managementObject["DeviceID"] ?? (object)"").ToString();
+                printerInformation.Name = (managementObject["Name"] ?? "").ToString();
+                printerInformation.PortName = (managementObject["PortName"] ?? "").ToString();
+                printerInformation.DriverName = (managementObject["DriverName"] ?? "").ToString();
+                printerInformation.DeviceID = (managementObject["DeviceID"] ?? "").ToString();
                 // Boolean WMI values stringify as "True"/"False", which TryParse accepts. Anything
                 // else leaves the flag false.
-                if (bool.TryParse((managementObject["Network"] ?? (object)"").ToString(), out result))
+                if (bool.TryParse((managementObject["Network"] ?? "").ToString(), out result))
                     printerInformation.Network = result;
-                if (bool.TryParse((managementObject["Shared"] ?? (object)"").ToString(), out result))
+                if (bool.TryParse((managementObject["Shared"] ?? "").ToString(), out result))
                 {
                     printerInformation.Shared = result;
                     break;
