@@ -529,7 +529,7 @@ namespace Braranex.SDK.WinForms.Dialogs
         {
             try
             {
-                for (int i = Timeout * 2; i >= 1; i += -1)
+                for (int i = Timeout * 2; i >= 1; i--)
                 {
                     Application.DoEvents();
                     Thread.Sleep(500);
