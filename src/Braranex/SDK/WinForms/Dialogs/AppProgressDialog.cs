@@ -298,8 +298,7 @@ namespace Braranex.SDK.WinForms.Dialogs
                 //########## CREATION OF FORM ====================================================
                 if (this._F == null)
                 {
-                    ParameterizedThreadStart T = new ParameterizedThreadStart(initializeForm);
-                    Thread th = new Thread(T);
+                    Thread th = new Thread(new ParameterizedThreadStart(initializeForm));
                     th.Priority = ThreadPriority.AboveNormal;
                     this._AsyncFormShown.Reset();
                     th.Start(settings);
