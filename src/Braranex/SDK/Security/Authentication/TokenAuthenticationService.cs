@@ -183,9 +183,7 @@ namespace Braranex.SDK.Security.Authentication
 
             // BitConverter.ToString gives dash-separated byte pairs. Removing the dashes leaves 32
             // hex characters for the 16 bytes.
-            var hass = BitConverter.ToString(randomBytes).Replace("-", string.Empty).ToUpper();
-
-            return hass;
+            return BitConverter.ToString(randomBytes).Replace("-", string.Empty).ToUpper();
         }
 
         /// <summary>
