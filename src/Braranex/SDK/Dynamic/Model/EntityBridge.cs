@@ -144,9 +144,7 @@ namespace Braranex.SDK.Dynamic.Model
                 //Aggiungo alla serializzazione i descriptors (i nomi delle proprietà da interpretare)
                 propertyDescribed.Add(new EntityBridgePropertyDescription(key, _values[key]));
             }
-            PropertyDescriptor[] ps = propertyDescribed.ToArray();
-
-            return new PropertyDescriptorCollection(ps);
+            return new PropertyDescriptorCollection(propertyDescribed.ToArray());
         }
 
         /// <summary>
