@@ -159,9 +159,9 @@ namespace Braranex.SDK.Configuration
                 return defaultValue;
         }
 
-        private bool KeyExists(string key)
+        private bool SectionExists(string section)
         {
-            return Sections.ContainsKey(key);
+            return Sections.ContainsKey(section);
         }
 
         private bool KeyExists(string section, string key)
