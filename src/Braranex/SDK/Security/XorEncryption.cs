@@ -36,13 +36,13 @@ namespace Braranex.SDK.Security
 
             byte[] strBytes = System.Text.Encoding.UTF8.GetBytes(source);
 
-            byte[] tempKey = new byte[INITIALISATION_VECTOR_SIZE];
-            for (int m = 0; m < tempKey.Length; m++)
+            byte[] initVector = new byte[INITIALISATION_VECTOR_SIZE];
+            for (int m = 0; m < initVector.Length; m++)
             {
-                tempKey[m] = _initVector[m % _initVector.Length];
+                initVector[m] = _initVector[m % _initVector.Length];
             }
 
-            byte[] encryptedData = Encrypt(strBytes, tempKey, password);
+            byte[] encryptedData = Encrypt(strBytes, initVector, password);
             return Convert.ToBase64String(encryptedData, 0, encryptedData.Length);
         }
 
@@ -135,13 +135,13 @@ namespace Braranex.SDK.Security
 
             byte[] strBytes = System.Convert.FromBase64String(source);
 
-            byte[] tempKey = new byte[INITIALISATION_VECTOR_SIZE];
-            for (int m = 0; m < tempKey.Length; m++)
+            byte[] initVector = new byte[INITIALISATION_VECTOR_SIZE];
+            for (int m = 0; m < initVector.Length; m++)
             {
-                tempKey[m] = _initVector[m % _initVector.Length];
+                initVector[m] = _initVector[m % _initVector.Length];
             }
 
-            byte[] decryptedData = Decrypt(strBytes, tempKey, password);
+            byte[] decryptedData = Decrypt(strBytes, initVector, password);
             return System.Text.Encoding.UTF8.GetString(decryptedData);
         }
     }
