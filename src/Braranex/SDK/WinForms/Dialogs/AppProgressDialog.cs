@@ -298,8 +298,7 @@ namespace Braranex.SDK.WinForms.Dialogs
                 //########## CREATION OF FORM ====================================================
                 if (this._F == null)
                 {
-                    ParameterizedThreadStart T = new ParameterizedThreadStart(initializeForm);
-                    Thread th = new Thread(T);
+                    Thread th = new Thread(new ParameterizedThreadStart(initializeForm));
                     th.Priority = ThreadPriority.AboveNormal;
                     this._AsyncFormShown.Reset();
                     th.Start(settings);
@@ -529,7 +528,7 @@ namespace Braranex.SDK.WinForms.Dialogs
         {
             try
             {
-                for (int i = Timeout * 2; i >= 1; i += -1)
+                for (int i = Timeout * 2; i >= 1; i--)
                 {
                     Application.DoEvents();
                     Thread.Sleep(500);
