@@ -48,18 +48,18 @@ namespace Braranex.SDK.Security
 
         public override byte[] Encrypt(byte[] s, byte[] initVector, string password)
         {
-            int key_index = 0;
+            int data_index = 0;
             int iv_index = 0;
 
             //S contiene il testo da cifrare
-            while (key_index < s.Length)
+            while (data_index < s.Length)
             {
                 if (iv_index >= INITIALISATION_VECTOR_SIZE)
                     iv_index = 0;
 
-                s[key_index] = (byte)(s[key_index] ^ initVector[iv_index]);
+                s[data_index] = (byte)(s[data_index] ^ initVector[iv_index]);
 
-                key_index++;
+                data_index++;
                 iv_index++;
             }
 
@@ -89,18 +89,18 @@ namespace Braranex.SDK.Security
 
         public override byte[] Decrypt(byte[] s, byte[] initVector, string password)
         {
-            int key_index = 0;
+            int data_index = 0;
             int iv_index = 0;
 
             //S contiene il testo da decifrare
-            while (key_index < s.Length)
+            while (data_index < s.Length)
             {
                 if (iv_index >= INITIALISATION_VECTOR_SIZE)
                     iv_index = 0;
 
-                s[key_index] = (byte)(s[key_index] ^ initVector[iv_index]);
+                s[data_index] = (byte)(s[data_index] ^ initVector[iv_index]);
 
-                key_index++;
+                data_index++;
                 iv_index++;
             }
 
