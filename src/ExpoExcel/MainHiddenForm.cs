@@ -59,7 +59,7 @@ namespace ExpoExcel
             this.ExportWorker = new System.ComponentModel.BackgroundWorker();
             this.SuspendLayout();
             this.ExportWorker.WorkerReportsProgress = true;
-            this.AutoScaleDimensions = new System.Drawing.SizeF((float)6, (float)13);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(121, 38);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
