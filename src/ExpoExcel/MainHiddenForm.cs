@@ -891,7 +891,7 @@ namespace ExpoExcel
 
                 var myWorkSheet = (Worksheet)activeWorkbook.ActiveSheet;
                 myWorkSheet.Name = "OBRETOR";
-                for (countRR = 0; myApp.ActiveWindow == null && countRR < (int)10; countRR = checked(countRR + 1))
+                for (countRR = 0; myApp.ActiveWindow == null && countRR < 10; countRR = checked(countRR + 1))
                     System.Threading.Thread.Sleep(500);
 
                 if (!appParams.HideHeader)
@@ -1255,94 +1255,94 @@ namespace ExpoExcel
                 switch (nomeProprietaStileLC)
                 {
                     case "allineamento_oriz":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AllineamentoOriz = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AllineamentoOriz = valProprietaStile;
                         break;
                     case "allineamento_vert":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AllineamentoVert = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AllineamentoVert = valProprietaStile;
                         break;
                     case "background-color":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BackgroundColor = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BackgroundColor = valProprietaStile;
                         break;
                     case "border":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Border = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Border = valProprietaStile;
                         break;
                     case "color":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Color = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Color = valProprietaStile;
                         break;
                     case "controllo_testo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].ControlloTesto = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].ControlloTesto = valProprietaStile;
                         break;
                     case "font":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Font_Renamed = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Font_Renamed = valProprietaStile;
                         break;
                     case "grassetto":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Grassetto = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Grassetto = valProprietaStile;
                         break;
                     case "corsivo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Corsivo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Corsivo = valProprietaStile;
                         break;
                     case "sottolineato":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Sottolineato = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Sottolineato = valProprietaStile;
                         break;
                     case "font-size":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FontSize = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FontSize = valProprietaStile;
                         break;
                     case "unionecelle":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].UnioneCelle = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].UnioneCelle = valProprietaStile;
                         break;
                     case "row-size":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].RowSize = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].RowSize = valProprietaStile;
                         break;
                     case "tipo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Tipo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Tipo = valProprietaStile;
                         break;
                     case "decimali":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Decimali = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Decimali = valProprietaStile;
                         break;
                     case "formato-numero":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FormatoNumero = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FormatoNumero = valProprietaStile;
                         break;
                     case "altezza_adattamento_riga":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AltezzaAdattamentoRiga = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AltezzaAdattamentoRiga = valProprietaStile;
                         break;
                     case "lunghezza_max_riga":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].LunghezzaMaxRiga = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].LunghezzaMaxRiga = valProprietaStile;
                         break;
                     case "testo_capo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].TestoCapo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].TestoCapo = valProprietaStile;
                         break;
                     case "borderleft":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderLeft = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderLeft = valProprietaStile;
                         break;
                     case "borderright":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderRight = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderRight = valProprietaStile;
                         break;
                     case "bordertop":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderTop = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderTop = valProprietaStile;
                         break;
                     case "borderdown":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderDown = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderDown = valProprietaStile;
                         break;
                     case "margintop_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginTop = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginTop = valProprietaStile;
                         break;
                     case "margindown_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginDown = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginDown = valProprietaStile;
                         break;
                     case "marginleft_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginLeft = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginLeft = valProprietaStile;
                         break;
                     case "marginright_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginRight = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginRight = valProprietaStile;
                         break;
                     case "headermargin_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].HeaderMargin = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].HeaderMargin = valProprietaStile;
                         break;
                     case "footermargin_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FooterMargin = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FooterMargin = valProprietaStile;
                         break;
                     case "orizalign_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].OrizAlign = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].OrizAlign = valProprietaStile;
                         break;
                 }
             }
@@ -1458,7 +1458,7 @@ namespace ExpoExcel
                             {
                                 var cellToResizeFrom = Conversions.ToShort(Strings.Mid(cellToResize, 1, 2));
                                 var cellToResizeTo = Conversions.ToShort(Strings.Mid(cellToResize, 4, 2));
-                                for (int cellIndex = (int)cellToResizeFrom, loopTo1 = (int)cellToResizeTo; cellIndex <= loopTo1; cellIndex++)
+                                for (int cellIndex = cellToResizeFrom, loopTo1 = cellToResizeTo; cellIndex <= loopTo1; cellIndex++)
                                     NewLateBinding.LateSetComplex(myWorkSheet.Columns[cellIndex], null, "ColumnWidth", new object[] { cellWidth }, null, null, false, true);
                             }
                         }
@@ -1513,9 +1513,9 @@ namespace ExpoExcel
                 {
                     object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
                     string index1;
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
                     {
-                        index1 = Strings.LCase(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoOriz);
+                        index1 = Strings.LCase(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz);
                         switch (index1 ?? "")
                         {
                             case "centro":
@@ -1536,9 +1536,9 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoVert, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoVert;
+                        index1 = appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert;
                         switch (index1 ?? "")
                         {
                             case "basso":
@@ -1559,13 +1559,13 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BackgroundColor, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Interior", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].BackgroundColor) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BackgroundColor, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Interior", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].BackgroundColor) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Border, "", false) != 0)
                     {
-                        if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, "", false) == 0)
+                        if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, "", false) == 0)
                         {
-                            double bord = Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border);
+                            double bord = Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].Border);
                             if (bord >= 2.0)
                                 NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[0], null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                             else if (bord == 1.0)
@@ -1574,11 +1574,11 @@ namespace ExpoExcel
                         else
                         {
                             short mergeC = 0, mergeR = 0;
-                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
-                                mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2));
-                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
-                                mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2));
-                            var border = Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border);
+                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
+                                mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2));
+                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
+                                mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2));
+                            var border = Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].Border);
                             if (border == 2.0)
                             {
                                 if (mergeC != 0 & mergeR != 0)
@@ -1597,49 +1597,49 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderDown, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderDown) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderDown, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderDown) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeBottom }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeBottom }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderTop, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderTop) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderTop, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderTop) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeTop }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeTop }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderRight, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderRight) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderRight, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderRight) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeRight }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeRight }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderLeft, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderLeft) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderLeft, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderLeft) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeLeft }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeLeft }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Color, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].Color) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Font_Renamed, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[(int)Conversions.ToShort(stile)].Font_Renamed }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize, "", false) != 0)
-                        if (Versioned.IsNumeric(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize))
-                            NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Size", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Grassetto, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Bold", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Grassetto) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Corsivo, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Italic", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Corsivo) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Sottolineato, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Underline", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Sottolineato) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Color, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].Color) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Font_Renamed, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[Conversions.ToShort(stile)].Font_Renamed }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].FontSize, "", false) != 0)
+                        if (Versioned.IsNumeric(appParams.ArrStili[Conversions.ToShort(stile)].FontSize))
+                            NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Size", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].FontSize) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Grassetto, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Bold", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Grassetto) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Corsivo, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Italic", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Corsivo) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Sottolineato, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Underline", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Sottolineato) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, "", false) != 0)
                     {
                         short mergeC = 0, mergeR = 0;
                         upb = 0;
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
-                            mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2));
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
-                            mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2));
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 7, 2)))
-                            upb = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 7, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
+                            mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
+                            mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 7, 2)))
+                            upb = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 7, 2));
                         if (mergeC != 0 & mergeR != 0)
                         {
                             var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
@@ -1653,11 +1653,11 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].RowSize, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].RowSize, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Decimali, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali;
+                        index1 = appParams.ArrStili[Conversions.ToShort(stile)].Decimali;
                         switch (index1 ?? "")
                         {
                             case "0":
@@ -1732,9 +1732,9 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].TestoCapo, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].TestoCapo, "", false) != 0)
                         NewLateBinding.LateSet(sheet, null, "WrapText", new object[] { true }, null, null);
-                    if (!appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali.IsEmpty() || !appParams.ArrStili[(int)Conversions.ToShort(stile)].FormatoNumero.IsEmpty())
+                    if (!appParams.ArrStili[Conversions.ToShort(stile)].Decimali.IsEmpty() || !appParams.ArrStili[Conversions.ToShort(stile)].FormatoNumero.IsEmpty())
                     {
                         NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, Conversions.ToDouble(valore) }, null, null, false, true);
                     }
@@ -1753,7 +1753,7 @@ namespace ExpoExcel
                             var maxLineLenght = Conversions.ToInteger(appParams.ArrStili[Conversions.ToShort(stile)].LunghezzaMaxRiga);
                             var lines = ExpoExcel.Export.StringUtils.SplitTextInLines(valore, maxLineLenght);
                             var newLines = new System.Text.StringBuilder();
-                            for (int i = 0, loopTo1 = checked(lines.Count - 1); i <= (int)loopTo1; i++)
+                            for (int i = 0, loopTo1 = checked(lines.Count - 1); i <= loopTo1; i++)
                                 if (i == checked(lines.Count - 1))
                                     newLines.Append(lines[i].TrimStart());
                                 else
@@ -2006,7 +2006,7 @@ namespace ExpoExcel
                         {
                             //esecuzione esportazione terminata
                             MyApp.Logs.AppendInfo("Esportazione completata con successo");
-                            MyApp.ProgressDialog.ReportProgress("Esportazione", "Operazione completata con successo.", String.Empty, (int)1);
+                            MyApp.ProgressDialog.ReportProgress("Esportazione", "Operazione completata con successo.", String.Empty, 1);
                             System.Windows.Forms.Application.DoEvents();
                             break;
                         }
