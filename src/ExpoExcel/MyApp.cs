@@ -205,7 +205,7 @@ namespace ExpoExcel
                     Directory.CreateDirectory(_LogsDirPath);
 
                 // Initialize logs service
-                _Logs = (ILoggingService)LoggingService.GetNew(new LoggingServiceSettings()
+                _Logs = LoggingService.GetNew(new LoggingServiceSettings()
                 {
                     LogsRetentionsDays = 180,
                     CleanModality = CleanModalities.OnDispose,

@@ -100,7 +100,7 @@ namespace ExpoExcel.Export.MsExcel
                     );
 
 
-                    Excel.Workbook workbook = objAppInfo.ExcelApplication.Workbooks[objAppInfo.ExcelApplication.Workbooks.Count] as Excel.Workbook;
+                    Excel.Workbook workbook = objAppInfo.ExcelApplication.Workbooks[objAppInfo.ExcelApplication.Workbooks.Count];
 
 
                     Excel.Worksheet firstWorksheet = workbook.ActiveSheet as Excel.Worksheet;
