@@ -10,7 +10,7 @@ namespace ExpoExcel
     {
         // Percorso del file di esportazione e suo contenuto
         public string nomefile;
-        public string str1;
+        public string contenutoFile;
 
         // Opzione /hs=none: nessuno stile sull'intestazione
         public bool HideHeader;
@@ -22,7 +22,7 @@ namespace ExpoExcel
         public SheetInfo[] ArrFogli;
         public ExcelItemStyleInfo[] ArrStili;
         public short Row;
-        public string foglio_Renamed;
+        public string NomeFoglio;
         public short nrFoglio;
         public bool CI;
         public string CellaMultipla;

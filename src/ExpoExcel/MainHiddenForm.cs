@@ -263,13 +263,13 @@ namespace ExpoExcel
             var appVersion = ObretorUtils.App.GetObretorTerminalFormatVersion(ExpoExcel.My.MyProject.Application.Info.Version, true);
             gTesto = gTesto + "@VERSIONE=" + appVersion + "\r\n";
             FileSystem.FileOpen(1, appParams.nomefile, OpenMode.Binary, OpenAccess.Default, OpenShare.Default, -1);
-            appParams.str1 = Strings.Space(checked((int)FileSystem.LOF(1)));
-            FileSystem.FileGet(1, ref appParams.str1, -1L, false);
+            appParams.contenutoFile = Strings.Space(checked((int)FileSystem.LOF(1)));
+            FileSystem.FileGet(1, ref appParams.contenutoFile, -1L, false);
             FileSystem.FileClose(new[] { 1 });
             System.Threading.Thread.Sleep(500);
-            appParams.str1 = Strings.Mid(appParams.str1, 16);
-            appParams.str1 = Strings.Mid(Strings.LTrim(appParams.str1), 3);
-            appParams.str1 = gTesto + Strings.LTrim(appParams.str1);
+            appParams.contenutoFile = Strings.Mid(appParams.contenutoFile, 16);
+            appParams.contenutoFile = Strings.Mid(Strings.LTrim(appParams.contenutoFile), 3);
+            appParams.contenutoFile = gTesto + Strings.LTrim(appParams.contenutoFile);
 
             var pathFile = MyApp.Settings.Path.PathFile;
             var pathFileRemoto = MyApp.Settings.Path.PathFileRemoto;
@@ -283,7 +283,7 @@ namespace ExpoExcel
             if (Operators.CompareString(pathFile, "", false) != 0 & Operators.CompareString(pathFileRemoto, "", false) != 0)
             {
                 FileSystem.FileOpen(1, appParams.nomefile + ".tmp", OpenMode.Output, OpenAccess.Default, OpenShare.Default, -1);
-                FileSystem.PrintLine(1, appParams.str1);
+                FileSystem.PrintLine(1, appParams.contenutoFile);
                 FileSystem.FileClose(new[] { 1 });
                 int intEsci = 60;
                 string sInput = string.Format("{0}.tmp", appParams.nomefile);
@@ -302,7 +302,7 @@ namespace ExpoExcel
                 System.Threading.Thread.Sleep(1111);
                 return "@FILE=" + pathFileRemoto + sOutput;
             }
-            return appParams.str1;
+            return appParams.contenutoFile;
         }
 
         private bool ExportWorker_WorkWithListini(ref ApplicationParametersInfo appParams, MainHiddenForm.ReportExportWorkerProgress progressDelegate, ref System.Exception raisedException)
@@ -360,7 +360,7 @@ namespace ExpoExcel
                         else if (Operators.CompareString(Strings.Trim(stringLettura), "@DATI", false) == 0)
                             tipoRigaElaborata = "Dati";
                         else if (Operators.CompareString(Strings.Trim(stringLettura), "@PAGE", false) == 0)
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "HPageBreaks", new object[0], null, null, null), null, "Add", new object[] { myWorkSheet.Cells[checked(appParams.Row + 1), 1] }, new[] { "Before" }, null, null, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "HPageBreaks", new object[0], null, null, null), null, "Add", new object[] { myWorkSheet.Cells[checked(appParams.Row + 1), 1] }, new[] { "Before" }, null, null, true);
                         switch (tipoRigaElaborata ?? "")
                         {
                             case "Stile":
@@ -739,7 +739,7 @@ namespace ExpoExcel
                 progressDelegate("Generazione foglio Excel (1/3)", "Preparazione all'elaborazione dei dati in corso...");
                 progressDelegate(null, null);
                 System.Threading.Thread.Sleep(50);
-                appParams.str1 = "";
+                appParams.contenutoFile = "";
                 excelAppInfo.ExcelApplication.SheetsInNewWorkbook = 1;
                 var i1 = 1;
                 do
@@ -1376,7 +1376,7 @@ namespace ExpoExcel
                             if (Operators.CompareString(RigthDX, "", false) == 0)
                             {
                                 appParams.ArrFogli[0].Nome = "Hotel" + Conversions.ToString((int)appParams.nrFoglio);
-                                appParams.foglio_Renamed = appParams.ArrFogli[0].Nome;
+                                appParams.NomeFoglio = appParams.ArrFogli[0].Nome;
                                 appParams.nrFoglio = checked((short)(appParams.nrFoglio + 1));
                                 break;
                             }
@@ -1399,7 +1399,7 @@ namespace ExpoExcel
                                 RigthDX = referringTo;
                             }
                             appParams.ArrFogli[0].Nome = RigthDX;
-                            appParams.foglio_Renamed = appParams.ArrFogli[0].Nome;
+                            appParams.NomeFoglio = appParams.ArrFogli[0].Nome;
                             break;
                         }
                     case "ORIENTAMENTO":
@@ -1427,19 +1427,19 @@ namespace ExpoExcel
                         myWorkSheet.PageSetup.Orientation = XlPageOrientation.xlPortrait;
                 }
                 if (Operators.CompareString(appParams.ArrFogli[0].FooterMargin, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "FooterMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].FooterMargin)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "FooterMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].FooterMargin)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].HeaderMargin, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "HeaderMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].HeaderMargin)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "HeaderMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].HeaderMargin)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginTop, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "TopMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginTop)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "TopMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginTop)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginLeft, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "LeftMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginLeft)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "LeftMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginLeft)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginDown, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "BottomMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginDown)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "BottomMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginDown)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginRight, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "RightMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginRight)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "RightMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginRight)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].OrizAlign, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "CenterHorizontally", new object[] { Conversions.ToBoolean(appParams.ArrFogli[0].OrizAlign) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "CenterHorizontally", new object[] { Conversions.ToBoolean(appParams.ArrFogli[0].OrizAlign) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].LarghezzaColonne, "", false) != 0)
                 {
                     var couplesList = Strings.Split(appParams.ArrFogli[0].LarghezzaColonne, ";", -1, CompareMethod.Binary);
@@ -1508,10 +1508,10 @@ namespace ExpoExcel
             try
             {
                 if (stile.IsEmpty())
-                    NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
                 else
                 {
-                    object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
+                    object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
                     string index1;
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
                     {
@@ -1583,13 +1583,13 @@ namespace ExpoExcel
                             {
                                 if (mergeC != 0 & mergeR != 0)
                                 {
-                                    var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
+                                    var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
                                     ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[appParams.Row, mergeR]].Borders.Weight = XlBorderWeight.xlThick;
                                 }
                             }
                             else if (mergeC != 0 & mergeR != 0)
                             {
-                                var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
+                                var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
                                 object a = ws.Cells[appParams.Row, mergeC];
                                 object b = ws.Cells[appParams.Row, mergeR];
                                 ws.Range[a, b].Borders.Weight = XlBorderWeight.xlThin;
@@ -1642,7 +1642,7 @@ namespace ExpoExcel
                             upb = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 7, 2));
                         if (mergeC != 0 & mergeR != 0)
                         {
-                            var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
+                            var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
                             if (upb != 0)
                             {
                                 ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[checked(appParams.Row + upb - 1), mergeR]].MergeCells = true;
@@ -1654,7 +1654,7 @@ namespace ExpoExcel
                     }
 
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].RowSize, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Decimali, "", false) != 0)
                     {
                         index1 = appParams.ArrStili[Conversions.ToShort(stile)].Decimali;
@@ -1736,14 +1736,14 @@ namespace ExpoExcel
                         NewLateBinding.LateSet(sheet, null, "WrapText", new object[] { true }, null, null);
                     if (!appParams.ArrStili[Conversions.ToShort(stile)].Decimali.IsEmpty() || !appParams.ArrStili[Conversions.ToShort(stile)].FormatoNumero.IsEmpty())
                     {
-                        NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, Conversions.ToDouble(valore) }, null, null, false, true);
+                        NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, Conversions.ToDouble(valore) }, null, null, false, true);
                     }
                     else
                     {
                         if (upb != 0)
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { checked(appParams.Row - upb + 1), colonna, valore }, null, null, false, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { checked(appParams.Row - upb + 1), colonna, valore }, null, null, false, true);
                         else
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
                     }
 
                     if (!appParams.ArrStili[Conversions.ToShort(stile)].TestoCapo.IsEmpty())
@@ -1759,8 +1759,8 @@ namespace ExpoExcel
                                 else
                                     newLines.AppendLine(lines[i].TrimStart());
 
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, newLines.ToString() }, null, null, false, true);
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, newLines.ToString() }, null, null, false, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                             valore = newLines.ToString();
                         }
 
@@ -1770,16 +1770,16 @@ namespace ExpoExcel
                             {
                                 int newRowHeight = Convert.ToInt32(appParams.ArrStili[Conversions.ToShort(stile)].AltezzaAdattamentoRiga);
                                 var valueLines = valore.NotNull().TrimEnd('\n').TrimEnd('\r').Split('\n');
-                                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { checked(newRowHeight * valueLines.Length) }, null, null, false, true);
+                                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { checked(newRowHeight * valueLines.Length) }, null, null, false, true);
                             }
                             else
                             {
-                                NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                                NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                             }
                         }
                         else
                         {
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                         }
                     }
                 }
@@ -1916,7 +1916,7 @@ namespace ExpoExcel
                     while (!FileSystem.EOF(1))
                     {
                         FileSystem.FileGet(1, ref buffer);
-                        appParams.str1 = appParams.str1 + buffer;
+                        appParams.contenutoFile = appParams.contenutoFile + buffer;
                     }
                     FileSystem.FileClose(new[] { 1 });
                 }
@@ -1929,17 +1929,17 @@ namespace ExpoExcel
                     throw new ExportException("Impossibile accedere al file di esportazione", eIoEx);
                 }
 
-                if (appParams.str1.StartsWith("ï»¿"))
-                    appParams.str1 = appParams.str1.Substring(3, checked(appParams.str1.Length - 3));
+                if (appParams.contenutoFile.StartsWith("ï»¿"))
+                    appParams.contenutoFile = appParams.contenutoFile.Substring(3, checked(appParams.contenutoFile.Length - 3));
 
-                if (Strings.InStr(1, appParams.str1, "int=SERKEY", CompareMethod.Binary) != 0)
+                if (Strings.InStr(1, appParams.contenutoFile, "int=SERKEY", CompareMethod.Binary) != 0)
                     FlagControllaSERKEY = true;
 
                 MyApp.Logs.AppendDebug("Avvio della procedura di esportazione");
 
-                if (Operators.CompareString(Strings.Left(appParams.str1, 15), "@OBRETOR=LOCALE", false) == 0)
+                if (Operators.CompareString(Strings.Left(appParams.contenutoFile, 15), "@OBRETOR=LOCALE", false) == 0)
                     e.Result = ExportWorkerCompletedInfo.GetSuccesfullyCompleted(MAIN_ARGS.AppParams, ExportWorker_WorkInTerminal(ref appParams));
-                else if (Operators.CompareString(Strings.Left(appParams.str1, 16), "@LISTINI=LISTINI", false) == 0)
+                else if (Operators.CompareString(Strings.Left(appParams.contenutoFile, 16), "@LISTINI=LISTINI", false) == 0)
                 {
                     System.Exception raisedExceptionListini = null;
                     if (ExportWorker_WorkWithListini(ref appParams, new MainHiddenForm.ReportExportWorkerProgress(this.ExportWorker_ReportProgress), ref raisedExceptionListini))
