@@ -20,7 +20,7 @@ namespace ExpoExcel {
 		public string BackgroundColor;
 
 
-		public string Font_Renamed;
+		public string Font;
 		public string Grassetto;
 		public string Sottolineato;
 		public string Corsivo;

@@ -1273,7 +1273,7 @@ namespace ExpoExcel
                         appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].ControlloTesto = valProprietaStile;
                         break;
                     case "font":
-                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Font_Renamed = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Font = valProprietaStile;
                         break;
                     case "grassetto":
                         appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Grassetto = valProprietaStile;
@@ -1619,8 +1619,8 @@ namespace ExpoExcel
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeLeft }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Color, "", false) != 0)
                         NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].Color) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Font_Renamed, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[Conversions.ToShort(stile)].Font_Renamed }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Font, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[Conversions.ToShort(stile)].Font }, null, null, false, true);
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].FontSize, "", false) != 0)
                         if (Versioned.IsNumeric(appParams.ArrStili[Conversions.ToShort(stile)].FontSize))
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Size", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].FontSize) }, null, null, false, true);
