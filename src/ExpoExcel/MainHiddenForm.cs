@@ -718,7 +718,7 @@ namespace ExpoExcel
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private bool ExportWorker_ExportWithExcel_v1(ref ApplicationParametersInfo appParams, ExcelAppInfo excelAppInfo, bool FlagControllaSERKEY, MainHiddenForm.ReportExportWorkerProgress progressDelegate, ref System.Exception raisedException)
         {
-            long numerorighe = 0L, Del = 0L;
+            long numerorighe = 0L, numeroColonne = 0L;
             int i, countRR = 0;
             int[] ArrayFormato = new int[1000];
             int[] ArrFormatPnt = new int[1000];
@@ -741,13 +741,13 @@ namespace ExpoExcel
                 System.Threading.Thread.Sleep(50);
                 appParams.contenutoFile = "";
                 excelAppInfo.ExcelApplication.SheetsInNewWorkbook = 1;
-                var i1 = 1;
+                var indiceColonna = 1;
                 do
                 {
-                    ArrayFormato[i1] = 2;
-                    i1 = checked(i1 + 1);
+                    ArrayFormato[indiceColonna] = 2;
+                    indiceColonna = checked(indiceColonna + 1);
                 }
-                while (i1 <= 999);
+                while (indiceColonna <= 999);
                 long rows = 0L;
 
                 if (Operators.CompareString(Braranex.SDK.CommonsUtils.FilesUtils.GetEncoding(appParams.nomefile).WebName,"utf-8", false) != 0)
@@ -847,7 +847,7 @@ namespace ExpoExcel
                                 ExportWorker_ReportLogProgress(string.Format("La versione di Microsoft Excel installata supporta massimo {0} colonne, pertanto le eccedenti verranno ignorate.", excelAppInfo.MaxSupportedColumns.ToString()), ExportWorkerProgressInfo.LogTypes.AlertLog);
                             }
 
-                            Del = ArrayElem.Length;
+                            numeroColonne = ArrayElem.Length;
                         }
                         else if (rows == 2L)
                         {
@@ -967,23 +967,23 @@ namespace ExpoExcel
 
                 for (i = 1; i <= rows; i++) //'FORMATTO CELLE
                 {
-                    ApplyCommandOnRow(myApp, myWorkSheet, i, Del);
+                    ApplyCommandOnRow(myApp, myWorkSheet, i, numeroColonne);
 
                     if (FlagControllaSERKEY)
                     {
-                        if (ControllaRiga(myApp, i, checked((int)Del), "int=SERKEY", "SERKEY"))
+                        if (ControllaRiga(myApp, i, checked((int)numeroColonne), "int=SERKEY", "SERKEY"))
                         {
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Interior.ColorIndex = 3;
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Font.FontStyle = "Grassetto";
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Font.ColorIndex = 2;
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].NumberFormat = "@";
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Interior.ColorIndex = 3;
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Font.FontStyle = "Grassetto";
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Font.ColorIndex = 2;
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].NumberFormat = "@";
                         }
                     }
 
                     progressDelegate(null, $"Applicazione stili in corso... ({(i * 100L) / rows}%)");
                 }
 
-                myWorkSheet.Range[myWorkSheet.Cells[1, 1], myWorkSheet.Cells[rows, Del]].Columns.AutoFit();
+                myWorkSheet.Range[myWorkSheet.Cells[1, 1], myWorkSheet.Cells[rows, numeroColonne]].Columns.AutoFit();
 
                 progressDelegate(null, "Applicazione stili completata");
                 progressDelegate("Generazione foglio Excel", "Creazione del foglio Excel in corso...");
