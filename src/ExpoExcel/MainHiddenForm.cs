@@ -1211,15 +1211,15 @@ namespace ExpoExcel
             try
             {
                 bool done = false;
-                int index1 = 30;
+                int ultimaColonna = 30;
                 if (NrColonne <= 30)
-                    index1 = NrColonne;
-                for (int index3 = 1; index3 <= index1; index3 += 1)
+                    ultimaColonna = NrColonne;
+                for (int colonna = 1; colonna <= ultimaColonna; colonna += 1)
                 {
-                    var cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, index3 }, null, null, null);
+                    var cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, colonna }, null, null, null);
                     if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(cell, null, "Value", new object[0], null, null, null), txtCercato, false))
                     {
-                        cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, index3 }, null, null, null);
+                        cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, colonna }, null, null, null);
                         NewLateBinding.LateSetComplex(cell, null, "Value", new object[] { txtReplace }, null, null, false, true);
                         retVal = true;
                         break;
@@ -1512,11 +1512,11 @@ namespace ExpoExcel
                 else
                 {
                     object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
-                    string index1;
+                    string valoreStile;
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
                     {
-                        index1 = Strings.LCase(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz);
-                        switch (index1 ?? "")
+                        valoreStile = Strings.LCase(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz);
+                        switch (valoreStile ?? "")
                         {
                             case "centro":
                                 {
@@ -1538,8 +1538,8 @@ namespace ExpoExcel
 
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert;
-                        switch (index1 ?? "")
+                        valoreStile = appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert;
+                        switch (valoreStile ?? "")
                         {
                             case "basso":
                                 {
@@ -1657,8 +1657,8 @@ namespace ExpoExcel
                         NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
                     if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Decimali, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[Conversions.ToShort(stile)].Decimali;
-                        switch (index1 ?? "")
+                        valoreStile = appParams.ArrStili[Conversions.ToShort(stile)].Decimali;
+                        switch (valoreStile ?? "")
                         {
                             case "0":
                                 {
