@@ -1210,7 +1210,6 @@ namespace ExpoExcel
             bool retVal = false;
             try
             {
-                bool done = false;
                 int ultimaColonna = 30;
                 if (NrColonne <= 30)
                     ultimaColonna = NrColonne;
@@ -1226,13 +1225,11 @@ namespace ExpoExcel
                     }
                 }
 
-                done = retVal;
-                return done;
+                return retVal;
             }
             catch (Exception ex)
             {
-                bool done = false;
-                return done;
+                return false;
             }
         }
 
