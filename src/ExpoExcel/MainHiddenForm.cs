@@ -247,7 +247,7 @@ namespace ExpoExcel
                 return;
             }
 
-            var retVal = WinAPI.ShellExecute(this.Handle.ToInt32(), "open", lpFile, lpParameters, lpDirectory, nShowCmd);
+            WinAPI.ShellExecute(this.Handle.ToInt32(), "open", lpFile, lpParameters, lpDirectory, nShowCmd);
 
         }
 
@@ -335,7 +335,7 @@ namespace ExpoExcel
                     while (sr.Peek() >= 0)
                     {
                         tmAll = checked(tmAll + 1L);
-                        string tl = sr.ReadLine();
+                        sr.ReadLine();
                     }
                 }
 
@@ -940,13 +940,11 @@ namespace ExpoExcel
                                     myRange.HorizontalAlignment = Constants.xlRight;
                                     if (ArrFormatPnt[checked(x + 1)] <= 6)
                                     {
-                                        var formatString = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, ArrFormatPnt[checked(x + 1)], true);
-                                        myRange.NumberFormat = formatString;
+                                        myRange.NumberFormat = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, ArrFormatPnt[checked(x + 1)], true);
                                     }
                                     else
                                     {
-                                        var formatString = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, 2, false);
-                                        myRange.NumberFormat = formatString;
+                                        myRange.NumberFormat = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, 2, false);
                                     }
 
                                     break;
