@@ -342,8 +342,8 @@ namespace ExpoExcel
                 using (var sr = ObretorUtils.File.OpenExportFile(appParams.nomefile))
                 {
                     string textSearch = "Importi in ";
-                    string newText = "[$€-84]";
-                    string currencySymbol = newText;
+                    string defaultCurrencySymbol = "[$€-84]";
+                    string currencySymbol = defaultCurrencySymbol;
                     while (sr.Peek() >= 0)
                     {
                         stringLettura = sr.ReadLine();
@@ -380,7 +380,7 @@ namespace ExpoExcel
                                         var indexOfParamsFound = checked(stringLettura.IndexOf(textSearch) + textSearch.Length);
                                         currencySymbol = GetCurrencySymbol(stringLettura.TakeSubstring(indexOfParamsFound, 3));
                                         if (currencySymbol.IsEmpty())
-                                            currencySymbol = newText;
+                                            currencySymbol = defaultCurrencySymbol;
                                     }
                                     if (Operators.CompareString(Strings.Mid(stringLettura, 1, 1), "@", false) != 0)
                                     {
