@@ -1469,24 +1469,24 @@ namespace ExpoExcel
             try
             {
                 var cells = riga.NotNull().Trim().Split('\t');
-                var stopLeft = checked((short)cells.GetUpperBound(0));
-                for (short i = 0, loopTo = stopLeft; i <= loopTo; i = checked((short)(i + 1)))
+                var ultimaCella = checked((short)cells.GetUpperBound(0));
+                for (short i = 0, loopTo = ultimaCella; i <= loopTo; i = checked((short)(i + 1)))
                 {
-                    short leftLenn;
-                    string leftS, leftP;
+                    short posSeparatore;
+                    string valore, stile;
                     if (Strings.InStr(cells[i], "|", CompareMethod.Binary) != 0)
                     {
-                        leftLenn = checked((short)Strings.InStr(cells[i], "|", CompareMethod.Binary));
-                        leftS = Strings.Trim(Strings.Mid(cells[i], 1, checked(leftLenn - 1)));
-                        leftP = Strings.Trim(Strings.Mid(cells[i], checked(leftLenn + 1)));
-                        if (leftP.Length > 2 && Debugger.IsAttached)
+                        posSeparatore = checked((short)Strings.InStr(cells[i], "|", CompareMethod.Binary));
+                        valore = Strings.Trim(Strings.Mid(cells[i], 1, checked(posSeparatore - 1)));
+                        stile = Strings.Trim(Strings.Mid(cells[i], checked(posSeparatore + 1)));
+                        if (stile.Length > 2 && Debugger.IsAttached)
                             Debugger.Break();
-                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), leftS, simboloValuta, leftP);
+                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), valore, simboloValuta, stile);
                     }
                     else if (!cells[i].IsEmpty())
                     {
-                        leftS = cells[i];
-                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), leftS, simboloValuta);
+                        valore = cells[i];
+                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), valore, simboloValuta);
                     }
                 }
             }
