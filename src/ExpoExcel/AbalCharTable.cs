@@ -17,7 +17,7 @@ namespace ExpoExcel
 		/// <summary>
 		/// Carattere Windows corrispondente al carattere DOS indicato
 		/// </summary>
-		public static byte get_Value(int index)
+		public static byte GetValue(int index)
 		{
 			return f_winpc[index];
 		}

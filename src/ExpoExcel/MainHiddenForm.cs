@@ -636,7 +636,7 @@ namespace ExpoExcel
                                     else if (intCarDec < 0 || intCarDec > 255)
                                         carDaInserire = stringLettura[i];
                                     else
-                                        carDaInserire = Strings.Chr(Conversions.ToInteger(AbalCharTable.get_Value(intCarDec)));
+                                        carDaInserire = Strings.Chr(Conversions.ToInteger(AbalCharTable.GetValue(intCarDec)));
                                     sb.Append(carDaInserire);
                                 }
                                 else
