@@ -169,8 +169,7 @@ namespace ExpoExcel
             string cultureCodeTemp = terminalIniFile.GetValue("EXPO_EXCEL", "CustomMsExcelCultureCode", "en-US").NotNull();
             _ExpoExcel.CustomMsExcelCulture = cultureCodeTemp.IsEmpty() ? null : new System.Globalization.CultureInfo(cultureCodeTemp);
 
-            string dateFormatTemp = terminalIniFile.GetValue("EXPO_EXCEL", "CustomDateFormat", "").NotNull().ToLower();
-            _ExpoExcel.CustomDateFormat = dateFormatTemp;
+            _ExpoExcel.CustomDateFormat = terminalIniFile.GetValue("EXPO_EXCEL", "CustomDateFormat", "").NotNull().ToLower();
         }
 
         public PathSettings Path

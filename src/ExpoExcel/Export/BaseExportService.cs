@@ -89,8 +89,7 @@ namespace ExpoExcel.Export
                 for (int index = 0; index < typeArr.Length; index++)
                 {
                     // Nome colonna
-                    Guid data = Guid.NewGuid();
-                    DataColumn col = new DataColumn(data.ToString(), typeof(string));
+                    DataColumn col = new DataColumn(Guid.NewGuid().ToString(), typeof(string));
                     col.Caption = titleArr[index];
                     result.Columns.Add(col);
 
@@ -255,8 +254,7 @@ namespace ExpoExcel.Export
                 sb.AppendLine();
             }
 
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         protected string parseCsvValue(string value, string sepChar)

@@ -174,9 +174,7 @@ namespace ExpoExcel.Export.MsExcel
                     argsStringBuilder.Append(";");
                 }
             }
-            string spreadsheetFormula = string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
-
-            return spreadsheetFormula;
+            return string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
                 
         }
 

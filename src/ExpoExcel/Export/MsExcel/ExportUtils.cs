@@ -21,8 +21,7 @@ namespace ExpoExcel.Export.MsExcel
         /// <returns>The information about created Excel app instance</returns>
         public static ExcelAppInfo CreateNewExcelApp(System.Globalization.CultureInfo threadCulture, out Exception raisedException)
         {
-            var result = CreateNewExcelApp(threadCulture, false, out raisedException);
-            return result;
+            return CreateNewExcelApp(threadCulture, false, out raisedException);
         }
 
         /// <summary>

@@ -104,9 +104,7 @@ namespace ExpoExcel.Export.NPoiExport
                     argsStringBuilder.Append(";");
                 }
             }
-            string spreadsheetFormula = string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
-
-            return spreadsheetFormula;
+            return string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
                 
         }
 

@@ -121,8 +121,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
                     builder.Append(";");
                 }
             }
-            var value = string.Format("={0}({1})", functionsName, builder.ToString());
-            return value;
+            return string.Format("={0}({1})", functionsName, builder.ToString());
         }
 
         #region IDisposable Members

@@ -11,8 +11,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
             var context = uno.util.Bootstrap.bootstrap();
             var multiServiceFactory = (unoidl.com.sun.star.lang.XMultiServiceFactory)context.getServiceManager();
             var componetLoader = (unoidl.com.sun.star.frame.XComponentLoader)multiServiceFactory.createInstance("com.sun.star.frame.Desktop");
-            var desktop = (unoidl.com.sun.star.frame.XDesktop)componetLoader;
-            return desktop;
+            return (unoidl.com.sun.star.frame.XDesktop)componetLoader;
         }
 
         public static void ChangeOODesktopVisibility(unoidl.com.sun.star.frame.XDesktop desktop, bool isVisible)
@@ -37,8 +36,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
                 properties.Add(new unoidl.com.sun.star.beans.PropertyValue(){ Name="MacroExecutionMode", Value = new uno.Any((short)4)});
             }
 
-            var component = (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
-            return component;
+            return (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
         }
 
         public static unoidl.com.sun.star.lang.XComponent OpenCsvDocument(unoidl.com.sun.star.frame.XDesktop desktop, string documentFilePath, bool hideDocument)
@@ -54,8 +52,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
                 properties.Add(new unoidl.com.sun.star.beans.PropertyValue() { Name = "FilterOptions", Value = new uno.Any("59,34,0,1") });
             }
 
-            var component = (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
-            return component;
+            return (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
         }
 
         public static unoidl.com.sun.star.lang.XComponent OpenOODocument(unoidl.com.sun.star.frame.XDesktop desktop, string documentFilePath, bool hideDocument)
@@ -69,8 +66,7 @@ namespace ExpoExcel.Export.OpenOfficeCalc
                 properties.Add(new unoidl.com.sun.star.beans.PropertyValue() { Name = "MacroExecutionMode", Value = new uno.Any((short)0) });
             }
 
-            var component = (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
-            return component;
+            return (desktop as unoidl.com.sun.star.frame.XComponentLoader).loadComponentFromURL(url, "_blank", 0, properties.ToArray());
         }
 
         public static void SaveOODocument(unoidl.com.sun.star.lang.XComponent document, string documentFilePath, SavableOpenOfficesFilesFormat format)
