@@ -521,8 +521,7 @@ namespace ExpoExcel
             bool exportSuccededed = true;
             try
             {
-                var sheetSoftware = MyApp.Settings.ExpoExcel.SpreadSheetType;
-                switch (sheetSoftware)
+                switch (MyApp.Settings.ExpoExcel.SpreadSheetType)
                 {
                     case AppSettings.ExpoExcelSettings.SpreadSheetTypes.MicrosoftExcel_v1:
                         {
@@ -671,8 +670,7 @@ namespace ExpoExcel
                 {
                     while (sr.Peek() >= 0)
                     {
-                        string stringLettura = sr.ReadLine();
-                        sw.WriteLine(stringLettura);
+                        sw.WriteLine(sr.ReadLine());
                     }
                 }
             }
@@ -1585,9 +1583,7 @@ namespace ExpoExcel
                             else if (mergeC != 0 & mergeR != 0)
                             {
                                 var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
-                                object a = ws.Cells[appParams.Row, mergeC];
-                                object b = ws.Cells[appParams.Row, mergeR];
-                                ws.Range[a, b].Borders.Weight = XlBorderWeight.xlThin;
+                                ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[appParams.Row, mergeR]].Borders.Weight = XlBorderWeight.xlThin;
                             }
                         }
                     }
