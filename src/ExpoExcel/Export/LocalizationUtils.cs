@@ -110,7 +110,7 @@ namespace ExpoExcel.Export
         /// </returns>
         public static string LocalizeSpreadsheetLine(string line, string languageCode, out Exception raisedError)
         {
-            string lastUsedFunction = null;
+            string cellContent = null;
             raisedError = null;
             try
             {
@@ -122,17 +122,17 @@ namespace ExpoExcel.Export
                     {
                         localizedLine.Append("\t");
                     }
-                    lastUsedFunction = lineParts[i];
-                    if (!lastUsedFunction.TrimStart().StartsWith("="))
+                    cellContent = lineParts[i];
+                    if (!cellContent.TrimStart().StartsWith("="))
                     {
-                        localizedLine.Append(lastUsedFunction);
+                        localizedLine.Append(cellContent);
                         continue;
                     }
                     StringBuilder localizedExpression = new StringBuilder();
                     bool evaluatingAsCommand = false;
                     bool evaluatingAsString = false;
                     StringBuilder commandLine = new StringBuilder();
-                    foreach (char iChar in lastUsedFunction.ToCharArray())
+                    foreach (char iChar in cellContent.ToCharArray())
                     {
                         // The text of a string stays as it is
                         if (evaluatingAsString && iChar != '"')
@@ -204,7 +204,7 @@ namespace ExpoExcel.Export
             }
             catch (Exception ex)
             {
-                raisedError = new Exception(string.Format("Errore durante la validazione della funzione nella cella con il seguente contenuto: '{0}'", lastUsedFunction.NotNull()), ex);
+                raisedError = new Exception(string.Format("Errore durante la validazione della funzione nella cella con il seguente contenuto: '{0}'", cellContent.NotNull()), ex);
             }
 
             return line;
