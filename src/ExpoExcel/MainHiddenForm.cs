@@ -59,7 +59,7 @@ namespace ExpoExcel
             this.ExportWorker = new System.ComponentModel.BackgroundWorker();
             this.SuspendLayout();
             this.ExportWorker.WorkerReportsProgress = true;
-            this.AutoScaleDimensions = new System.Drawing.SizeF((float)6, (float)13);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(121, 38);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
@@ -247,7 +247,7 @@ namespace ExpoExcel
                 return;
             }
 
-            var retVal = WinAPI.ShellExecute(this.Handle.ToInt32(), "open", lpFile, lpParameters, lpDirectory, nShowCmd);
+            WinAPI.ShellExecute(this.Handle.ToInt32(), "open", lpFile, lpParameters, lpDirectory, nShowCmd);
 
         }
 
@@ -263,13 +263,13 @@ namespace ExpoExcel
             var appVersion = ObretorUtils.App.GetObretorTerminalFormatVersion(ExpoExcel.My.MyProject.Application.Info.Version, true);
             gTesto = gTesto + "@VERSIONE=" + appVersion + "\r\n";
             FileSystem.FileOpen(1, appParams.nomefile, OpenMode.Binary, OpenAccess.Default, OpenShare.Default, -1);
-            appParams.str1 = Strings.Space(checked((int)FileSystem.LOF(1)));
-            FileSystem.FileGet(1, ref appParams.str1, -1L, false);
+            appParams.contenutoFile = Strings.Space(checked((int)FileSystem.LOF(1)));
+            FileSystem.FileGet(1, ref appParams.contenutoFile, -1L, false);
             FileSystem.FileClose(new[] { 1 });
             System.Threading.Thread.Sleep(500);
-            appParams.str1 = Strings.Mid(appParams.str1, 16);
-            appParams.str1 = Strings.Mid(Strings.LTrim(appParams.str1), 3);
-            appParams.str1 = gTesto + Strings.LTrim(appParams.str1);
+            appParams.contenutoFile = Strings.Mid(appParams.contenutoFile, 16);
+            appParams.contenutoFile = Strings.Mid(Strings.LTrim(appParams.contenutoFile), 3);
+            appParams.contenutoFile = gTesto + Strings.LTrim(appParams.contenutoFile);
 
             var pathFile = MyApp.Settings.Path.PathFile;
             var pathFileRemoto = MyApp.Settings.Path.PathFileRemoto;
@@ -283,7 +283,7 @@ namespace ExpoExcel
             if (Operators.CompareString(pathFile, "", false) != 0 & Operators.CompareString(pathFileRemoto, "", false) != 0)
             {
                 FileSystem.FileOpen(1, appParams.nomefile + ".tmp", OpenMode.Output, OpenAccess.Default, OpenShare.Default, -1);
-                FileSystem.PrintLine(1, appParams.str1);
+                FileSystem.PrintLine(1, appParams.contenutoFile);
                 FileSystem.FileClose(new[] { 1 });
                 int intEsci = 60;
                 string sInput = string.Format("{0}.tmp", appParams.nomefile);
@@ -302,7 +302,7 @@ namespace ExpoExcel
                 System.Threading.Thread.Sleep(1111);
                 return "@FILE=" + pathFileRemoto + sOutput;
             }
-            return appParams.str1;
+            return appParams.contenutoFile;
         }
 
         private bool ExportWorker_WorkWithListini(ref ApplicationParametersInfo appParams, MainHiddenForm.ReportExportWorkerProgress progressDelegate, ref System.Exception raisedException)
@@ -335,15 +335,15 @@ namespace ExpoExcel
                     while (sr.Peek() >= 0)
                     {
                         tmAll = checked(tmAll + 1L);
-                        string tl = sr.ReadLine();
+                        sr.ReadLine();
                     }
                 }
 
                 using (var sr = ObretorUtils.File.OpenExportFile(appParams.nomefile))
                 {
                     string textSearch = "Importi in ";
-                    string newText = "[$€-84]";
-                    string currencySymbol = newText;
+                    string defaultCurrencySymbol = "[$€-84]";
+                    string currencySymbol = defaultCurrencySymbol;
                     while (sr.Peek() >= 0)
                     {
                         stringLettura = sr.ReadLine();
@@ -360,7 +360,7 @@ namespace ExpoExcel
                         else if (Operators.CompareString(Strings.Trim(stringLettura), "@DATI", false) == 0)
                             tipoRigaElaborata = "Dati";
                         else if (Operators.CompareString(Strings.Trim(stringLettura), "@PAGE", false) == 0)
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "HPageBreaks", new object[0], null, null, null), null, "Add", new object[] { myWorkSheet.Cells[checked(appParams.Row + 1), 1] }, new[] { "Before" }, null, null, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "HPageBreaks", new object[0], null, null, null), null, "Add", new object[] { myWorkSheet.Cells[checked(appParams.Row + 1), 1] }, new[] { "Before" }, null, null, true);
                         switch (tipoRigaElaborata ?? "")
                         {
                             case "Stile":
@@ -380,7 +380,7 @@ namespace ExpoExcel
                                         var indexOfParamsFound = checked(stringLettura.IndexOf(textSearch) + textSearch.Length);
                                         currencySymbol = GetCurrencySymbol(stringLettura.TakeSubstring(indexOfParamsFound, 3));
                                         if (currencySymbol.IsEmpty())
-                                            currencySymbol = newText;
+                                            currencySymbol = defaultCurrencySymbol;
                                     }
                                     if (Operators.CompareString(Strings.Mid(stringLettura, 1, 1), "@", false) != 0)
                                     {
@@ -521,8 +521,7 @@ namespace ExpoExcel
             bool exportSuccededed = true;
             try
             {
-                var sheetSoftware = MyApp.Settings.ExpoExcel.SpreadSheetType;
-                switch (sheetSoftware)
+                switch (MyApp.Settings.ExpoExcel.SpreadSheetType)
                 {
                     case AppSettings.ExpoExcelSettings.SpreadSheetTypes.MicrosoftExcel_v1:
                         {
@@ -636,7 +635,7 @@ namespace ExpoExcel
                                     else if (intCarDec < 0 || intCarDec > 255)
                                         carDaInserire = stringLettura[i];
                                     else
-                                        carDaInserire = Strings.Chr(Conversions.ToInteger(AbalCharTable.get_Value(intCarDec)));
+                                        carDaInserire = Strings.Chr(Conversions.ToInteger(AbalCharTable.GetValue(intCarDec)));
                                     sb.Append(carDaInserire);
                                 }
                                 else
@@ -671,8 +670,7 @@ namespace ExpoExcel
                 {
                     while (sr.Peek() >= 0)
                     {
-                        string stringLettura = sr.ReadLine();
-                        sw.WriteLine(stringLettura);
+                        sw.WriteLine(sr.ReadLine());
                     }
                 }
             }
@@ -718,7 +716,7 @@ namespace ExpoExcel
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private bool ExportWorker_ExportWithExcel_v1(ref ApplicationParametersInfo appParams, ExcelAppInfo excelAppInfo, bool FlagControllaSERKEY, MainHiddenForm.ReportExportWorkerProgress progressDelegate, ref System.Exception raisedException)
         {
-            long numerorighe = 0L, Del = 0L;
+            long numerorighe = 0L, numeroColonne = 0L;
             int i, countRR = 0;
             int[] ArrayFormato = new int[1000];
             int[] ArrFormatPnt = new int[1000];
@@ -739,15 +737,15 @@ namespace ExpoExcel
                 progressDelegate("Generazione foglio Excel (1/3)", "Preparazione all'elaborazione dei dati in corso...");
                 progressDelegate(null, null);
                 System.Threading.Thread.Sleep(50);
-                appParams.str1 = "";
+                appParams.contenutoFile = "";
                 excelAppInfo.ExcelApplication.SheetsInNewWorkbook = 1;
-                var i1 = 1;
+                var indiceColonna = 1;
                 do
                 {
-                    ArrayFormato[i1] = 2;
-                    i1 = checked(i1 + 1);
+                    ArrayFormato[indiceColonna] = 2;
+                    indiceColonna = checked(indiceColonna + 1);
                 }
-                while (i1 <= 999);
+                while (indiceColonna <= 999);
                 long rows = 0L;
 
                 if (Operators.CompareString(Braranex.SDK.CommonsUtils.FilesUtils.GetEncoding(appParams.nomefile).WebName,"utf-8", false) != 0)
@@ -847,7 +845,7 @@ namespace ExpoExcel
                                 ExportWorker_ReportLogProgress(string.Format("La versione di Microsoft Excel installata supporta massimo {0} colonne, pertanto le eccedenti verranno ignorate.", excelAppInfo.MaxSupportedColumns.ToString()), ExportWorkerProgressInfo.LogTypes.AlertLog);
                             }
 
-                            Del = ArrayElem.Length;
+                            numeroColonne = ArrayElem.Length;
                         }
                         else if (rows == 2L)
                         {
@@ -891,7 +889,7 @@ namespace ExpoExcel
 
                 var myWorkSheet = (Worksheet)activeWorkbook.ActiveSheet;
                 myWorkSheet.Name = "OBRETOR";
-                for (countRR = 0; myApp.ActiveWindow == null && countRR < (int)10; countRR = checked(countRR + 1))
+                for (countRR = 0; myApp.ActiveWindow == null && countRR < 10; countRR = checked(countRR + 1))
                     System.Threading.Thread.Sleep(500);
 
                 if (!appParams.HideHeader)
@@ -940,13 +938,11 @@ namespace ExpoExcel
                                     myRange.HorizontalAlignment = Constants.xlRight;
                                     if (ArrFormatPnt[checked(x + 1)] <= 6)
                                     {
-                                        var formatString = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, ArrFormatPnt[checked(x + 1)], true);
-                                        myRange.NumberFormat = formatString;
+                                        myRange.NumberFormat = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, ArrFormatPnt[checked(x + 1)], true);
                                     }
                                     else
                                     {
-                                        var formatString = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, 2, false);
-                                        myRange.NumberFormat = formatString;
+                                        myRange.NumberFormat = LocalizationUtils.LocalizeSpreadsheetNumberFormat(excelAppInfo.Culture, 2, false);
                                     }
 
                                     break;
@@ -967,23 +963,23 @@ namespace ExpoExcel
 
                 for (i = 1; i <= rows; i++) //'FORMATTO CELLE
                 {
-                    ApplyCommandOnRow(myApp, myWorkSheet, i, Del);
+                    ApplyCommandOnRow(myApp, myWorkSheet, i, numeroColonne);
 
                     if (FlagControllaSERKEY)
                     {
-                        if (ControllaRiga(myApp, i, checked((int)Del), "int=SERKEY", "SERKEY"))
+                        if (ControllaRiga(myApp, i, checked((int)numeroColonne), "int=SERKEY", "SERKEY"))
                         {
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Interior.ColorIndex = 3;
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Font.FontStyle = "Grassetto";
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].Font.ColorIndex = 2;
-                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, Del]].NumberFormat = "@";
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Interior.ColorIndex = 3;
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Font.FontStyle = "Grassetto";
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].Font.ColorIndex = 2;
+                            myWorkSheet.Range[myWorkSheet.Cells[i, 1], myWorkSheet.Cells[i, numeroColonne]].NumberFormat = "@";
                         }
                     }
 
                     progressDelegate(null, $"Applicazione stili in corso... ({(i * 100L) / rows}%)");
                 }
 
-                myWorkSheet.Range[myWorkSheet.Cells[1, 1], myWorkSheet.Cells[rows, Del]].Columns.AutoFit();
+                myWorkSheet.Range[myWorkSheet.Cells[1, 1], myWorkSheet.Cells[rows, numeroColonne]].Columns.AutoFit();
 
                 progressDelegate(null, "Applicazione stili completata");
                 progressDelegate("Generazione foglio Excel", "Creazione del foglio Excel in corso...");
@@ -1210,29 +1206,26 @@ namespace ExpoExcel
             bool retVal = false;
             try
             {
-                bool done = false;
-                int index1 = 30;
+                int ultimaColonna = 30;
                 if (NrColonne <= 30)
-                    index1 = NrColonne;
-                for (int index3 = 1; index3 <= index1; index3 += 1)
+                    ultimaColonna = NrColonne;
+                for (int colonna = 1; colonna <= ultimaColonna; colonna += 1)
                 {
-                    var cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, index3 }, null, null, null);
+                    var cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, colonna }, null, null, null);
                     if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(cell, null, "Value", new object[0], null, null, null), txtCercato, false))
                     {
-                        cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, index3 }, null, null, null);
+                        cell = NewLateBinding.LateGet(ExcellApp.ActiveSheet, null, "Cells", new object[] { NrRiga, colonna }, null, null, null);
                         NewLateBinding.LateSetComplex(cell, null, "Value", new object[] { txtReplace }, null, null, false, true);
                         retVal = true;
                         break;
                     }
                 }
 
-                done = retVal;
-                return done;
+                return retVal;
             }
             catch (Exception ex)
             {
-                bool done = false;
-                return done;
+                return false;
             }
         }
 
@@ -1255,94 +1248,94 @@ namespace ExpoExcel
                 switch (nomeProprietaStileLC)
                 {
                     case "allineamento_oriz":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AllineamentoOriz = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AllineamentoOriz = valProprietaStile;
                         break;
                     case "allineamento_vert":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AllineamentoVert = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AllineamentoVert = valProprietaStile;
                         break;
                     case "background-color":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BackgroundColor = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BackgroundColor = valProprietaStile;
                         break;
                     case "border":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Border = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Border = valProprietaStile;
                         break;
                     case "color":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Color = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Color = valProprietaStile;
                         break;
                     case "controllo_testo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].ControlloTesto = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].ControlloTesto = valProprietaStile;
                         break;
                     case "font":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Font_Renamed = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Font = valProprietaStile;
                         break;
                     case "grassetto":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Grassetto = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Grassetto = valProprietaStile;
                         break;
                     case "corsivo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Corsivo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Corsivo = valProprietaStile;
                         break;
                     case "sottolineato":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Sottolineato = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Sottolineato = valProprietaStile;
                         break;
                     case "font-size":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FontSize = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FontSize = valProprietaStile;
                         break;
                     case "unionecelle":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].UnioneCelle = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].UnioneCelle = valProprietaStile;
                         break;
                     case "row-size":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].RowSize = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].RowSize = valProprietaStile;
                         break;
                     case "tipo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Tipo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Tipo = valProprietaStile;
                         break;
                     case "decimali":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].Decimali = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].Decimali = valProprietaStile;
                         break;
                     case "formato-numero":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FormatoNumero = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FormatoNumero = valProprietaStile;
                         break;
                     case "altezza_adattamento_riga":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].AltezzaAdattamentoRiga = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].AltezzaAdattamentoRiga = valProprietaStile;
                         break;
                     case "lunghezza_max_riga":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].LunghezzaMaxRiga = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].LunghezzaMaxRiga = valProprietaStile;
                         break;
                     case "testo_capo":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].TestoCapo = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].TestoCapo = valProprietaStile;
                         break;
                     case "borderleft":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderLeft = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderLeft = valProprietaStile;
                         break;
                     case "borderright":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderRight = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderRight = valProprietaStile;
                         break;
                     case "bordertop":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderTop = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderTop = valProprietaStile;
                         break;
                     case "borderdown":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].BorderDown = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].BorderDown = valProprietaStile;
                         break;
                     case "margintop_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginTop = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginTop = valProprietaStile;
                         break;
                     case "margindown_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginDown = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginDown = valProprietaStile;
                         break;
                     case "marginleft_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginLeft = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginLeft = valProprietaStile;
                         break;
                     case "marginright_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].MarginRight = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].MarginRight = valProprietaStile;
                         break;
                     case "headermargin_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].HeaderMargin = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].HeaderMargin = valProprietaStile;
                         break;
                     case "footermargin_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].FooterMargin = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].FooterMargin = valProprietaStile;
                         break;
                     case "orizalign_print":
-                        appParams.ArrStili[(int)Conversions.ToShort(appParams.NomeStile)].OrizAlign = valProprietaStile;
+                        appParams.ArrStili[Conversions.ToShort(appParams.NomeStile)].OrizAlign = valProprietaStile;
                         break;
                 }
             }
@@ -1376,7 +1369,7 @@ namespace ExpoExcel
                             if (Operators.CompareString(RigthDX, "", false) == 0)
                             {
                                 appParams.ArrFogli[0].Nome = "Hotel" + Conversions.ToString((int)appParams.nrFoglio);
-                                appParams.foglio_Renamed = appParams.ArrFogli[0].Nome;
+                                appParams.NomeFoglio = appParams.ArrFogli[0].Nome;
                                 appParams.nrFoglio = checked((short)(appParams.nrFoglio + 1));
                                 break;
                             }
@@ -1399,7 +1392,7 @@ namespace ExpoExcel
                                 RigthDX = referringTo;
                             }
                             appParams.ArrFogli[0].Nome = RigthDX;
-                            appParams.foglio_Renamed = appParams.ArrFogli[0].Nome;
+                            appParams.NomeFoglio = appParams.ArrFogli[0].Nome;
                             break;
                         }
                     case "ORIENTAMENTO":
@@ -1427,19 +1420,19 @@ namespace ExpoExcel
                         myWorkSheet.PageSetup.Orientation = XlPageOrientation.xlPortrait;
                 }
                 if (Operators.CompareString(appParams.ArrFogli[0].FooterMargin, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "FooterMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].FooterMargin)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "FooterMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].FooterMargin)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].HeaderMargin, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "HeaderMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].HeaderMargin)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "HeaderMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].HeaderMargin)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginTop, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "TopMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginTop)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "TopMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginTop)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginLeft, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "LeftMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginLeft)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "LeftMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginLeft)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginDown, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "BottomMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginDown)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "BottomMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginDown)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].MarginRight, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "RightMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginRight)) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "RightMargin", new object[] { excelAppInfo.ExcelApplication.CentimetersToPoints(Conversions.ToDouble(appParams.ArrFogli[0].MarginRight)) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].OrizAlign, "", false) != 0)
-                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.foglio_Renamed], null, "PageSetup", new object[0], null, null, null), null, "CenterHorizontally", new object[] { Conversions.ToBoolean(appParams.ArrFogli[0].OrizAlign) }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeWorkbook.Sheets[appParams.NomeFoglio], null, "PageSetup", new object[0], null, null, null), null, "CenterHorizontally", new object[] { Conversions.ToBoolean(appParams.ArrFogli[0].OrizAlign) }, null, null, false, true);
                 if (Operators.CompareString(appParams.ArrFogli[0].LarghezzaColonne, "", false) != 0)
                 {
                     var couplesList = Strings.Split(appParams.ArrFogli[0].LarghezzaColonne, ";", -1, CompareMethod.Binary);
@@ -1458,7 +1451,7 @@ namespace ExpoExcel
                             {
                                 var cellToResizeFrom = Conversions.ToShort(Strings.Mid(cellToResize, 1, 2));
                                 var cellToResizeTo = Conversions.ToShort(Strings.Mid(cellToResize, 4, 2));
-                                for (int cellIndex = (int)cellToResizeFrom, loopTo1 = (int)cellToResizeTo; cellIndex <= loopTo1; cellIndex++)
+                                for (int cellIndex = cellToResizeFrom, loopTo1 = cellToResizeTo; cellIndex <= loopTo1; cellIndex++)
                                     NewLateBinding.LateSetComplex(myWorkSheet.Columns[cellIndex], null, "ColumnWidth", new object[] { cellWidth }, null, null, false, true);
                             }
                         }
@@ -1474,24 +1467,24 @@ namespace ExpoExcel
             try
             {
                 var cells = riga.NotNull().Trim().Split('\t');
-                var stopLeft = checked((short)cells.GetUpperBound(0));
-                for (short i = 0, loopTo = stopLeft; i <= loopTo; i = checked((short)(i + 1)))
+                var ultimaCella = checked((short)cells.GetUpperBound(0));
+                for (short i = 0, loopTo = ultimaCella; i <= loopTo; i = checked((short)(i + 1)))
                 {
-                    short leftLenn;
-                    string leftS, leftP;
+                    short posSeparatore;
+                    string valore, stile;
                     if (Strings.InStr(cells[i], "|", CompareMethod.Binary) != 0)
                     {
-                        leftLenn = checked((short)Strings.InStr(cells[i], "|", CompareMethod.Binary));
-                        leftS = Strings.Trim(Strings.Mid(cells[i], 1, checked(leftLenn - 1)));
-                        leftP = Strings.Trim(Strings.Mid(cells[i], checked(leftLenn + 1)));
-                        if (leftP.Length > 2 && Debugger.IsAttached)
+                        posSeparatore = checked((short)Strings.InStr(cells[i], "|", CompareMethod.Binary));
+                        valore = Strings.Trim(Strings.Mid(cells[i], 1, checked(posSeparatore - 1)));
+                        stile = Strings.Trim(Strings.Mid(cells[i], checked(posSeparatore + 1)));
+                        if (stile.Length > 2 && Debugger.IsAttached)
                             Debugger.Break();
-                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), leftS, simboloValuta, leftP);
+                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), valore, simboloValuta, stile);
                     }
                     else if (!cells[i].IsEmpty())
                     {
-                        leftS = cells[i];
-                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), leftS, simboloValuta);
+                        valore = cells[i];
+                        ScriviCella(ref appParams, appInfo, workbook, checked((short)(i + 1)), valore, simboloValuta);
                     }
                 }
             }
@@ -1508,15 +1501,15 @@ namespace ExpoExcel
             try
             {
                 if (stile.IsEmpty())
-                    NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
+                    NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
                 else
                 {
-                    object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
-                    string index1;
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
+                    object sheet = NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna }, null, null, null);
+                    string valoreStile;
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz, "", false) != 0)
                     {
-                        index1 = Strings.LCase(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoOriz);
-                        switch (index1 ?? "")
+                        valoreStile = Strings.LCase(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoOriz);
+                        switch (valoreStile ?? "")
                         {
                             case "centro":
                                 {
@@ -1536,10 +1529,10 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoVert, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[(int)Conversions.ToShort(stile)].AllineamentoVert;
-                        switch (index1 ?? "")
+                        valoreStile = appParams.ArrStili[Conversions.ToShort(stile)].AllineamentoVert;
+                        switch (valoreStile ?? "")
                         {
                             case "basso":
                                 {
@@ -1559,13 +1552,13 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BackgroundColor, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Interior", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].BackgroundColor) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BackgroundColor, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Interior", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].BackgroundColor) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Border, "", false) != 0)
                     {
-                        if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, "", false) == 0)
+                        if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, "", false) == 0)
                         {
-                            double bord = Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border);
+                            double bord = Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].Border);
                             if (bord >= 2.0)
                                 NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[0], null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                             else if (bord == 1.0)
@@ -1574,75 +1567,73 @@ namespace ExpoExcel
                         else
                         {
                             short mergeC = 0, mergeR = 0;
-                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
-                                mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2));
-                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
-                                mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2));
-                            var border = Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].Border);
+                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
+                                mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2));
+                            if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
+                                mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2));
+                            var border = Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].Border);
                             if (border == 2.0)
                             {
                                 if (mergeC != 0 & mergeR != 0)
                                 {
-                                    var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
+                                    var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
                                     ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[appParams.Row, mergeR]].Borders.Weight = XlBorderWeight.xlThick;
                                 }
                             }
                             else if (mergeC != 0 & mergeR != 0)
                             {
-                                var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
-                                object a = ws.Cells[appParams.Row, mergeC];
-                                object b = ws.Cells[appParams.Row, mergeR];
-                                ws.Range[a, b].Borders.Weight = XlBorderWeight.xlThin;
+                                var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
+                                ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[appParams.Row, mergeR]].Borders.Weight = XlBorderWeight.xlThin;
                             }
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderDown, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderDown) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderDown, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderDown) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeBottom }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeBottom }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderTop, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderTop) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderTop, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderTop) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeTop }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeTop }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderRight, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderRight) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderRight, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderRight) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeRight }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeRight }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderLeft, "", false) != 0)
-                        if (Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].BorderLeft) == 2.0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].BorderLeft, "", false) != 0)
+                        if (Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].BorderLeft) == 2.0)
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeLeft }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThick }, null, null, false, true);
                         else
                             NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Borders", new object[] { XlBordersIndex.xlEdgeLeft }, null, null, null), null, "Weight", new object[] { XlBorderWeight.xlThin }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Color, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].Color) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Font_Renamed, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[(int)Conversions.ToShort(stile)].Font_Renamed }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize, "", false) != 0)
-                        if (Versioned.IsNumeric(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize))
-                            NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Size", new object[] { Conversions.ToShort(appParams.ArrStili[(int)Conversions.ToShort(stile)].FontSize) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Grassetto, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Bold", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Grassetto) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Corsivo, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Italic", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Corsivo) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Sottolineato, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Underline", new object[] { Conversions.ToBoolean(appParams.ArrStili[(int)Conversions.ToShort(stile)].Sottolineato) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Color, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "ColorIndex", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].Color) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Font, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Name", new object[] { appParams.ArrStili[Conversions.ToShort(stile)].Font }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].FontSize, "", false) != 0)
+                        if (Versioned.IsNumeric(appParams.ArrStili[Conversions.ToShort(stile)].FontSize))
+                            NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Size", new object[] { Conversions.ToShort(appParams.ArrStili[Conversions.ToShort(stile)].FontSize) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Grassetto, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Bold", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Grassetto) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Corsivo, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Italic", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Corsivo) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Sottolineato, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(sheet, null, "Font", new object[0], null, null, null), null, "Underline", new object[] { Conversions.ToBoolean(appParams.ArrStili[Conversions.ToShort(stile)].Sottolineato) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, "", false) != 0)
                     {
                         short mergeC = 0, mergeR = 0;
                         upb = 0;
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
-                            mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 1, 2));
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
-                            mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 4, 2));
-                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 7, 2)))
-                            upb = Conversions.ToShort(Strings.Mid(appParams.ArrStili[(int)Conversions.ToShort(stile)].UnioneCelle, 7, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2)))
+                            mergeC = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 1, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2)))
+                            mergeR = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 4, 2));
+                        if (Versioned.IsNumeric(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 7, 2)))
+                            upb = Conversions.ToShort(Strings.Mid(appParams.ArrStili[Conversions.ToShort(stile)].UnioneCelle, 7, 2));
                         if (mergeC != 0 & mergeR != 0)
                         {
-                            var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.foglio_Renamed];
+                            var ws = (Worksheet)activeExcelWorkbook.Sheets[appParams.NomeFoglio];
                             if (upb != 0)
                             {
                                 ws.Range[ws.Cells[appParams.Row, mergeC], ws.Cells[checked(appParams.Row + upb - 1), mergeR]].MergeCells = true;
@@ -1653,12 +1644,12 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].RowSize, "", false) != 0)
-                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[(int)Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].RowSize, "", false) != 0)
+                        NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { Conversions.ToDouble(appParams.ArrStili[Conversions.ToShort(stile)].RowSize) }, null, null, false, true);
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].Decimali, "", false) != 0)
                     {
-                        index1 = appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali;
-                        switch (index1 ?? "")
+                        valoreStile = appParams.ArrStili[Conversions.ToShort(stile)].Decimali;
+                        switch (valoreStile ?? "")
                         {
                             case "0":
                                 {
@@ -1732,18 +1723,18 @@ namespace ExpoExcel
                         }
                     }
 
-                    if (Operators.CompareString(appParams.ArrStili[(int)Conversions.ToShort(stile)].TestoCapo, "", false) != 0)
+                    if (Operators.CompareString(appParams.ArrStili[Conversions.ToShort(stile)].TestoCapo, "", false) != 0)
                         NewLateBinding.LateSet(sheet, null, "WrapText", new object[] { true }, null, null);
-                    if (!appParams.ArrStili[(int)Conversions.ToShort(stile)].Decimali.IsEmpty() || !appParams.ArrStili[(int)Conversions.ToShort(stile)].FormatoNumero.IsEmpty())
+                    if (!appParams.ArrStili[Conversions.ToShort(stile)].Decimali.IsEmpty() || !appParams.ArrStili[Conversions.ToShort(stile)].FormatoNumero.IsEmpty())
                     {
-                        NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, Conversions.ToDouble(valore) }, null, null, false, true);
+                        NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, Conversions.ToDouble(valore) }, null, null, false, true);
                     }
                     else
                     {
                         if (upb != 0)
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { checked(appParams.Row - upb + 1), colonna, valore }, null, null, false, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { checked(appParams.Row - upb + 1), colonna, valore }, null, null, false, true);
                         else
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, valore }, null, null, false, true);
                     }
 
                     if (!appParams.ArrStili[Conversions.ToShort(stile)].TestoCapo.IsEmpty())
@@ -1753,14 +1744,14 @@ namespace ExpoExcel
                             var maxLineLenght = Conversions.ToInteger(appParams.ArrStili[Conversions.ToShort(stile)].LunghezzaMaxRiga);
                             var lines = ExpoExcel.Export.StringUtils.SplitTextInLines(valore, maxLineLenght);
                             var newLines = new System.Text.StringBuilder();
-                            for (int i = 0, loopTo1 = checked(lines.Count - 1); i <= (int)loopTo1; i++)
+                            for (int i = 0, loopTo1 = checked(lines.Count - 1); i <= loopTo1; i++)
                                 if (i == checked(lines.Count - 1))
                                     newLines.Append(lines[i].TrimStart());
                                 else
                                     newLines.AppendLine(lines[i].TrimStart());
 
-                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Cells", new object[] { appParams.Row, colonna, newLines.ToString() }, null, null, false, true);
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                            NewLateBinding.LateSetComplex(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Cells", new object[] { appParams.Row, colonna, newLines.ToString() }, null, null, false, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                             valore = newLines.ToString();
                         }
 
@@ -1770,16 +1761,16 @@ namespace ExpoExcel
                             {
                                 int newRowHeight = Convert.ToInt32(appParams.ArrStili[Conversions.ToShort(stile)].AltezzaAdattamentoRiga);
                                 var valueLines = valore.NotNull().TrimEnd('\n').TrimEnd('\r').Split('\n');
-                                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { checked(newRowHeight * valueLines.Length) }, null, null, false, true);
+                                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "RowHeight", new object[] { checked(newRowHeight * valueLines.Length) }, null, null, false, true);
                             }
                             else
                             {
-                                NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                                NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                             }
                         }
                         else
                         {
-                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.foglio_Renamed], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
+                            NewLateBinding.LateCall(NewLateBinding.LateGet(activeExcelWorkbook.Sheets[appParams.NomeFoglio], null, "Rows", new object[] { appParams.Row }, null, null, null), null, "AutoFit", new object[0], null, null, null, true);
                         }
                     }
                 }
@@ -1916,7 +1907,7 @@ namespace ExpoExcel
                     while (!FileSystem.EOF(1))
                     {
                         FileSystem.FileGet(1, ref buffer);
-                        appParams.str1 = appParams.str1 + buffer;
+                        appParams.contenutoFile = appParams.contenutoFile + buffer;
                     }
                     FileSystem.FileClose(new[] { 1 });
                 }
@@ -1929,17 +1920,17 @@ namespace ExpoExcel
                     throw new ExportException("Impossibile accedere al file di esportazione", eIoEx);
                 }
 
-                if (appParams.str1.StartsWith("ï»¿"))
-                    appParams.str1 = appParams.str1.Substring(3, checked(appParams.str1.Length - 3));
+                if (appParams.contenutoFile.StartsWith("ï»¿"))
+                    appParams.contenutoFile = appParams.contenutoFile.Substring(3, checked(appParams.contenutoFile.Length - 3));
 
-                if (Strings.InStr(1, appParams.str1, "int=SERKEY", CompareMethod.Binary) != 0)
+                if (Strings.InStr(1, appParams.contenutoFile, "int=SERKEY", CompareMethod.Binary) != 0)
                     FlagControllaSERKEY = true;
 
                 MyApp.Logs.AppendDebug("Avvio della procedura di esportazione");
 
-                if (Operators.CompareString(Strings.Left(appParams.str1, 15), "@OBRETOR=LOCALE", false) == 0)
+                if (Operators.CompareString(Strings.Left(appParams.contenutoFile, 15), "@OBRETOR=LOCALE", false) == 0)
                     e.Result = ExportWorkerCompletedInfo.GetSuccesfullyCompleted(MAIN_ARGS.AppParams, ExportWorker_WorkInTerminal(ref appParams));
-                else if (Operators.CompareString(Strings.Left(appParams.str1, 16), "@LISTINI=LISTINI", false) == 0)
+                else if (Operators.CompareString(Strings.Left(appParams.contenutoFile, 16), "@LISTINI=LISTINI", false) == 0)
                 {
                     System.Exception raisedExceptionListini = null;
                     if (ExportWorker_WorkWithListini(ref appParams, new MainHiddenForm.ReportExportWorkerProgress(this.ExportWorker_ReportProgress), ref raisedExceptionListini))
@@ -2006,7 +1997,7 @@ namespace ExpoExcel
                         {
                             //esecuzione esportazione terminata
                             MyApp.Logs.AppendInfo("Esportazione completata con successo");
-                            MyApp.ProgressDialog.ReportProgress("Esportazione", "Operazione completata con successo.", String.Empty, (int)1);
+                            MyApp.ProgressDialog.ReportProgress("Esportazione", "Operazione completata con successo.", String.Empty, 1);
                             System.Windows.Forms.Application.DoEvents();
                             break;
                         }

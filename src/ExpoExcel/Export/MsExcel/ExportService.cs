@@ -100,7 +100,7 @@ namespace ExpoExcel.Export.MsExcel
                     );
 
 
-                    Excel.Workbook workbook = objAppInfo.ExcelApplication.Workbooks[objAppInfo.ExcelApplication.Workbooks.Count] as Excel.Workbook;
+                    Excel.Workbook workbook = objAppInfo.ExcelApplication.Workbooks[objAppInfo.ExcelApplication.Workbooks.Count];
 
 
                     Excel.Worksheet firstWorksheet = workbook.ActiveSheet as Excel.Worksheet;
@@ -174,9 +174,7 @@ namespace ExpoExcel.Export.MsExcel
                     argsStringBuilder.Append(";");
                 }
             }
-            string spreadsheetFormula = string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
-
-            return spreadsheetFormula;
+            return string.Format("={0}({1})", localizedFunctionName, argsStringBuilder.ToString());
                 
         }
 
