@@ -147,10 +147,9 @@ namespace Braranex.SDK {
             // safe variables
             int sourceLength = v.Length;
             int startIndex = 0;
-            int sourceLengthMinusOne = v.Length;
             int oldValueLength = oldValue.Length;
             // object use
-            StringBuilder sb = new StringBuilder(sourceLengthMinusOne);
+            StringBuilder sb = new StringBuilder(sourceLength);
             CompareInfo compare;
             CompareOptions comparisonOptions;
             // action
@@ -165,9 +164,8 @@ namespace Braranex.SDK {
                 compare = CultureInfo.CurrentCulture.CompareInfo;
                 comparisonOptions = CompareOptions.Ordinal;
             }
-            while (startIndex < sourceLengthMinusOne) {
-                const int count = 0;
-                if (count == oldValueLength) {
+            while (startIndex < sourceLength) {
+                if (oldValueLength == 0) {
                     sb.Append(v.Substring(startIndex));
                     break;
                 }
