@@ -1064,8 +1064,8 @@ namespace Braranex.SDK {
             if (source.Length == 0) {
                 return string.Empty;
             }
-            byte[] s = Encoding.Default.GetBytes(source);
-            return encoding.GetString(s);
+            byte[] sourceBytes = Encoding.Default.GetBytes(source);
+            return encoding.GetString(sourceBytes);
         }
         #endregion
         
@@ -1151,14 +1151,14 @@ namespace Braranex.SDK {
                     sb.Append(text);
                     break;
                 }
-                string paragraphText1 = source.Substring(start, i - start).Trim();
+                string paragraph = source.Substring(start, i - start).Trim();
                 sb.AppendLine("<p>");
-                if (paragraphText1.Length > 0) {
-                    paragraphText1 = HttpUtility.HtmlEncode(paragraphText1);
+                if (paragraph.Length > 0) {
+                    paragraph = HttpUtility.HtmlEncode(paragraph);
                     if (lineBreakConvertionType == HtmlLineBreakConvertionTypes.UseParagraphAndLineBreakTags) {
-                        paragraphText1 = paragraphText1.Replace(Environment.NewLine, "<br />\r\n");
+                        paragraph = paragraph.Replace(Environment.NewLine, "<br />\r\n");
                     }
-                    sb.Append(paragraphText1);
+                    sb.Append(paragraph);
                 }
                 sb.AppendLine("</p>");
             }
