@@ -196,7 +196,7 @@ namespace Braranex.SDK
             // Otherwise we may get errors when trying to DeepCopy objects that override Equals() but
             // neglect to override GetObjectHashCode(), e.g. IndentedTextWriter (which Expression.Compile() uses internally).
             // Also, we will gain speed by doing pure reference comparison than "de-referencing" comparison.
-            return CopyByExpressionTree(original, new System.Collections.Generic.Dictionary<Object, Object>((System.Collections.Generic.IEqualityComparer<Object>)new ReferenceEqualityComparer()));
+            return CopyByExpressionTree(original, new System.Collections.Generic.Dictionary<Object, Object>(new ReferenceEqualityComparer()));
         }
 
 

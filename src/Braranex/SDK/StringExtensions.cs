@@ -346,7 +346,7 @@ namespace Braranex.SDK {
             if (string.IsNullOrEmpty(v) == true || charsCount <= 0) {
                 return list.ToArray();
             }
-            double subStringCount = (double)v.Length / (double)charsCount;
+            double subStringCount = (double)v.Length / charsCount;
             if (subStringCount > Math.Truncate(subStringCount)) {
                 subStringCount = Math.Truncate(subStringCount) + 1;
             }

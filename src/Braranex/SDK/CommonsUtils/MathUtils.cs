@@ -8,7 +8,7 @@ namespace Braranex.SDK.CommonsUtils
     {
       if (precision == 0)
       {
-        return (decimal)decimal.Truncate(value);
+        return decimal.Truncate(value);
       }
       else
       {
