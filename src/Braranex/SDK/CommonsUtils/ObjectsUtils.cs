@@ -109,10 +109,9 @@ namespace Braranex.SDK.CommonsUtils
             foreach (PropertyInfo nestedP in matchType.GetProperties())
             {
 
-              PropertyInfo temp = nestedP;
-              if (temp.CanRead)
+              if (nestedP.CanRead)
               {
-                if (temp.Name == p.Name && temp.PropertyType == p.PropertyType)
+                if (nestedP.Name == p.Name && nestedP.PropertyType == p.PropertyType)
                 {
                   p.SetValue(slaveObject, nestedP.GetValue(masterObject, null), null);
                 }
@@ -282,8 +281,8 @@ namespace Braranex.SDK.CommonsUtils
     {
       if (ObjectExtensions.IsNullable(t))
       {
-        Type nullType = Nullable.GetUnderlyingType(t);
-        if (nullType.IsValueType || nullType == typeof(string))
+        Type underlyingType = Nullable.GetUnderlyingType(t);
+        if (underlyingType.IsValueType || underlyingType == typeof(string))
         {
           return true;
         }
@@ -400,8 +399,8 @@ namespace Braranex.SDK.CommonsUtils
           {
             using (XmlWriter writer = XmlWriter.Create(sw, settings))
             {
-              XmlSerializer sr = new XmlSerializer(obj.GetType());
-              sr.Serialize(writer, obj, nms);
+              XmlSerializer serializer = new XmlSerializer(obj.GetType());
+              serializer.Serialize(writer, obj, nms);
 
               memStream.Position = 0;
               using (StreamReader reader = new StreamReader(memStream, textEncoding))
@@ -481,12 +480,12 @@ namespace Braranex.SDK.CommonsUtils
         throw new ArgumentException("objectToLoad cannot be nothing");
       }
 
-      T tmp;
-      tmp = GetInstanceFromXML<T>(xml);
+      T loadedObject;
+      loadedObject = GetInstanceFromXML<T>(xml);
 
       if (objectToLoad != null)
       {
-        CopyMembersOld(tmp, objectToLoad, typeof(T), true, false);
+        CopyMembersOld(loadedObject, objectToLoad, typeof(T), true, false);
       }
 
     }
