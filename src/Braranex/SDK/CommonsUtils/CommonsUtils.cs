@@ -49,15 +49,15 @@ namespace Braranex.SDK.CommonsUtils
         /// that keeps a position must copy it.
         /// </summary>
         public int[] Position;
-        private int[] maxLengths;
+        private int[] lastIndexes;
 
         public ArrayTraverse(System.Array array)
         {
-            maxLengths = new int[array.Rank];
+            lastIndexes = new int[array.Rank];
             for (int i = 0; i < array.Rank; ++i)
             {
                 // Holds the last valid index of each dimension, not the length.
-                maxLengths[i] = array.GetLength(i) - 1;
+                lastIndexes[i] = array.GetLength(i) - 1;
             }
             Position = new int[array.Rank];
         }
@@ -71,7 +71,7 @@ namespace Braranex.SDK.CommonsUtils
         {
             for (int i = 0; i < Position.Length; ++i)
             {
-                if (Position[i] < maxLengths[i])
+                if (Position[i] < lastIndexes[i])
                 {
                     Position[i]++;
                     for (int j = 0; j < i; j++)
@@ -1036,9 +1036,9 @@ namespace Braranex.SDK.CommonsUtils
         {
             // FileMode.Create truncates an existing file or creates a new one. The containing
             // folder must already exist.
-            FileStream temp = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-            temp.Write(fileContent, 0, fileContent.Length);
-            temp.Close();
+            FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+            fileStream.Write(fileContent, 0, fileContent.Length);
+            fileStream.Close();
         }
 
 
