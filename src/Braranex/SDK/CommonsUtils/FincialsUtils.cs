@@ -107,14 +107,14 @@ namespace Braranex.SDK.CommonsUtils
       {
         char c = riordinato[i];
         const string tabInternaControllo = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-        int num = tabInternaControllo.IndexOf(c);
+        int valore = tabInternaControllo.IndexOf(c);
 
-        if (num == -1)
+        if (valore == -1)
         {
           throw new Exception("Caratteri non validi nella stringa");
         }
 
-        codice.Append(num);
+        codice.Append(valore);
       }
 
       return codice.ToString();
