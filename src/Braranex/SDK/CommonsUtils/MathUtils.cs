@@ -13,21 +13,20 @@ namespace Braranex.SDK.CommonsUtils
       else
       {
         decimal step = (decimal)Math.Pow(10, precision);
-        decimal tmp = decimal.Truncate(step * value);
-        return tmp / step;
+        return decimal.Truncate(step * value) / step;
       }
     }
 
     public static double RoundUp(double value, int decimals)
     {
-      double temp = Math.Pow(10, Convert.ToDouble(decimals));
-      return Math.Ceiling(value * temp) / temp;
+      double step = Math.Pow(10, Convert.ToDouble(decimals));
+      return Math.Ceiling(value * step) / step;
     }
 
     public static decimal RoundUp(decimal value, int decimals)
     {
-      decimal temp = Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(decimals)));
-      return Math.Ceiling(value * temp) / temp;
+      decimal step = Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(decimals)));
+      return Math.Ceiling(value * step) / step;
     }
 
   }
