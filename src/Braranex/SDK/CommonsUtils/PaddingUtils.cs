@@ -130,9 +130,7 @@ namespace Braranex.SDK.CommonsUtils
         fmt = new string('#', IntPartLength);
       }
 
-      decimal tmp = MathUtils.TruncateDecimal(Value.Value, DecPartLength);
-
-      string tmpValue = tmp.ToString(fmt, CultureInfo.InvariantCulture);
+      string tmpValue = MathUtils.TruncateDecimal(Value.Value, DecPartLength).ToString(fmt, CultureInfo.InvariantCulture);
 
       if (tmpValue.Length == 0)
       {

@@ -24,8 +24,7 @@ namespace Braranex.SDK.CommonsUtils
           continue;
         }
 
-        string tmp = s.Trim(new char[] { '\\' });
-        b.AppendFormat("{0}\\", tmp);
+        b.AppendFormat("{0}\\", s.Trim(new char[] { '\\' }));
 
       }
 
@@ -48,8 +47,7 @@ namespace Braranex.SDK.CommonsUtils
           continue;
         }
 
-        string tmp = s.Replace("\\", "/");
-        b.AppendFormat("{0}/", tmp);
+        b.AppendFormat("{0}/", s.Replace("\\", "/"));
       }
 
       char[] uri = b.ToString().ToCharArray();
