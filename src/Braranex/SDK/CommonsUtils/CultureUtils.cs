@@ -19,9 +19,8 @@ namespace Braranex.SDK.CommonsUtils
             if (culture == null)
                 return null;
             // A language without a two-letter code has its three-letter code there.
-            var newCulture = LanguageNamesCache.ConvertLanguageName(culture.TwoLetterISOLanguageName,
+            return LanguageNamesCache.ConvertLanguageName(culture.TwoLetterISOLanguageName,
                 culture.TwoLetterISOLanguageName.Length == 2 ? ISOLanguageNameFormats.ISO639_1 : ISOLanguageNameFormats.ISO639_2T, outputLanguageNameFormat);
-            return newCulture;
         }
         /// <summary>
         /// Retrieves the culture of a language by its ISO code.
@@ -34,8 +33,7 @@ namespace Braranex.SDK.CommonsUtils
         {
             if (languageName.IsEmpty())
                 throw new ArgumentException("languageName parameter cannot be null or empty");
-            var cultureInfo = LanguageNamesCache.GetCulture(languageName, inputNameFormat);
-            return cultureInfo;
+            return LanguageNamesCache.GetCulture(languageName, inputNameFormat);
         }
         /// <summary>
         /// Available formats of language code name.
@@ -1085,20 +1083,20 @@ namespace Braranex.SDK.CommonsUtils
                         break;
                 }
                 if (inputCultureInfo == null) return null;
-                string newString = null;
+                string outputLanguageName = null;
                 switch (outputLanguageNameFormat)
                 {
                     case CultureUtils.ISOLanguageNameFormats.ISO639_1:
-                        newString = inputCultureInfo.TwoLetterISOLanguageName;
+                        outputLanguageName = inputCultureInfo.TwoLetterISOLanguageName;
                         break;
                     case CultureUtils.ISOLanguageNameFormats.ISO639_2T:
-                        newString = inputCultureInfo.ThreeLetterISOLanguageName;
+                        outputLanguageName = inputCultureInfo.ThreeLetterISOLanguageName;
                         break;
                     case CultureUtils.ISOLanguageNameFormats.ISO639_2B:
-                        newString = GetIsoLanguageNameFrom6391To6392B(inputCultureInfo.TwoLetterISOLanguageName);
+                        outputLanguageName = GetIsoLanguageNameFrom6391To6392B(inputCultureInfo.TwoLetterISOLanguageName);
                         break;
                 }
-                return newString;
+                return outputLanguageName;
             }
             /// <summary>
             /// Retrieves the culture of a language by its ISO code.
