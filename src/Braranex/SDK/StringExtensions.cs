@@ -147,10 +147,9 @@ namespace Braranex.SDK {
             // safe variables
             int sourceLength = v.Length;
             int startIndex = 0;
-            int sourceLengthMinusOne = v.Length;
             int oldValueLength = oldValue.Length;
             // object use
-            StringBuilder sb = new StringBuilder(sourceLengthMinusOne);
+            StringBuilder sb = new StringBuilder(sourceLength);
             CompareInfo compare;
             CompareOptions comparisonOptions;
             // action
@@ -165,9 +164,8 @@ namespace Braranex.SDK {
                 compare = CultureInfo.CurrentCulture.CompareInfo;
                 comparisonOptions = CompareOptions.Ordinal;
             }
-            while (startIndex < sourceLengthMinusOne) {
-                const int count = 0;
-                if (count == oldValueLength) {
+            while (startIndex < sourceLength) {
+                if (oldValueLength == 0) {
                     sb.Append(v.Substring(startIndex));
                     break;
                 }
@@ -348,7 +346,7 @@ namespace Braranex.SDK {
             if (string.IsNullOrEmpty(v) == true || charsCount <= 0) {
                 return list.ToArray();
             }
-            double subStringCount = (double)v.Length / (double)charsCount;
+            double subStringCount = (double)v.Length / charsCount;
             if (subStringCount > Math.Truncate(subStringCount)) {
                 subStringCount = Math.Truncate(subStringCount) + 1;
             }
@@ -1066,8 +1064,8 @@ namespace Braranex.SDK {
             if (source.Length == 0) {
                 return string.Empty;
             }
-            byte[] s = Encoding.Default.GetBytes(source);
-            return encoding.GetString(s);
+            byte[] sourceBytes = Encoding.Default.GetBytes(source);
+            return encoding.GetString(sourceBytes);
         }
         #endregion
         
@@ -1153,14 +1151,14 @@ namespace Braranex.SDK {
                     sb.Append(text);
                     break;
                 }
-                string paragraphText1 = source.Substring(start, i - start).Trim();
+                string paragraph = source.Substring(start, i - start).Trim();
                 sb.AppendLine("<p>");
-                if (paragraphText1.Length > 0) {
-                    paragraphText1 = HttpUtility.HtmlEncode(paragraphText1);
+                if (paragraph.Length > 0) {
+                    paragraph = HttpUtility.HtmlEncode(paragraph);
                     if (lineBreakConvertionType == HtmlLineBreakConvertionTypes.UseParagraphAndLineBreakTags) {
-                        paragraphText1 = paragraphText1.Replace(Environment.NewLine, "<br />\r\n");
+                        paragraph = paragraph.Replace(Environment.NewLine, "<br />\r\n");
                     }
-                    sb.Append(paragraphText1);
+                    sb.Append(paragraph);
                 }
                 sb.AppendLine("</p>");
             }
